@@ -82,6 +82,12 @@ namespace ZalneVia.DB
             return base.OpenDB(connStrBuilder.ConnectionString + _additionConnString, _isSilent, _isReadOnly);
         }
 
+        // .mdb 파일에는 포트가 없다.
+        public override bool OpenDB(string _host, string _db, string _id, string _passwd, bool _isSilent, string _additionConnString, bool _isReadOnly, string _port)
+        {
+            return OpenDB(_host, _db, _id, _passwd, _isSilent, _additionConnString, _isReadOnly);
+        }
+
         public override void DbClearPool()
         {
         }
