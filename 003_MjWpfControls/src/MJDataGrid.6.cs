@@ -93,6 +93,10 @@ namespace MjWpfControls
             /// 행 선택 단일 선택 스타일, 행 선택만 가능
             /// </summary>
             SingleSelectStyle,
+            /// <summary>
+            /// 필터 스타일, SetMjStyle 전의 기본값
+            /// </summary>
+            FilterStyle,
         }
 
         /// <summary>
@@ -112,6 +116,10 @@ namespace MjWpfControls
             /// 출력/양식 설정/Excel 사용을 하지 못하도록 구성
             /// </summary>
             NonPrintSettings,
+            /// <summary>
+            /// 레이아웃 복원 메뉴 (SetMjStyle 전의 기본값)
+            /// </summary>
+            RestoreLayout,
         }
 
         #endregion

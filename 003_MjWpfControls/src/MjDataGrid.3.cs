@@ -537,6 +537,7 @@ namespace MjWpfControls
                 return;
             }
 
+            {
             //CellValueChanged 이벤트를 빼고 나누기 작업을 한 후 리포트를 만들어 주기위함.
             this.isCellValueChangedNotEvent = true;
 
@@ -604,6 +605,7 @@ namespace MjWpfControls
             this.PrintYN = model1.bPrintResult;
 
             isCellValueChangedNotEvent = false;
+            }
         }
 
         /// <summary>

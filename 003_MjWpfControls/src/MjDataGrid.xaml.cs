@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using System.IO;
 using DevExpress.XtraPrinting;
 using DevExpress.Export;
-using MjWpfControls.Dlg;
 using DevExpress.Xpf.Grid;
 using DevExpress.XtraPrinting.Preview;
 using DevExpress.Data;
@@ -19,6 +18,11 @@ namespace MjWpfControls
 {
     public partial class MjDataGrid : DevExpress.Xpf.Grid.GridControl
     {
+        public MjDataGrid()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         ///엑셀로 내보내기
         /// </summary>

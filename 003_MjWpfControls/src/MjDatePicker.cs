@@ -1,5 +1,4 @@
 using MjWpfControls.CommInfo;
-using MjWpfControls.MessageBox;
 using System;
 using System.ComponentModel;
 using System.Windows;

@@ -12,7 +12,6 @@ namespace MjWpfControls
     using System.Windows.Input;
     using DevExpress.Xpf.Editors;
     using System.ComponentModel;
-    using MjWpfControls.MessageBox;
 
 
     /// <summary>

@@ -1,0 +1,81 @@
+// 대체품(stand-in): DevExpress WPF 편집기(DevExpress.Xpf.Editors, .Settings) 대신.
+// MjWpfControls 가 부르는 형식과 멤버만 빌드되도록 둔 것으로, 실제 편집 기능은 없다.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors", "DevExpress.Xpf.Editors")]
+[assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors", "DevExpress.Xpf.Editors.Settings")]
+
+namespace DevExpress.Xpf.Editors
+{
+    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Regular, Simple }
+
+    public class EditValueChangedEventArgs : RoutedEventArgs
+    {
+        public object OldValue { get; set; }
+        public object NewValue { get; set; }
+    }
+
+    public class SpinEventArgs : RoutedEventArgs
+    {
+        public bool IsSpinUp { get; set; }
+    }
+
+    public delegate void SpinEventHandler(object sender, SpinEventArgs e);
+
+    public class BaseEdit : Control
+    {
+        public object EditValue { get; set; }
+        public string DisplayFormatString { get; set; }
+        public virtual void SelectAll() { }
+    }
+
+    public class TextEdit : BaseEdit
+    {
+        public string Text { get; set; } = string.Empty;
+        public string Mask { get; set; }
+        public MaskType MaskType { get; set; }
+        public int SelectionLength { get; set; }
+        public int CaretIndex { get; set; }
+    }
+
+    public class ButtonEdit : TextEdit
+    {
+        public event SpinEventHandler Spin;
+    }
+
+    public class DateEdit : ButtonEdit
+    {
+        public DateTime DateTime { get; set; }
+    }
+}
+
+namespace DevExpress.Xpf.Editors.Settings
+{
+    public class BaseEditSettings : DependencyObject
+    {
+        public string DisplayFormat { get; set; }
+    }
+
+    public class TextEditSettings : BaseEditSettings
+    {
+        public MaskType MaskType { get; set; }
+        public string Mask { get; set; } = string.Empty;
+        public bool MaskUseAsDisplayFormat { get; set; }
+        public bool AllowSpinOnMouseWheel { get; set; }
+        public HorizontalAlignment HorizontalContentAlignment { get; set; }
+    }
+
+    public class DateEditSettings : TextEditSettings
+    {
+    }
+
+    public class ComboBoxEditSettings : TextEditSettings
+    {
+        public string DisplayMember { get; set; }
+        public string ValueMember { get; set; }
+        public object ItemsSource { get; set; }
+    }
+}
