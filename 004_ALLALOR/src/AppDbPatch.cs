@@ -103,7 +103,7 @@ namespace ALLALOR
 
             while (true)
             {
-                int cnt = GVar.Db.GetConnectUsersCount();
+                int cnt = GVar.Db.GetConnectUsersCount(180);    // 180초 넘게 SLEEP 중인 접속은 끊긴 것으로 본다
 
                 if (cnt > 1)
                 {
