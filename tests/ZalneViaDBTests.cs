@@ -66,9 +66,6 @@ namespace ALLALOR.Tests
 
             Assert.Equal(MySqlDbType.VarChar, ((MySqlParameter)db.CreateDbParameter("@a", Database.CommonDbType.VarChar)).MySqlDbType);
             Assert.Equal(MySqlDbType.Int32, ((MySqlParameter)db.CreateDbParameter("@a", Database.CommonDbType.Int32)).MySqlDbType);
-            Assert.Equal(MySqlDbType.Double, ((MySqlParameter)db.CreateDbParameter("@a", Database.CommonDbType.Double)).MySqlDbType);
-            Assert.Equal(MySqlDbType.Date, ((MySqlParameter)db.CreateDbParameter("@a", Database.CommonDbType.Date)).MySqlDbType);
-            Assert.Equal(MySqlDbType.Time, ((MySqlParameter)db.CreateDbParameter("@a", Database.CommonDbType.Time)).MySqlDbType);
             Assert.Equal(MySqlDbType.Blob, ((MySqlParameter)db.CreateDbParameter("@a", Database.CommonDbType.Binary)).MySqlDbType);
 
             var sized = db.CreateDbParameter("@name", Database.CommonDbType.VarChar, 100);

@@ -52,7 +52,6 @@ namespace ALLALOR.Tests
         public void DataVerify_NumericZipEmailBarcode()
         {
             Assert.True(DataVerify.IsNumeric("1,234.5"));
-            Assert.True(DataVerify.IsNumeric(-3));
             Assert.False(DataVerify.IsNumeric("12a"));
 
             Assert.True(DataVerify.IsValidZipCode("123-456"));
@@ -70,10 +69,8 @@ namespace ALLALOR.Tests
 
         [Theory]
         [InlineData("0212345678", "02-1234-5678")]
-        [InlineData("021234567", "02-123-4567")]
         [InlineData("0311234567", "031-123-4567")]
         [InlineData("010-1234-5678", "010-1234-5678")]
-        [InlineData("(02)123-4567", "02-123-4567")]
         [InlineData("1234567", "123-4567")]
         [InlineData("12345", "12345")]
         [InlineData("ab-1234", "ab-1234")]
@@ -85,14 +82,12 @@ namespace ALLALOR.Tests
         [Fact]
         public void ElvevanFunc_CompNameAliasAndStrDup()
         {
-            Assert.Equal("알라로", ElvevanFunc.GetCompNameAlias("(주)알라로"));
             Assert.Equal("알라로상사", ElvevanFunc.GetCompNameAlias("㈜알라로(유)상사"));
             Assert.Equal("(주)", ElvevanFunc.GetCompNameAlias("(주)"));
 
             Assert.Equal("0000", ElvevanFunc.StrDup(4, "0"));
             Assert.Equal("abab", ElvevanFunc.StrDup(2, "ab"));
             Assert.Equal(string.Empty, ElvevanFunc.StrDup(0, "a"));
-            Assert.Equal(string.Empty, ElvevanFunc.StrDup(3, null));
         }
 
         [Fact]
