@@ -26,7 +26,7 @@ namespace ALLALOR.Tests
         }
 
         [Fact]
-        public void Crypto_Aes128_RoundTripAndNonHexInputComesBackAsGiven()
+        public void Crypto_Aes128_RoundTripAndUndecryptableInputComesBackAsGiven()
         {
             string cipher = Crypto.EncryptAES128("비밀번호 password!", "key-1234");
 
@@ -35,6 +35,7 @@ namespace ALLALOR.Tests
             // 16바이트를 넘는 키는 앞 16바이트만 쓴다.
             Assert.Equal(Crypto.EncryptAES128("abc", "0123456789abcdef"), Crypto.EncryptAES128("abc", "0123456789abcdefXYZ"));
 
+            Assert.Equal(cipher, Crypto.DecryptAES128(cipher, "other-key"));
             Assert.Equal("XYZ123", Crypto.DecryptAES128("XYZ123", "key-1234"));
             Assert.Equal("ABC", Crypto.DecryptAES128("ABC", "key-1234"));
             Assert.Equal(string.Empty, Crypto.EncryptAES128("abc", ""));

@@ -120,6 +120,8 @@ namespace ZalneVia
                     bytes[i / 2] = Convert.ToByte(_cipherText.Substring(i, 2), 16);
                 }
 
+                try
+                {
                 using (MemoryStream msDecrypt = new MemoryStream(bytes))
                 {
                     using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read))
@@ -136,6 +138,12 @@ namespace ZalneVia
                             }
                         }
                     }
+                }
+                }
+                catch (CryptographicException)
+                {
+                    // 키가 다르면 패딩이 맞지 않아, 스트림을 닫을 때(Dispose)도 예외가 난다.
+                    return _cipherText;
                 }
             }
 
