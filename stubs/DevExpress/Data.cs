@@ -18,7 +18,6 @@ namespace DevExpress.Data
         public bool IsGroupSummary { get; set; }
         public object Item { get; set; }
         public object Row { get; set; }
-        public bool TotalValueReady { get; set; }
     }
 
     public delegate void CustomSummaryEventHandler(object sender, CustomSummaryEventArgs e);

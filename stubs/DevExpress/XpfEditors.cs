@@ -14,13 +14,10 @@ namespace DevExpress.Xpf.Editors
 
     public class EditValueChangedEventArgs : RoutedEventArgs
     {
-        public object OldValue { get; set; }
-        public object NewValue { get; set; }
     }
 
     public class SpinEventArgs : RoutedEventArgs
     {
-        public bool IsSpinUp { get; set; }
     }
 
     public delegate void SpinEventHandler(object sender, SpinEventArgs e);
@@ -65,7 +62,6 @@ namespace DevExpress.Xpf.Editors.Settings
         public string Mask { get; set; } = string.Empty;
         public bool MaskUseAsDisplayFormat { get; set; }
         public bool AllowSpinOnMouseWheel { get; set; }
-        public HorizontalAlignment HorizontalContentAlignment { get; set; }
     }
 
     public class DateEditSettings : TextEditSettings

@@ -73,7 +73,6 @@ namespace DevExpress.Xpf.Grid
         public SummaryItemType SummaryType { get; set; }
         public string DisplayFormat { get; set; }
         public string ShowInGroupColumnFooter { get; set; }
-        public string ShowInColumn { get; set; }
     }
 
     public class GridSummaryItemCollection : ObservableCollection<GridSummaryItem>
@@ -100,7 +99,6 @@ namespace DevExpress.Xpf.Grid
         public GridColumn Column { get; set; }
         public int ListSourceRowIndex { get; set; }
         public object Value { get; set; }
-        public bool IsGetData { get; set; }
     }
 
     public delegate void GridColumnDataEventHandler(object sender, GridColumnDataEventArgs e);
@@ -117,8 +115,6 @@ namespace DevExpress.Xpf.Grid
 
     public class CurrentColumnChangedEventArgs : RoutedEventArgs
     {
-        public GridColumn OldColumn { get; set; }
-        public GridColumn NewColumn { get; set; }
     }
 
     public delegate void CurrentColumnChangedEventHandler(object sender, CurrentColumnChangedEventArgs e);
@@ -145,8 +141,6 @@ namespace DevExpress.Xpf.Grid
         public object Value { get; set; }
         public int RowHandle { get; set; }
         public GridColumn Column { get; set; }
-        public bool IsValid { get; set; } = true;
-        public object ErrorContent { get; set; }
     }
 
     public delegate void GridCellValidationEventHandler(object sender, GridCellValidationEventArgs e);
@@ -231,7 +225,6 @@ namespace DevExpress.Xpf.Grid
 
         public event GridColumnDataEventHandler CustomUnboundColumnData;
         public event CurrentColumnChangedEventHandler CurrentColumnChanged;
-        public event CurrentItemChangedEventHandler CurrentItemChanged;
         public event RoutedEventHandler EndSorting;
         public event CustomSummaryEventHandler CustomSummary;
         public event CustomColumnDisplayTextEventHandler CustomColumnDisplayText;
@@ -257,7 +250,6 @@ namespace DevExpress.Xpf.Grid
         public bool IsGroupRowHandle(int rowHandle) { return rowHandle < 0; }
         public void BeginDataUpdate() { }
         public void EndDataUpdate() { }
-        public void RefreshData() { }
         public void SaveLayoutToStream(Stream stream) { }
         public void RestoreLayoutFromStream(Stream stream) { }
         public void SaveLayoutToXml(string path) { }

@@ -20,10 +20,8 @@ namespace DevExpress.Xpf.Printing
     {
         public XtraReportPreviewModel(XtraReport report)
         {
-            Report = report;
         }
 
-        public XtraReport Report { get; private set; }
         public bool IsOpenButtonVisible { get; set; } = true;
         public bool IsSaveButtonVisible { get; set; } = true;
         public bool IsDocumentMapVisible { get; set; } = true;

@@ -44,10 +44,8 @@ namespace DevExpress.XtraReports.UI
         public virtual string Text { get; set; } = string.Empty;
         public Color BackColor { get; set; } = Color.Transparent;
         public Color ForeColor { get; set; } = Color.Black;
-        public Color BorderColor { get; set; } = Color.Black;
         public Font Font { get; set; }
         public PointF LocationF { get; set; }
-        public SizeF SizeF { get; set; }
         public float WidthF { get; set; }
         public float HeightF { get; set; }
         public BorderSide Borders { get; set; }
