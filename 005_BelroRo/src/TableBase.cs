@@ -1201,7 +1201,7 @@ namespace BelroRo
             if (seq == 0)
             {
 				string code = this.IsNumericKey ? _dtRow[_KeyField1].ToString() : string.Format("'{0}'", m_db.AddSlashes(_dtRow[_KeyField1].ToString()));
-				string code2 = this.IsNumericKey ? _dtRow[_KeyField2].ToString() : string.Format("'{0}'", m_db.AddSlashes(_dtRow[_KeyField2].ToString()));
+				string code2 = this.IsNumericKey2 ? _dtRow[_KeyField2].ToString() : string.Format("'{0}'", m_db.AddSlashes(_dtRow[_KeyField2].ToString()));
                 string where = string.Format("{0} = {1} AND {2} = {3}", _KeyField1, code, _KeyField2, code2);
                 seq = m_db.GetNextSeq(this.TableName, _KeyField3, where, -1);
 			}
