@@ -137,7 +137,9 @@ namespace ZalneVia.DB
 
                         for (ipo = 1; ipo < arys.Length; ipo++) {
                             sql = sql + " OR REPLACE(" + arys[ipo] + ", ' ', '') " + opsql;
-                            sql = sql + " OR " + arys[ipo] + " IS NULL";
+                            if (_findWord.Equals("") && _opcode.Equals("=")) {
+                                sql = sql + " OR " + arys[ipo] + " IS NULL";
+                            }
                         }
                     }
                     else {
@@ -148,7 +150,9 @@ namespace ZalneVia.DB
 
                         for (ipo = 1; ipo < arys.Length; ipo++) {
                             sql = sql + " OR " + arys[ipo] + opsql;
-                            sql = sql + " OR " + arys[ipo] + " IS NULL";
+                            if (_findWord.Equals("") && _opcode.Equals("=")) {
+                                sql = sql + " OR " + arys[ipo] + " IS NULL";
+                            }
                         }
                     }
 
@@ -183,7 +187,9 @@ namespace ZalneVia.DB
 
                     for (i = 1; i < arys.Length; i++) {
                         sql = sql + " OR REPLACE(" + arys[i] + ", ' ', '') " + opsql;
-                        sql = sql + " OR " + arys[i] + " IS NULL";
+                        if (_findWord.Equals("") && _opcode.Equals("=")) {
+                            sql = sql + " OR " + arys[i] + " IS NULL";
+                        }
                     }
                 }
                 else {
@@ -194,7 +200,9 @@ namespace ZalneVia.DB
 
                     for (i = 1; i < arys.Length; i++) {
                         sql = sql + " OR " + arys[i] + opsql;
-                        sql = sql + " OR " + arys[i] + " IS NULL";
+                        if (_findWord.Equals("") && _opcode.Equals("=")) {
+                            sql = sql + " OR " + arys[i] + " IS NULL";
+                        }
                     }
                 }
 
