@@ -166,7 +166,7 @@ namespace ALLALOR.Tests
             Assert.False(table.RangeInt(row));
             Assert.Equal(TableBase.InvalidErrorType.OVER_RANGE, table.LastInvalidErrCode);
             Assert.Equal("seq", table.LastInvalidErrField);
-            Assert.Contains("[순번]의 범위는 1 ~ 99까지입니다.현재 입력값: 0", table.LastInvalidErrMessage);
+            Assert.Equal("[순번]의 범위는 1 ~ 99까지입니다.\n현재 입력값: 0", table.LastInvalidErrMessage);
             row["seq"] = DBNull.Value;
             Assert.False(table.RangeInt(row));
             row["seq"] = 99;
@@ -174,6 +174,7 @@ namespace ALLALOR.Tests
 
             Assert.False(table.RangeDouble(row));
             Assert.Equal("cost", table.LastInvalidErrField);
+            Assert.Equal(string.Format("[비용]의 범위는 {0:n0} ~ {1:n0}까지입니다.\n현재 입력값: {2:n0}", 0.0, 1000.0, 1500.0), table.LastInvalidErrMessage);
             row["cost"] = 1000.0;
             Assert.True(table.RangeDouble(row));
 
@@ -181,7 +182,7 @@ namespace ALLALOR.Tests
             row["cname"] = "홍길동전";
             Assert.False(table.MaxLength(row));
             Assert.Equal(TableBase.InvalidErrorType.OVER_MAXLENGTH, table.LastInvalidErrCode);
-            Assert.StartsWith("[고객명]는 최대 3글자까지 입력가능합니다.현재 입력된 내용은 4글자입니다.", table.LastInvalidErrMessage);
+            Assert.Equal("[고객명]는 최대 3글자까지 입력가능합니다.\n현재 입력된 내용은 4글자입니다.", table.LastInvalidErrMessage);
         }
 
         [Fact]

@@ -729,7 +729,7 @@ namespace BelroRo
             if (val < _min || val > _max)
             {
                 this.LastInvalidErrCode = InvalidErrorType.OVER_RANGE;
-                this.LastInvalidErrMessage = string.Format(" [{0}]의 범위는 {1} ~ {2}까지입니다.현재 입력값: {3}과(와) 유사한 지역화된 문자열을 찾습니다.", _title, _min, _max, val);
+                this.LastInvalidErrMessage = string.Format("[{0}]의 범위는 {1} ~ {2}까지입니다.\n현재 입력값: {3}", _title, _min, _max, val);
                 this.LastInvalidErrField = _field;
                 return false;
             }
@@ -757,7 +757,7 @@ namespace BelroRo
             if (val < _min || val > _max)
             {
                 this.LastInvalidErrCode = InvalidErrorType.OVER_RANGE;
-                this.LastInvalidErrMessage = string.Format("[{0}]의 범위는 {1:n0} ~ {2:n0}까지입니다.현재 입력값: {3:n0}과(와) 유사한 지역화된 문자열을 찾습니다.", _title, _min, _max, val);
+                this.LastInvalidErrMessage = string.Format("[{0}]의 범위는 {1:n0} ~ {2:n0}까지입니다.\n현재 입력값: {3:n0}", _title, _min, _max, val);
                 this.LastInvalidErrField = _field;
                 return false;
             }
@@ -884,7 +884,7 @@ namespace BelroRo
             if (len > _maxlength)
             {
                 this.LastInvalidErrCode = InvalidErrorType.OVER_MAXLENGTH;
-                this.LastInvalidErrMessage = string.Format("[{0}]는 최대 {1}글자까지 입력가능합니다.현재 입력된 내용은 {2}글자입니다.과(와) 유사한 지역화된 문자열을 찾습니다.", _title, _maxlength, len);
+                this.LastInvalidErrMessage = string.Format("[{0}]는 최대 {1}글자까지 입력가능합니다.\n현재 입력된 내용은 {2}글자입니다.", _title, _maxlength, len);
                 this.LastInvalidErrField = _field;
                 return false;
             }
