@@ -73,6 +73,10 @@ namespace ZalneVia.DB
                 {
                     // 로그 기록 실패는 프로그램 동작에 영향을 주지 않는다.
                 }
+                catch (UnauthorizedAccessException)
+                {
+                    // 쓰기 권한이 없는 폴더도 마찬가지이다.
+                }
             }
         }
     }
