@@ -14,6 +14,7 @@ namespace ZalneVia.DB
         {
             DbConnX = new MySqlConnection();
             m_eDbKind = DbTypes.MySQL;
+            DbOpend += DbMySQL_DbOpend;
         }
 
         private string GetConnectionString(string _host, string _db, string _id, string _passwd, string _port)
@@ -76,16 +77,15 @@ namespace ZalneVia.DB
                 connString += ";" + _additionConnString.TrimStart(';');
             }
 
-            if (!base.OpenDB(connString, _isSilent, _isReadOnly)) {
-                return false;
-            }
+            return base.OpenDB(connString, _isSilent, _isReadOnly);
+        }
 
-            // 읽기 전용이면 이 세션에서 쓰기를 막는다.
-            if (_isReadOnly) {
+        // 연결이 열릴 때마다(자동 재연결 포함) 읽기 전용이면 이 세션에서 쓰기를 막는다.
+        private void DbMySQL_DbOpend(object sender, DbOpendEventArgs e)
+        {
+            if (IsReadOnly) {
                 ExecuteNonQuerySilent("SET SESSION TRANSACTION READ ONLY");
             }
-
-            return true;
         }
 
         public override void DbClearPool()
