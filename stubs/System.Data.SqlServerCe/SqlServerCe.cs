@@ -20,9 +20,9 @@ namespace System.Data.SqlServerCe
         }
 
         public override string ConnectionString { get; set; }
-        public override string Database { get { return string.Empty; } }
-        public override string DataSource { get { return string.Empty; } }
-        public override string ServerVersion { get { return string.Empty; } }
+        public override string Database { get { throw new NotSupportedException(NOT_SUPPORTED); } }
+        public override string DataSource { get { throw new NotSupportedException(NOT_SUPPORTED); } }
+        public override string ServerVersion { get { throw new NotSupportedException(NOT_SUPPORTED); } }
         public override ConnectionState State { get { return ConnectionState.Closed; } }
 
         public override void ChangeDatabase(string databaseName) { throw new NotSupportedException(NOT_SUPPORTED); }
