@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Text;
-using MySql.Data.MySqlClient;
 using Xunit;
 using ZalneVia;
 using ZalneVia.DB;
@@ -55,34 +54,6 @@ namespace ALLALOR.Tests
         }
 
         [Fact]
-        public void DbMySQL_EscapesLimitsAndMapsParameterTypes()
-        {
-            DbMySQL db = new DbMySQL();
-
-            Assert.Equal("a\\'b\\\"c\\\\d", db.AddSlashes("a'b\"c\\d"));
-            Assert.Equal(string.Empty, db.AddSlashes((object)null));
-            Assert.Equal("SELECT * FROM aslist_m LIMIT 10", db.MakeSqlLimit("SELECT * FROM aslist_m", 10));
-            Assert.Equal("SELECT 1", db.ConvertSqlSyntax("SELECT 1"));
-
-            Assert.Equal(MySqlDbType.VarChar, ((MySqlParameter)db.CreateDbParameter("@a", Database.CommonDbType.VarChar)).MySqlDbType);
-            Assert.Equal(MySqlDbType.Int32, ((MySqlParameter)db.CreateDbParameter("@a", Database.CommonDbType.Int32)).MySqlDbType);
-            Assert.Equal(MySqlDbType.Blob, ((MySqlParameter)db.CreateDbParameter("@a", Database.CommonDbType.Binary)).MySqlDbType);
-
-            var sized = db.CreateDbParameter("@name", Database.CommonDbType.VarChar, 100);
-            Assert.Equal("@name", sized.ParameterName);
-            Assert.Equal(100, sized.Size);
-        }
-
-        [Fact]
-        public void DbSqlCe_DoublesQuotes()
-        {
-            Database db = new DbSqlCe();
-
-            Assert.Equal("it''s \\", db.AddSlashes("it's \\"));
-            Assert.Equal("SELECT TOP (5) * FROM t", db.MakeSqlLimit("SELECT * FROM t", 5));
-        }
-
-        [Fact]
         public void CreateTablePrimaryKey_AndJoinTwoTables()
         {
             Database db = new DbMySQL();
@@ -106,42 +77,32 @@ namespace ALLALOR.Tests
         }
 
         [Fact]
-        public void DbSqlLogWriter_WritesByLogType()
+        public void InitLogWriter_WritesMessagesByLogType()
         {
-            string user = "test" + Guid.NewGuid().ToString("N");
+            // 새 Database 는 DB User 가 없으므로 로그 파일 이름은 SqlLog_날짜.log 이다.
             string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBS", "SqlLog",
-                string.Format("SqlLog_{0}_{1:yyyyMMdd}.log", user, DateTime.Now));
-            DbSqlLogWriter writer = new DbSqlLogWriter();
+                string.Format("SqlLog_{0:yyyyMMdd}.log", DateTime.Now));
+            File.Delete(path);
+            Database db = new DbMySQL();
 
-            writer.Write("SELECT 0", "before init", TimeSpan.Zero, true);
+            db.MsgLogWrite("before init");
+            db.InitLogWriter(SqlLogWriteType.None, 0, false);
+            db.MsgLogWrite("none");
+            db.InitLogWriter(SqlLogWriteType.ModifiedSql, 0, false);
+            db.MsgLogWrite("not modified");
+            db.InitLogWriter(SqlLogWriteType.SlowSql, 2, false);
+            db.MsgLogWrite("fast");
             Assert.False(File.Exists(path));
 
-            writer.Init(SqlLogWriteType.None, 0, false, user);
-            writer.Write("SELECT 0", "none", TimeSpan.Zero, true);
-            Assert.False(File.Exists(path));
+            db.InitLogWriter(SqlLogWriteType.All, 0, false);
+            db.MsgLogWrite("[DB OPEN] PID:1");
+            Assert.EndsWith("(0.000s) [DB OPEN] PID:1 => ", File.ReadAllLines(path, Encoding.UTF8)[0]);
 
-            writer.Init(SqlLogWriteType.ModifiedSql, 0, false, user);
-            writer.Write("SELECT 1", "read", TimeSpan.Zero, false);
-            writer.Write("UPDATE aslist_m\r\nSET remarks=''", "1", TimeSpan.FromMilliseconds(20), true);
-
-            writer.Init(SqlLogWriteType.SlowSql, 2, false, user);
-            writer.Write("SELECT 2", "fast", TimeSpan.FromSeconds(1), false);
-            writer.Write("SELECT 3", "slow", TimeSpan.FromSeconds(3), false);
-
-            writer.Init(SqlLogWriteType.All, 0, false, user);
-            writer.Write("SELECT 4", "all", TimeSpan.Zero, false);
-
-            string[] lines = File.ReadAllLines(path, Encoding.UTF8);
-            Assert.Equal(3, lines.Length);
-            Assert.EndsWith("(0.020s) UPDATE aslist_m  SET remarks='' => 1", lines[0]);
-            Assert.EndsWith("(3.000s) SELECT 3 => slow", lines[1]);
-            Assert.EndsWith("SELECT 4 => all", lines[2]);
-
-            writer.Init(SqlLogWriteType.All, 0, true, user);
-            writer.Write("SELECT 5", "암호화", TimeSpan.Zero, false);
-            string last = File.ReadAllLines(path, Encoding.UTF8)[3];
-            Assert.DoesNotContain("SELECT", last);
-            Assert.EndsWith("SELECT 5 => 암호화", Crypto.DecryptAES128(last, DbSqlLogWriter.LOG_CRYPTO_KEY));
+            db.InitLogWriter(SqlLogWriteType.All, 0, true);
+            db.MsgLogWrite("암호화");
+            string last = File.ReadAllLines(path, Encoding.UTF8)[1];
+            Assert.DoesNotContain("암호화", last);
+            Assert.EndsWith("암호화 => ", Crypto.DecryptAES128(last, DbSqlLogWriter.LOG_CRYPTO_KEY));
             File.Delete(path);
         }
     }

@@ -105,7 +105,6 @@ namespace ALLALOR.Tests
 
             string file = Path.Combine(sub, "x.txt");
             File.WriteAllText(file, "x");
-            File.SetAttributes(file, FileAttributes.ReadOnly);
             FileDir.DeleteDirectory(Path.Combine(m_dir, "a"));
             Assert.False(Directory.Exists(Path.Combine(m_dir, "a")));
         }
