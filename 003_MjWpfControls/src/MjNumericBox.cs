@@ -20,8 +20,8 @@ namespace MjWpfControls
         {
             string text = this.Text.Remove(this.SelectionStart, this.SelectionLength).Insert(this.SelectionStart, _input);
             double value;
-            return text == string.Empty || text == "-"
-                || double.TryParse(text, NumberStyles.AllowDecimalPoint | NumberStyles.AllowLeadingSign, CultureInfo.CurrentCulture, out value);
+            return text == string.Empty
+                || double.TryParse(text, NumberStyles.AllowDecimalPoint, CultureInfo.CurrentCulture, out value);
         }
 
         protected override void OnPreviewTextInput(TextCompositionEventArgs e)
