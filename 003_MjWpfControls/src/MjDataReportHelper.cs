@@ -92,7 +92,7 @@ namespace MjWpfControls
                 cell.TextAlignment = GetAlignment(_cont.Vertical, 1);
                 headerRow.Cells.Add(cell);
             }
-            XRTable headerTable = NewTable(headerRow, y, pageWidth, _cont.CellHeightSize);
+            XRTable headerTable = NewTable(headerRow, y, _cont.CellHeightSize);
             pageHeader.Controls.Add(headerTable);
             pageHeader.HeightF = y + headerTable.HeightF;
             if (_isReportHeader)
@@ -122,7 +122,7 @@ namespace MjWpfControls
             }
 
             DetailBand detail = new DetailBand();
-            XRTable detailTable = NewTable(detailRow, 0, pageWidth, _cont.CellHeightSize);
+            XRTable detailTable = NewTable(detailRow, 0, _cont.CellHeightSize);
             detail.Controls.Add(detailTable);
             detail.HeightF = detailTable.HeightF;
             report.Bands.Add(detail);
@@ -254,14 +254,14 @@ namespace MjWpfControls
             return cell;
         }
 
-        private XRTable NewTable(XRTableRow _row, float _y, int _pageWidth, float _rowHeight)
+        private XRTable NewTable(XRTableRow _row, float _y, float _rowHeight)
         {
             _row.HeightF = _rowHeight > 0 ? _rowHeight : 22f;
 
             XRTable table = new XRTable();
             table.Rows.Add(_row);
             table.LocationF = new PointF(0, _y);
-            table.WidthF = Math.Min(_pageWidth, SumWidth(_row));
+            table.WidthF = SumWidth(_row);
             table.HeightF = _row.HeightF;
             return table;
         }
