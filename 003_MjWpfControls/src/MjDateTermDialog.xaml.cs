@@ -14,42 +14,8 @@ namespace MjWpfControls
         public MjDateTermDialog(DateTime _date1, DateTime _date2)
         {
             InitializeComponent();
-            SetTerm(_date1, _date2);
-        }
-
-        private void SetTerm(DateTime _date1, DateTime _date2)
-        {
             datePicker1.SelectedDate = _date1.Date;
             datePicker2.SelectedDate = _date2.Date;
-        }
-
-        private void btnToday_Click(object sender, RoutedEventArgs e)
-        {
-            SetTerm(DateTime.Today, DateTime.Today);
-        }
-
-        private void btnThisWeek_Click(object sender, RoutedEventArgs e)
-        {
-            // 월요일부터 오늘까지
-            int days = ((int)DateTime.Today.DayOfWeek + 6) % 7;
-            SetTerm(DateTime.Today.AddDays(-days), DateTime.Today);
-        }
-
-        private void btnThisMonth_Click(object sender, RoutedEventArgs e)
-        {
-            DateTime first = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
-            SetTerm(first, first.AddMonths(1).AddDays(-1));
-        }
-
-        private void btnLastMonth_Click(object sender, RoutedEventArgs e)
-        {
-            DateTime first = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(-1);
-            SetTerm(first, first.AddMonths(1).AddDays(-1));
-        }
-
-        private void btnThisYear_Click(object sender, RoutedEventArgs e)
-        {
-            SetTerm(new DateTime(DateTime.Today.Year, 1, 1), new DateTime(DateTime.Today.Year, 12, 31));
         }
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
