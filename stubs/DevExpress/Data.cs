@@ -3,9 +3,9 @@ using System;
 
 namespace DevExpress.Data
 {
-    public enum SummaryItemType { Sum, Min, Max, Count, Average, Custom, None }
-    public enum ColumnSortOrder { None, Ascending, Descending }
-    public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
+    public enum SummaryItemType { Sum, Count }
+    public enum ColumnSortOrder { Ascending = 1, Descending }      // 0: 정렬 안 함
+    public enum UnboundColumnType { Bound }
     public enum CustomSummaryProcess { Start, Calculate, Finalize }
 
     public class CustomSummaryEventArgs : EventArgs

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace DevExpress.Export
 {
-    public enum ExportType { Default, DataAware, WYSIWYG }
+    public enum ExportType { WYSIWYG }
 
     public class XlFont
     {
@@ -34,7 +34,7 @@ namespace DevExpress.Export
 
 namespace DevExpress.Spreadsheet
 {
-    public enum DocumentFormat { Undefined, Xls, Xlsx }
+    public enum DocumentFormat { Xls, Xlsx }
 
     public class Alignment
     {

@@ -4,26 +4,19 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 
-namespace DevExpress.Xpf.Core
-{
-    // 가져오기(using)만 되는 이름공간
-    internal static class NamespaceMarker { }
-}
-
 namespace DevExpress.Xpf.Core.ConditionalFormatting
 {
-    public enum ConditionRule { None, Between, NotBetween, Equal, NotEqual, Greater, Less, GreaterOrEqual, LessOrEqual, Expression }
+    public enum ConditionRule { Less }
 
     public class Format : DependencyObject
     {
         public Brush Foreground { get; set; }
-        public Brush Background { get; set; }
     }
 }
 
 namespace DevExpress.Xpf.Core.Serialization
 {
-    public enum StoreLayoutMode { None, UI, All }
+    public enum StoreLayoutMode { All }
 
     public class AllowPropertyEventArgs : RoutedEventArgs
     {
@@ -39,12 +32,6 @@ namespace DevExpress.Xpf.Core.Serialization
 
         public static void SetStoreLayoutMode(DependencyObject obj, StoreLayoutMode value) { }
     }
-}
-
-namespace DevExpress.Xpf.Utils
-{
-    // 가져오기(using)만 되는 이름공간
-    internal static class NamespaceMarker { }
 }
 
 namespace DevExpress.Xpf.Utils.Themes

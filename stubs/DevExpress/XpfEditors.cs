@@ -6,11 +6,10 @@ using System.Windows.Controls;
 using System.Windows.Markup;
 
 [assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors", "DevExpress.Xpf.Editors")]
-[assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/editors", "DevExpress.Xpf.Editors.Settings")]
 
 namespace DevExpress.Xpf.Editors
 {
-    public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Regular, Simple }
+    public enum MaskType { Numeric }
 
     public class EditValueChangedEventArgs : RoutedEventArgs
     {
@@ -33,7 +32,6 @@ namespace DevExpress.Xpf.Editors
     {
         public string Text { get; set; } = string.Empty;
         public string Mask { get; set; }
-        public MaskType MaskType { get; set; }
         public int SelectionLength { get; set; }
         public int CaretIndex { get; set; }
     }

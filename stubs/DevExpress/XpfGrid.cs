@@ -19,8 +19,8 @@ using DevExpress.Xpf.Editors.Settings;
 
 namespace DevExpress.Xpf.Grid
 {
-    public enum ShowFilterPanelMode { Default, ShowAlways, Never }
-    public enum GridMenuType { Column, GroupPanel, TotalSummary, GroupSummary, RowCell, FixedTotalSummary, Band }
+    public enum ShowFilterPanelMode { Never }
+    public enum GridMenuType { Column }
 
     public class BaseColumn : FrameworkContentElement
     {
@@ -108,7 +108,6 @@ namespace DevExpress.Xpf.Grid
         public GridColumn Column { get; set; }
         public object Value { get; set; }
         public string DisplayText { get; set; }
-        public int RowHandle { get; set; }
     }
 
     public delegate void CustomColumnDisplayTextEventHandler(object sender, CustomColumnDisplayTextEventArgs e);
@@ -130,15 +129,12 @@ namespace DevExpress.Xpf.Grid
     public class EditorEventArgs : RoutedEventArgs
     {
         public BaseEdit Editor { get; set; }
-        public int RowHandle { get; set; }
-        public GridColumn Column { get; set; }
     }
 
     public delegate void EditorEventHandler(object sender, EditorEventArgs e);
 
     public class GridCellValidationEventArgs : RoutedEventArgs
     {
-        public object Value { get; set; }
         public int RowHandle { get; set; }
         public GridColumn Column { get; set; }
     }
@@ -189,9 +185,7 @@ namespace DevExpress.Xpf.Grid
         public bool AllowCellMerge { get; set; }
         public bool PrintAutoWidth { get; set; } = true;
 
-        public void ExportToXls(string filePath) { }
         public void ExportToXls(string filePath, DevExpress.XtraPrinting.XlsExportOptions options) { }
-        public void ExportToXlsx(string filePath) { }
         public void ExportToXlsx(string filePath, DevExpress.XtraPrinting.XlsxExportOptions options) { }
     }
 
@@ -237,7 +231,6 @@ namespace DevExpress.Xpf.Grid
         public string GetCellDisplayText(int rowHandle, GridColumn column) { return string.Empty; }
         public object GetCellValueByListIndex(int listIndex, GridColumn column) { return null; }
         public void SetCellValue(int rowHandle, GridColumn column, object value) { }
-        public void SetCellValue(int rowHandle, string fieldName, object value) { }
         public int GetRowHandleByListIndex(int listIndex) { return listIndex; }
         public int GetRowVisibleIndexByHandle(int rowHandle) { return rowHandle; }
         public object GetRow(int rowHandle) { return null; }

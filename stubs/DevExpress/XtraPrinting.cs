@@ -6,12 +6,12 @@ using DevExpress.Export;
 
 namespace DevExpress.XtraPrinting
 {
-    public enum TextAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight, TopJustify, MiddleJustify, BottomJustify }
+    public enum TextAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight }
 
     [Flags]
-    public enum BorderSide { None = 0, Left = 1, Top = 2, Right = 4, Bottom = 8, All = 15 }
+    public enum BorderSide { Left = 1, Right = 4, All = 15 }
 
-    public enum PageInfo { None, Number, NumberOfTotal, RomNumber, DateTime, UserName }
+    public enum PageInfo { NumberOfTotal, DateTime }
 
     public enum ExportOptionKind { PdfDocumentApplication, PdfDocumentAuthor, PdfDocumentKeywords, PdfDocumentSubject, PdfDocumentTitle }
 
@@ -46,7 +46,6 @@ namespace DevExpress.XtraPrinting
     public class Document
     {
         public float ScaleFactor { get; set; } = 1f;
-        public int AutoFitToPagesWidth { get; set; }
     }
 
     public class XtraPageSettingsBase

@@ -12,25 +12,13 @@ namespace DevExpress.XtraReports.UI
 {
     public class XRBinding
     {
-        public XRBinding(string propertyName, object dataSource, string dataMember, string formatString)
-        {
-            PropertyName = propertyName;
-            DataSource = dataSource;
-            DataMember = dataMember;
-            FormatString = formatString;
-        }
-
-        public string PropertyName { get; private set; }
-        public object DataSource { get; private set; }
-        public string DataMember { get; private set; }
-        public string FormatString { get; private set; }
     }
 
     public class XRBindingCollection : List<XRBinding>
     {
         public void Add(string propertyName, object dataSource, string dataMember, string formatString)
         {
-            Add(new XRBinding(propertyName, dataSource, dataMember, formatString));
+            Add(new XRBinding());
         }
     }
 
@@ -40,7 +28,6 @@ namespace DevExpress.XtraReports.UI
 
     public class XRControl : Component
     {
-        public string Name { get; set; }
         public virtual string Text { get; set; } = string.Empty;
         public Color BackColor { get; set; } = Color.Transparent;
         public Color ForeColor { get; set; } = Color.Black;
@@ -53,7 +40,6 @@ namespace DevExpress.XtraReports.UI
         public TextAlignment TextAlignment { get; set; }
         public bool WordWrap { get; set; } = true;
         public bool CanGrow { get; set; } = true;
-        public bool Visible { get; set; } = true;
         public bool AllowMarkupText { get; set; }
         public XRControlCollection Controls { get; } = new XRControlCollection();
         public XRBindingCollection DataBindings { get; } = new XRBindingCollection();

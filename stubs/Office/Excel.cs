@@ -7,18 +7,18 @@ using Excel = Microsoft.Office.Interop.Excel;
 
 namespace Microsoft.Office.Core
 {
-    public enum MsoTriState { msoTrue = -1, msoFalse = 0, msoCTrue = 1, msoTriStateToggle = -3, msoTriStateMixed = -2 }
-    public enum MsoPictureCompress { msoPictureCompressDocDefault = -1, msoPictureCompressFalse = 0, msoPictureCompressTrue = 1 }
+    public enum MsoTriState { msoFalse = 0, msoCTrue = 1 }
+    public enum MsoPictureCompress { msoPictureCompressFalse = 0 }
 }
 
 namespace Microsoft.Office.Interop.Excel
 {
-    public enum XlDirection { xlDown = -4121, xlToLeft = -4159, xlToRight = -4161, xlUp = -4162 }
-    public enum XlInsertShiftDirection { xlShiftToRight = -4161, xlShiftDown = -4121 }
-    public enum XlInsertFormatOrigin { xlFormatFromLeftOrAbove = 0, xlFormatFromRightOrBelow = 1 }
-    public enum XlHAlign { xlHAlignCenter = -4108, xlHAlignLeft = -4131, xlHAlignRight = -4152, xlHAlignGeneral = 1 }
-    public enum XlVAlign { xlVAlignBottom = -4107, xlVAlignCenter = -4108, xlVAlignTop = -4160 }
-    public enum XlCellType { xlCellTypeLastCell = 11, xlCellTypeVisible = 12 }
+    public enum XlDirection { xlToLeft = -4159 }
+    public enum XlInsertShiftDirection { xlShiftDown = -4121 }
+    public enum XlInsertFormatOrigin { xlFormatFromLeftOrAbove = 0 }
+    public enum XlHAlign { xlHAlignCenter = -4108, xlHAlignLeft = -4131 }
+    public enum XlVAlign { xlVAlignCenter = -4108 }
+    public enum XlCellType { xlCellTypeLastCell = 11 }
 
     public class Application
     {
@@ -121,7 +121,7 @@ namespace Microsoft.Office.Interop.Excel
     public class Shapes
     {
         public object AddPicture2(string Filename, Microsoft.Office.Core.MsoTriState LinkToFile, Microsoft.Office.Core.MsoTriState SaveWithDocument,
-            float Left, float Top, float Width, float Height, Microsoft.Office.Core.MsoPictureCompress Compress = Microsoft.Office.Core.MsoPictureCompress.msoPictureCompressDocDefault)
+            float Left, float Top, float Width, float Height, Microsoft.Office.Core.MsoPictureCompress Compress)
         {
             return null;
         }
