@@ -1,5 +1,5 @@
 // 대체품(stand-in): DevExpress.Export 와 DevExpress.Spreadsheet 대신. MjWpfControls 가 부르는 형식과 멤버만 둔다.
-// 엑셀 파일을 읽거나 쓰지는 않는다.
+// 엑셀 파일을 읽거나 쓰지는 않는다 (NotSupportedException).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -76,12 +76,14 @@ namespace DevExpress.Spreadsheet
 
     public class Workbook : IDisposable
     {
+        const string NOT_SUPPORTED = "DevExpress Spreadsheet 이 없는 대체 어셈블리입니다.";
+
         public WorksheetCollection Worksheets { get; } = new WorksheetCollection();
         public void CreateNewDocument() { Worksheets.Add(); }
-        public bool LoadDocument(string fileName) { Worksheets.Add(); return true; }
-        public bool LoadDocument(string fileName, DocumentFormat format) { Worksheets.Add(); return true; }
-        public void SaveDocument(string fileName) { }
-        public void SaveDocument(string fileName, DocumentFormat format) { }
+        public bool LoadDocument(string fileName) { throw new NotSupportedException(NOT_SUPPORTED); }
+        public bool LoadDocument(string fileName, DocumentFormat format) { throw new NotSupportedException(NOT_SUPPORTED); }
+        public void SaveDocument(string fileName) { throw new NotSupportedException(NOT_SUPPORTED); }
+        public void SaveDocument(string fileName, DocumentFormat format) { throw new NotSupportedException(NOT_SUPPORTED); }
         public void Dispose() { }
     }
 }

@@ -1,6 +1,6 @@
 // 대체품(stand-in): Microsoft.Office.Interop.Excel 과 Microsoft.Office.Core (Office 의 COM interop) 대신.
 // 패키지 저장소에 없어, MjWpfControls 가 부르는 형식과 멤버만 빌드되도록 둔다.
-// Excel 을 실행하지는 않는다: 실제 환경에서는 Office 의 interop 어셈블리를 참조한다.
+// Excel 을 실행하지 않으므로 파일을 열지 못한다 (NotSupportedException): 실제 환경에서는 Office 의 interop 어셈블리를 참조한다.
 using System.Collections;
 using System.Collections.Generic;
 using Excel = Microsoft.Office.Interop.Excel;
@@ -34,7 +34,7 @@ namespace Microsoft.Office.Interop.Excel
             object WriteResPassword = null, object IgnoreReadOnlyRecommended = null, object Origin = null, object Delimiter = null,
             object Editable = null, object Notify = null, object Converter = null, object AddToMru = null)
         {
-            return new Workbook();
+            throw new System.NotSupportedException("Microsoft Excel 이 없는 대체 어셈블리입니다.");
         }
     }
 
@@ -53,7 +53,7 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Sheets : IEnumerable
     {
-        readonly List<Worksheet> m_sheets = new List<Worksheet> { new Worksheet() };
+        readonly List<Worksheet> m_sheets = new List<Worksheet>();
         public int Count { get { return m_sheets.Count; } }
         public dynamic this[object Index] { get { return m_sheets[System.Convert.ToInt32(Index) - 1]; } }
         public IEnumerator GetEnumerator() { return m_sheets.GetEnumerator(); }
