@@ -30,7 +30,16 @@ namespace DevExpress.Xpf.Editors
 
     public class TextEdit : BaseEdit
     {
-        public string Text { get; set; } = string.Empty;
+        // 편집기의 값은 EditValue 하나이며, Text 는 그 값을 DisplayFormatString 으로 보인 글자이다.
+        public virtual string Text
+        {
+            get
+            {
+                IFormattable value = EditValue as IFormattable;
+                return value != null && !string.IsNullOrEmpty(DisplayFormatString) ? value.ToString(DisplayFormatString, null) : Convert.ToString(EditValue);
+            }
+            set { EditValue = value; }
+        }
         public string Mask { get; set; }
         public int SelectionLength { get; set; }
         public int CaretIndex { get; set; }
@@ -43,7 +52,17 @@ namespace DevExpress.Xpf.Editors
 
     public class DateEdit : ButtonEdit
     {
-        public DateTime DateTime { get; set; }
+        public DateTime DateTime
+        {
+            get { return EditValue == null ? DateTime.MinValue : Convert.ToDateTime(EditValue); }
+            set { EditValue = value; }
+        }
+
+        public override string Text
+        {
+            get { return base.Text; }
+            set { EditValue = string.IsNullOrEmpty(value) ? null : (object)DateTime.Parse(value); }
+        }
     }
 }
 
