@@ -77,6 +77,16 @@ namespace ALLALOR.Tests
         }
 
         [Fact]
+        public void GetFilterSQL_LaterFieldsTakeNullsOnlyForAnEmptyEqualSearch()
+        {
+            // DatabaseUI 는 MessageBox 를 부르므로 테스트 전용 PresentationFramework 가 있어야 읽힌다.
+            Assert.Equal("(name LIKE '%kim%' OR tel LIKE '%kim%')",
+                DatabaseUI.GetFilterSQL(Database.DbTypes.MySQL, "name,tel", "kim"));
+            Assert.Equal("(name = '' OR name IS NULL OR tel = '' OR tel IS NULL)",
+                DatabaseUI.GetFilterSQL(Database.DbTypes.MySQL, "name,tel", "", "="));
+        }
+
+        [Fact]
         public void InitLogWriter_WritesMessagesByLogType()
         {
             // 새 Database 는 DB User 가 없으므로 로그 파일 이름은 SqlLog_날짜.log 이다.

@@ -1,0 +1,142 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Text;
+using Xunit;
+using ZalneVia.DB;
+
+namespace ALLALOR.Tests
+{
+    // build.sh 가 띄운 테스트용 MariaDB 의 테스트. 접속 수를 세는 테스트가 있어 다른 테스트와 겹치지 않게 차례로 실행한다.
+    [CollectionDefinition("MariaDB", DisableParallelization = true)]
+    public class MariaDbCollection
+    {
+    }
+
+    [Collection("MariaDB")]
+    public class MariaDbTests : IDisposable
+    {
+        // 접속 정보는 build.sh 가 환경변수로 넘긴다.
+        internal static string GetSetting(string _name)
+        {
+            string value = Environment.GetEnvironmentVariable("ALLALOR_TEST_DB_" + _name);
+            if (string.IsNullOrEmpty(value))
+                throw new InvalidOperationException("ALLALOR_TEST_DB_" + _name + " 가 없습니다. 테스트는 build.sh 로 실행하십시오.");
+            return value;
+        }
+
+        // App.OpenDatabase 와 같은 방법으로 연다.
+        internal static DbMySQL OpenTestDb(string _password = null)
+        {
+            DbMySQL db = new DbMySQL();
+            if (!db.OpenDB(GetSetting("HOST"), GetSetting("NAME"), GetSetting("USER"), _password ?? GetSetting("PASSWORD"),
+                           false, string.Empty, false, GetSetting("PORT")))
+                return null;
+            return db;
+        }
+
+        readonly DbMySQL m_db = OpenTestDb();
+
+        public void Dispose()
+        {
+            m_db.CloseDB(true);
+        }
+
+        [Fact]
+        public void OpenDB_OpensWithAppSettingsAndFailsOnWrongPassword()
+        {
+            Assert.True(m_db.IsOpenedDB);
+            Assert.Equal(GetSetting("USER"), m_db.DbUser);
+            Assert.Null(OpenTestDb("wrong-password"));
+        }
+
+        [Fact]
+        public void ExecuteNonQuery_WithParametersAndRolledBackTransaction()
+        {
+            Assert.Equal(1, m_db.ExecuteNonQuery("INSERT INTO customers (code) VALUES (@code)",
+                new[] { m_db.CreateDbParameter("@code", 901) }));
+            try
+            {
+                var tx = m_db.BeginTransaction();
+                Assert.Equal(1, m_db.ExecuteNonQuery("DELETE FROM customers WHERE code = 901", tx));
+                tx.Rollback();
+                Assert.Equal("1", m_db.ExecuteScalar("SELECT COUNT(*) FROM customers WHERE code = 901"));
+            }
+            finally
+            {
+                m_db.ExecuteNonQuery("DELETE FROM customers WHERE code = 901");
+            }
+        }
+
+        [Fact]
+        public void GetDataTable_MainWindowListWithSearchCondition()
+        {
+            m_db.ExecuteNonQuery("INSERT INTO customers (code) VALUES (902)");
+            m_db.ExecuteNonQuery("INSERT IGNORE INTO offices (code) VALUES (1)");
+            m_db.ExecuteNonQuery("INSERT IGNORE INTO employees (code) VALUES (0)");
+            m_db.ExecuteNonQuery("INSERT INTO aslist_m (dealdate, plandate, ccode, remarks, data_created) VALUES"
+                               + " ('2018-10-17', '2018-10-20', 902, '액정 수리', NOW()), ('2018-10-18', '2018-10-21', 902, '배터리 교체', NOW())");
+            try
+            {
+                // 검색 상자(SearchManageBox.GetSQL)가 [비고]를 '*s*' 방식으로 찾을 때 만드는 조건
+                string sql = "SELECT midx, dealdate, plandate, ccode, charge_code, remarks FROM aslist_m WHERE "
+                           + "remarks LIKE '%수리%'" + " ORDER BY midx DESC";
+                DataTable table = m_db.GetDataTable(sql);
+
+                Assert.Equal(1, table.Rows.Count);
+                Assert.Equal("액정 수리", table.Rows[0]["remarks"]);
+                Assert.Equal(new DateTime(2018, 10, 17), table.Rows[0]["dealdate"]);
+                Assert.Equal(0, table.Rows[0]["charge_code"]);
+            }
+            finally
+            {
+                m_db.ExecuteNonQuery("DELETE FROM aslist_m WHERE ccode = 902");
+                m_db.ExecuteNonQuery("DELETE FROM customers WHERE code = 902");
+            }
+        }
+
+        [Fact]
+        public void SchemaHelpers_FindAndAddColumnsAndCountConnections()
+        {
+            Assert.True(m_db.IsExistTable("aslist_m"));
+            Assert.False(m_db.IsExistTable("approval_x"));
+            Assert.True(m_db.IsExistColumn("aslist_m", "remarks"));
+            Assert.False(m_db.IsExistColumn("employees", "test_memo"));
+
+            try
+            {
+                Assert.True(m_db.AddColumn(true, "employees", "test_memo", "VARCHAR(20)", false, "''", "메모"));
+                Assert.True(m_db.IsExistColumn("employees", "test_memo"));
+                Assert.True(m_db.AddColumn(true, "employees", "test_memo", "VARCHAR(20)", false, "''", "메모"));
+                Assert.Equal("메모", m_db.ExecuteScalar("SELECT COLUMN_COMMENT FROM information_schema.COLUMNS"
+                    + " WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = 'employees' AND COLUMN_NAME = 'test_memo'"));
+            }
+            finally
+            {
+                m_db.ExecuteNonQuery("ALTER TABLE employees DROP COLUMN IF EXISTS test_memo");
+            }
+
+            Assert.Equal(1, m_db.GetConnectUsersCount(180));
+            DbMySQL other = OpenTestDb();
+            Assert.Equal(2, m_db.GetConnectUsersCount(180));
+            other.CloseDB(true);
+        }
+
+        [Fact]
+        public void InitLogWriter_WritesModifyingSqlToTheUsersLogFile()
+        {
+            string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBS", "SqlLog",
+                string.Format("SqlLog_{0}_{1:yyyyMMdd}.log", GetSetting("USER"), DateTime.Now));
+            File.Delete(path);
+
+            m_db.InitLogWriter(SqlLogWriteType.ModifiedSql, 0, false);
+            m_db.GetDataTable("SELECT code FROM db_version");
+            m_db.ExecuteNonQuery("UPDATE db_version SET ver = ver WHERE code = 'main'");
+
+            string[] lines = File.ReadAllLines(path, Encoding.UTF8);
+            Assert.Single(lines);
+            Assert.EndsWith("UPDATE db_version SET ver = ver WHERE code = 'main' => 1", lines[0]);
+            File.Delete(path);
+        }
+    }
+}
