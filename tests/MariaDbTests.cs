@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Text;
+using BelroRo;
 using Xunit;
 using ZalneVia.DB;
 
@@ -11,6 +12,16 @@ namespace ALLALOR.Tests
     [CollectionDefinition("MariaDB", DisableParallelization = true)]
     public class MariaDbCollection
     {
+    }
+
+    // 첫 키는 숫자, 둘째 키는 문자인 3단 키 테이블 (GetNewDtlSeq_Key3 의 WHERE 를 시험)
+    internal class SubDetailTable : TableBase
+    {
+        public SubDetailTable(Database _db) : base(_db, "test_sub", "midx", true, "code", false, "subseq", true)
+        {
+        }
+
+        public int NewSubSeq(DataRow _row) { return GetNewDtlSeq_Key3(_row); }
     }
 
     [Collection("MariaDB")]
@@ -137,6 +148,16 @@ namespace ALLALOR.Tests
             Assert.Single(lines);
             Assert.EndsWith("UPDATE db_version SET ver = ver WHERE code = 'main' => 1", lines[0]);
             File.Delete(path);
+        }
+
+        [Fact]
+        public void GetNewDtlSeq_Key3_QuotesTheTextSecondKey()
+        {
+            m_db.ExecuteNonQuery("CREATE TEMPORARY TABLE test_sub (midx INT, code VARCHAR(10), subseq INT)");
+            m_db.ExecuteNonQuery("INSERT INTO test_sub VALUES (1, 'A', 1), (1, 'A', 2), (1, 'B', 5)");
+            DataTable tbl = m_db.GetDataTable("SELECT midx, code, subseq FROM test_sub WHERE 1 <> 1");
+
+            Assert.Equal(3, new SubDetailTable(m_db).NewSubSeq(tbl.Rows.Add(1, "A", 0)));
         }
     }
 }
