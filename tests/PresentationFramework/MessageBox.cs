@@ -6,11 +6,11 @@ using System;
 
 namespace System.Windows
 {
-    public enum MessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
+    public enum MessageBoxButton { OK = 0, YesNo = 4 }
 
-    public enum MessageBoxImage { None = 0, Error = 16, Question = 32, Warning = 48, Information = 64 }
+    public enum MessageBoxImage { None = 0, Question = 32 }
 
-    public enum MessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
+    public enum MessageBoxResult { OK = 1, Yes = 6, No = 7 }
 
     public static class MessageBox
     {
