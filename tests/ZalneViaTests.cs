@@ -75,9 +75,23 @@ namespace ALLALOR.Tests
         [InlineData("1234567", "123-4567")]
         [InlineData("12345", "12345")]
         [InlineData("ab-1234", "ab-1234")]
+        [InlineData("021234", "02-1234")]
+        [InlineData("02-123", "0-2123")]
         public void DataVerify_FormatTelNumb(string _input, string _expected)
         {
             Assert.Equal(_expected, DataVerify.FormatTelNumb(_input));
+        }
+
+        [Fact]
+        public void DataVerify_SaUpAndJuMinNumb_ChecksumAndNonDigits()
+        {
+            Assert.True(DataVerify.IsValidSaUpNumb("220-81-62517", true));
+            Assert.False(DataVerify.IsValidSaUpNumb("220-81-62518", true));
+            Assert.False(DataVerify.IsValidSaUpNumb("220,816251", true));
+
+            Assert.True(DataVerify.IsValidJuMinNumb("800101-1234560", false));
+            Assert.False(DataVerify.IsValidJuMinNumb("800101-1234561", false));
+            Assert.False(DataVerify.IsValidJuMinNumb("80010.1234560", false));
         }
 
         [Fact]

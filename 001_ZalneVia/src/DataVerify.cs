@@ -100,7 +100,7 @@ namespace ZalneVia
             }
 
             // == 구분 설정 ==
-            if (retNum.StartsWith("02"))
+            if (retNum.StartsWith("02") && retNum.Length > 6)
             { pos = 2; }
             else if (retNum.StartsWith("0") && retNum.Length >= 9)
             { pos = 3; }
@@ -195,7 +195,7 @@ namespace ZalneVia
             }
 
 
-            if (!IsNumeric(jumin_tmp))
+            if (!long.TryParse(jumin_tmp, System.Globalization.NumberStyles.None, System.Globalization.NumberFormatInfo.InvariantInfo, out _))
             {
                 if (_bMsg)
                 {
@@ -299,7 +299,7 @@ namespace ZalneVia
             }
 
 
-            if (!IsNumeric(num))
+            if (!long.TryParse(num, System.Globalization.NumberStyles.None, System.Globalization.NumberFormatInfo.InvariantInfo, out _))
             {
                 if (!_isSilent)
                 {

@@ -29,5 +29,10 @@ namespace System.Windows
             Console.WriteLine("[MessageBox] {0}: {1}", caption, messageBoxText);
             return button == MessageBoxButton.YesNo ? MessageBoxResult.Yes : MessageBoxResult.OK;
         }
+
+        public static MessageBoxResult Show(string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon, MessageBoxResult defaultResult)
+        {
+            return Show(messageBoxText, caption, button, icon);
+        }
     }
 }
