@@ -24,6 +24,18 @@ namespace ALLALOR.Tests
         public int NewSubSeq(DataRow _row) { return GetNewDtlSeq_Key3(_row); }
     }
 
+    // 마스터 키가 문자인 2단 키 테이블 (code, seq)
+    internal class TextKeyTable : TableBase
+    {
+        public TextKeyTable(Database _db) : base(_db, "test_code", "code", false, "seq", true)
+        {
+        }
+
+        public bool Uniq(DataRow _row) { return IsValidCaseUniq("이름", "name", _row, false, false, SaveMode.EDIT); }
+        public int NewCode(DataRow _row) { return GetNewCode(_row, 999999999); }
+        public bool MidRow(int _insertSeq, DataRow _row) { return InsertMidRow(_insertSeq, _row); }
+    }
+
     [Collection("MariaDB")]
     public class MariaDbTests : IDisposable
     {
@@ -158,6 +170,29 @@ namespace ALLALOR.Tests
             DataTable tbl = m_db.GetDataTable("SELECT midx, code, subseq FROM test_sub WHERE 1 <> 1");
 
             Assert.Equal(3, new SubDetailTable(m_db).NewSubSeq(tbl.Rows.Add(1, "A", 0)));
+        }
+
+        [Fact]
+        public void TableBase_TextMasterKey_UniqCheckMidRowAndCode()
+        {
+            m_db.ExecuteNonQuery("CREATE TEMPORARY TABLE test_code (code VARCHAR(10), seq INT, name VARCHAR(20), data_updated DATETIME)");
+            m_db.ExecuteNonQuery("INSERT INTO test_code (code, seq, name) VALUES ('A01', 1, '홍길동'), ('A02', 1, '김철수'), ('A02', 2, '이영희')");
+            TextKeyTable table = new TextKeyTable(m_db);
+            DataTable tbl = m_db.GetDataTable("SELECT code, seq, name FROM test_code WHERE code = 'A02' ORDER BY seq");
+
+            // 수정: 다른 코드에 이미 있는 이름
+            tbl.Rows[0]["name"] = "홍길동";
+            Assert.False(table.Uniq(tbl.Rows[0]));
+            Assert.Equal(TableBase.InvalidErrorType.NOT_UNIQ, table.LastInvalidErrCode);
+            tbl.Rows[0]["name"] = "박영수";
+            Assert.True(table.Uniq(tbl.Rows[0]));
+
+            // 중간 삽입: 같은 코드의 2번 이후 순번을 하나씩 민다.
+            Assert.True(table.MidRow(2, tbl.Rows[0]));
+            Assert.Equal("3", m_db.ExecuteScalar("SELECT seq FROM test_code WHERE name = '이영희'"));
+            Assert.Equal(3, tbl.Rows[1]["seq"]);
+
+            Assert.Equal(123, table.NewCode(tbl.Rows.Add("000000123", 0)));
         }
     }
 }

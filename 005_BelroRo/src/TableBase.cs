@@ -806,7 +806,7 @@ namespace BelroRo
             string sWhere = string.Empty;
             if (_saveMode == SaveMode.EDIT)
             {
-                sWhere = string.Format("{0} <> {1}", _keyfield, _dtRow[KeyField]);
+                sWhere = string.Format("{0} <> {1}", _keyfield, this.IsNumericKey ? _dtRow[KeyField].ToString() : string.Format("'{0}'", m_db.AddSlashes(_dtRow[KeyField].ToString())));
                 if (_sWhere != string.Empty)
                 {
                     sWhere += string.Format(" AND {0}", _sWhere);
@@ -858,7 +858,7 @@ namespace BelroRo
             catch (Exception)
             {
                 bValidDate = false;
-                this.LastInvalidErrCode = InvalidErrorType.IS_EMPTY;
+                this.LastInvalidErrCode = InvalidErrorType.FORMAT_ERROR;
                 this.LastInvalidErrMessage = string.Format(" [{0}] 형식이 잘못되었습니다.", _title);
                 this.LastInvalidErrField = _field;
             }
@@ -1079,7 +1079,7 @@ namespace BelroRo
                 Code = m_db.GetNextSeq(TableName, KeyField, _sqlWhere, _max);
                 _dtRow[KeyField] = Code;
             }
-            else { Code = (int)_dtRow[KeyField]; }
+            else { Code = Convert.ToInt32(_dtRow[KeyField]); }
             return Code;
         }
 
@@ -1244,7 +1244,7 @@ namespace BelroRo
             sql = string.Format("UPDATE {0} SET ", this.TableName);
             m_db.UpdateAppendN(sb, this.KeyField2, this.KeyField2 + "+" + _increase.ToString());
             m_db.UpdateAppendN(sb, "data_updated", "data_updated");
-            sb.AppendFormat(" WHERE {0}={1} AND {2}>={3}", this.KeyField, _insertRow[this.KeyField], this.KeyField2, _insertSeq);
+            sb.AppendFormat(" WHERE {0}={1} AND {2}>={3}", this.KeyField, this.IsNumericKey ? _insertRow[this.KeyField].ToString() : string.Format("'{0}'", m_db.AddSlashes(_insertRow[this.KeyField].ToString())), this.KeyField2, _insertSeq);
             sb.AppendFormat(" ORDER BY {0} DESC", this.KeyField2);
             sql += sb.ToString();
             if (m_db.ExecuteNonQuery(sql) <= 0)
