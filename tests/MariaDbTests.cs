@@ -110,6 +110,9 @@ namespace ALLALOR.Tests
                 Assert.Equal("액정 수리", table.Rows[0]["remarks"]);
                 Assert.Equal(new DateTime(2018, 10, 17), table.Rows[0]["dealdate"]);
                 Assert.Equal(0, table.Rows[0]["charge_code"]);
+
+                // 쿼리가 실패하면 (오류를 보인 뒤) 빈 행도 없다.
+                Assert.Null(m_db.GetNewDataRow("no_such_table"));
             }
             finally
             {

@@ -84,6 +84,20 @@ namespace ALLALOR.Tests
                 DatabaseUI.GetFilterSQL(Database.DbTypes.MySQL, "name,tel", "kim"));
             Assert.Equal("(name = '' OR name IS NULL OR tel = '' OR tel IS NULL)",
                 DatabaseUI.GetFilterSQL(Database.DbTypes.MySQL, "name,tel", "", "="));
+            Assert.Equal("(name LIKE 'O''Neil%')", DatabaseUI.GetFilterSQL(Database.DbTypes.MSSql, "name", "O'Neil", "s*"));
+        }
+
+        [Fact]
+        public void DbSqlCe_TopAfterDistinctAndExtraConnectionText()
+        {
+            DbSqlCe db = new DbSqlCe();
+
+            Assert.Equal("SELECT TOP (5) name FROM t", db.MakeSqlLimit("SELECT name FROM t", 5));
+            Assert.Equal("SELECT DISTINCT TOP (5) name FROM t", db.MakeSqlLimit("SELECT DISTINCT name FROM t", 5));
+
+            // 엔진이 없어 열리지는 않지만, 덧붙인 연결 문자열은 따로 떨어져 있어야 한다.
+            Assert.False(db.OpenDB("a.sdf", "", "", "pw", true, "Max Database Size=256", false));
+            Assert.Equal("Data Source=a.sdf;Password=pw;Max Database Size=256", db.GetDbConnection().ConnectionString);
         }
 
         [Fact]
@@ -108,11 +122,16 @@ namespace ALLALOR.Tests
             db.MsgLogWrite("[DB OPEN] PID:1");
             Assert.EndsWith("(0.000s) [DB OPEN] PID:1 => ", File.ReadAllLines(path, Encoding.UTF8)[0]);
 
-            db.InitLogWriter(SqlLogWriteType.All, 0, true);
+            db.InitLogWriter(SqlLogWriteType.All, 0, true, "site-key-1");
             db.MsgLogWrite("암호화");
             string last = File.ReadAllLines(path, Encoding.UTF8)[1];
             Assert.DoesNotContain("암호화", last);
-            Assert.EndsWith("암호화 => ", Crypto.DecryptAES128(last, DbSqlLogWriter.LOG_CRYPTO_KEY));
+            Assert.EndsWith("암호화 => ", Crypto.DecryptAES128(last, "site-key-1"));
+
+            // 암호화 키가 없으면 평문으로 남기지 않는다.
+            db.InitLogWriter(SqlLogWriteType.All, 0, true);
+            db.MsgLogWrite("키 없음");
+            Assert.Equal(2, File.ReadAllLines(path, Encoding.UTF8).Length);
             File.Delete(path);
         }
     }

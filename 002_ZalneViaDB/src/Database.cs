@@ -292,6 +292,7 @@ namespace ZalneVia.DB
                 }
             }
 
+            cmd.Dispose();
             sdr = null;
             return false;
         }
@@ -840,8 +841,16 @@ namespace ZalneVia.DB
 
             if (_fieldValue == null || _fieldValue == DBNull.Value)
                 value = null;
-            else
+            else if (_fieldValue is DateTime)
                 value = (DateTime)_fieldValue;
+            else
+            {
+                DateTime temp;
+                if (DateTime.TryParse(_fieldValue.ToString(), out temp))
+                    value = temp;
+                else
+                    value = null;
+            }
 
             if (_sb.Length == 0)
             {
@@ -959,6 +968,8 @@ namespace ZalneVia.DB
         {
             string sSQL = string.Format("SELECT * FROM {0} WHERE 1<0", _tableName);
             DataTable table = GetDataTable(sSQL);
+            if (table == null)
+                return null;
             return table.NewRow();
         }
 
@@ -1163,7 +1174,7 @@ namespace ZalneVia.DB
             if (this is DbMySQL)
                 querySql = "SELECT MAX(" + sField + ") FROM " + sTBL + " WHERE LENGTH(" + sField + ")=" + iCodeLen.ToString() + " AND " + sField + " REGEXP '^[0-9]+$'";
             else
-                querySql = "SELECT MAX(" + sField + ") FROM " + sTBL + " WHERE LEN(" + sField + ")=" + iCodeLen.ToString() + " AND ISNUMERIC(" + sField + ")";
+                querySql = "SELECT MAX(" + sField + ") FROM " + sTBL + " WHERE LEN(" + sField + ")=" + iCodeLen.ToString() + " AND ISNUMERIC(" + sField + ") <> 0";
 
             if (!sWHERE.Equals(""))
                 querySql += " AND " + sWHERE;
@@ -1541,7 +1552,7 @@ namespace ZalneVia.DB
         }
 
         // 데이터 통신 로그 파일을 만들 준비를 한다.
-        public void InitLogWriter(SqlLogWriteType _logType, Int32 _slowTimeSec, bool _isEncrypt)
+        public void InitLogWriter(SqlLogWriteType _logType, Int32 _slowTimeSec, bool _isEncrypt, string _cryptoKey = "")
         {
             // 로그파일에 DB User 를 붙이기 위한 처리
             string DbUserOrFileName = string.Empty;
@@ -1554,7 +1565,7 @@ namespace ZalneVia.DB
                 DbUserOrFileName = System.IO.Path.GetFileNameWithoutExtension(this.DbHost);
             }
 
-            this.m_logWriter.Init(_logType, _slowTimeSec, _isEncrypt, DbUserOrFileName);
+            this.m_logWriter.Init(_logType, _slowTimeSec, _isEncrypt, DbUserOrFileName, _cryptoKey);
         }
 
         public abstract bool CheckOpenDB(string _host, string _db, string _id, string _passwd);

@@ -22,7 +22,7 @@ namespace ZalneVia.DB
             }
         }
 
-        public static void BindFindKeyCombo(ComboBox cmb1, List<string> vdp1, int defidx)
+        public static void BindFindKeyCombo(ComboBox cmb1, List<KeyValuePair<string, string>> vdp1, int defidx)
         {
             cmb1.DisplayMemberPath = "Value";
             cmb1.SelectedValuePath = "Key";
@@ -225,7 +225,7 @@ namespace ZalneVia.DB
                 case Database.DbTypes.SQLite:
                 case Database.DbTypes.MSSql:
                 case Database.DbTypes.Oracle:
-                    db = null;
+                    db = new DbSqlCe();     // ' 를 '' 로 바꾸는 방식은 같다.
                     break;
                 case Database.DbTypes.MDB:
                     db = new DbMDB();

@@ -79,7 +79,7 @@ namespace ZalneVia.DB
             this.DbName = _db;
             this.DbUser = _id;
 
-            return base.OpenDB(connStrBuilder.ConnectionString + _additionConnString, _isSilent, _isReadOnly);
+            return base.OpenDB(connStrBuilder.ConnectionString + (string.IsNullOrEmpty(_additionConnString) ? string.Empty : ";" + _additionConnString.TrimStart(';')), _isSilent, _isReadOnly);
         }
 
         // .mdb 파일에는 포트가 없다.
@@ -96,6 +96,7 @@ namespace ZalneVia.DB
         {
             var ipo = _sql.IndexOf("SELECT", StringComparison.InvariantCultureIgnoreCase);
             if (ipo == -1) return _sql;
+            ipo += System.Text.RegularExpressions.Regex.Match(_sql.Substring(ipo), @"^SELECT(\s+DISTINCT(ROW)?\b)?", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Length - 6;   // TOP 은 DISTINCT 뒤에 온다.
             return _sql.Insert(ipo + 6, " TOP " + _limit.ToString());
         }
 
@@ -153,7 +154,7 @@ namespace ZalneVia.DB
                     _oleDbType = OleDbType.DBTime;
                     break;
                 case CommonDbType.DateTime:
-                    _oleDbType = OleDbType.DBDate;
+                    _oleDbType = OleDbType.Date;
                     break;
                 case CommonDbType.Binary:
                     _oleDbType = OleDbType.Binary;
@@ -430,12 +431,16 @@ namespace ZalneVia.DB
                 // 텍스트 내의 모든 ,를 & 로 바꾸어 준다.
                 bool isInString = false;
                 int offset = 0;
+                int depth = 0;      // 안쪽 함수 괄호의 깊이: 그 안의 , 는 바꾸지 않는다.
                 for (int i = index; i < endIndex + offset; i++) {
                     if (result[i] == '\'') {
                         isInString = !isInString;
                     }
                     else if (isInString == false) {
-                        if (result[i] == ',') {
+                        if (result[i] == '(' || result[i] == ')') {
+                            depth += (result[i] == '(') ? 1 : -1;
+                        }
+                        else if (result[i] == ',' && depth == 0) {
                             result = result.Insert(i, " & ");
                             result = result.Remove(i + 3, 1);
                             offset += 2;

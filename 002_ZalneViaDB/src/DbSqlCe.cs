@@ -62,7 +62,7 @@ namespace ZalneVia.DB
             this.DbName = _db;
             this.DbUser = _id;
 
-            return base.OpenDB(GetConnectionString(_host, _passwd, _isReadOnly) + _additionConnString, _isSilent, _isReadOnly);
+            return base.OpenDB(GetConnectionString(_host, _passwd, _isReadOnly) + (string.IsNullOrEmpty(_additionConnString) ? string.Empty : ";" + _additionConnString.TrimStart(';')), _isSilent, _isReadOnly);
         }
 
         // .sdf 파일에는 포트가 없다.
@@ -79,6 +79,7 @@ namespace ZalneVia.DB
         {
             var ipo = _sql.IndexOf("SELECT", StringComparison.InvariantCultureIgnoreCase);
             if (ipo == -1) return _sql;
+            ipo += System.Text.RegularExpressions.Regex.Match(_sql.Substring(ipo), @"^SELECT(\s+DISTINCT\b)?", System.Text.RegularExpressions.RegexOptions.IgnoreCase).Length - 6;   // TOP 은 DISTINCT 뒤에 온다.
             return _sql.Insert(ipo + 6, " TOP (" + _limit.ToString() + ")");
         }
 

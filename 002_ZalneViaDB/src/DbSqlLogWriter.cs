@@ -21,20 +21,20 @@ namespace ZalneVia.DB
     /// </summary>
     public class DbSqlLogWriter
     {
-        // 암호화된 로그를 복호화할 때 쓰는 키
-        public const string LOG_CRYPTO_KEY = "ZalneVia.SqlLog";
-
         SqlLogWriteType m_logType = SqlLogWriteType.None;
         Int32 m_slowTimeSec;
         bool m_isEncrypt;
+        string m_cryptoKey;     // 로그 암호화 키 (설정에서 받는다)
         string m_fileNamePrefix = string.Empty;
         readonly object m_lock = new object();
 
-        public void Init(SqlLogWriteType _logType, Int32 _slowTimeSec, bool _isEncrypt, string _dbUserOrFileName)
+        public void Init(SqlLogWriteType _logType, Int32 _slowTimeSec, bool _isEncrypt, string _dbUserOrFileName, string _cryptoKey)
         {
-            m_logType = _logType;
+            // 암호화하라는데 키가 없으면, 평문을 남기지 않도록 기록하지 않는다.
+            m_logType = (_isEncrypt && string.IsNullOrEmpty(_cryptoKey)) ? SqlLogWriteType.None : _logType;
             m_slowTimeSec = _slowTimeSec;
             m_isEncrypt = _isEncrypt;
+            m_cryptoKey = _cryptoKey;
             m_fileNamePrefix = string.IsNullOrEmpty(_dbUserOrFileName) ? "SqlLog" : "SqlLog_" + _dbUserOrFileName;
         }
 
@@ -57,7 +57,7 @@ namespace ZalneVia.DB
                 now, _elapsed.TotalSeconds, _sql.Replace("\r", " ").Replace("\n", " "), _result);
 
             if (m_isEncrypt)
-                line = Crypto.EncryptAES128(line, LOG_CRYPTO_KEY);
+                line = Crypto.EncryptAES128(line, m_cryptoKey);
 
             string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DBS", "SqlLog");
             string filePath = Path.Combine(dir, string.Format("{0}_{1:yyyyMMdd}.log", m_fileNamePrefix, now));

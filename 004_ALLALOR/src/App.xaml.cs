@@ -75,7 +75,7 @@ namespace ALLALOR
             if (!Enum.TryParse(GetSetting("SqlLogType", "None"), true, out logType))
                 logType = SqlLogWriteType.None;
 
-            GVar.Db.InitLogWriter(logType, Int32.Parse(GetSetting("SqlLogSlowSec", "3")), Boolean.Parse(GetSetting("SqlLogEncrypt", "false")));
+            GVar.Db.InitLogWriter(logType, Int32.Parse(GetSetting("SqlLogSlowSec", "3")), Boolean.Parse(GetSetting("SqlLogEncrypt", "false")), GetSetting("SqlLogCryptoKey", string.Empty));
 
             // 60초마다 확인해서, 60초 넘게 쿼리가 없으면 Ping 으로 연결을 유지한다.
             GVar.Db.StartAutoDbPing(TimeSpan.FromSeconds(60), TimeSpan.Zero);
