@@ -3,6 +3,7 @@ namespace MjWpfControls
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
+    using System.Linq;
     using System.Drawing;
     using System.Windows;
     using System.Windows.Controls;
@@ -170,12 +171,16 @@ namespace MjWpfControls
             destinationDocument.CreateNewDocument();
             //
             // Merge source workbooks into a destination document.
+            try
+            {
             foreach (string sourceXlsxFileName in sourceXlsxFileNames)
             {
                 #region #CopyingWorksheets
                 // Create a workbook.
                 // All worksheets of this workbook will be merged into a destination document.
                 Workbook sourceDocument = new Workbook();
+                try
+                {
                 // Load a source document.
                 sourceDocument.LoadDocument(sourceXlsxFileName);
                 // Iterate through the worksheets and copy them into the destination workbook.
@@ -183,10 +188,16 @@ namespace MjWpfControls
                 {
                     Worksheet newWorksheet = destinationDocument.Worksheets.Add();
                     newWorksheet.CopyFrom(sheet);
-                    newWorksheet.Name = sheet.Name;
+                    // 같은 이름의 시트가 이미 있으면 새 시트에 자동으로 붙은 이름을 그대로 둔다.
+                    if (!destinationDocument.Worksheets.Any(ws => ws != newWorksheet && string.Equals(ws.Name, sheet.Name, StringComparison.OrdinalIgnoreCase)))
+                        newWorksheet.Name = sheet.Name;
                 }
                 #endregion #CopyingWorksheets
+                }
+                finally
+                {
                 sourceDocument.Dispose();
+                }
             }
             //
             // Remove the default worksheet that is created automatically when a new workbook is created/
@@ -194,8 +205,12 @@ namespace MjWpfControls
             //
             // Save changes to the disk.
             destinationDocument.SaveDocument(destXlsxFileName);
+            }
+            finally
+            {
             //
             destinationDocument.Dispose();
+            }
             //
 
             try { Process.Start("excel.exe", destXlsxFileName); }
@@ -216,22 +231,32 @@ namespace MjWpfControls
             // Microsoft Excel 실행
             aExcel = new Application();
 
+            try
+            {
             wbs = aExcel.Workbooks.Open(
                 _path,
                 System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing,
                 System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing);
 
             #endregion Microsoft의 Excel 호출
+            int sheetNo = 0;
             foreach (Microsoft.Office.Interop.Excel.Worksheet ws in wbs.Worksheets)
             {
-                ws.Name = _sheetName;
+                // 시트 이름은 겹칠 수 없으므로 두 번째 시트부터 번호를 붙인다.
+                ws.Name = (++sheetNo == 1) ? _sheetName : _sheetName + sheetNo.ToString();
             }
 
             wbs.Close(true);
+            }
+            finally
+            {
+            // 중간에 오류가 나도 보이지 않는 엑셀이 파일을 잡은 채 남지 않게 (저장을 묻지 않고) 끝낸다.
+            aExcel.DisplayAlerts = false;
             aExcel.Quit();
 
             releaseObject(wbs);
             releaseObject(aExcel);
+            }
         }
         #endregion
         #region 총계 합계 사용자 정의 , 논칼럼 , 셀병합

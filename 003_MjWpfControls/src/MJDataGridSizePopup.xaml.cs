@@ -24,7 +24,7 @@ namespace MjWpfControls
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
 
-            if (txtSize.Text.ToString().Equals(string.Empty))
+            if (!Double.TryParse(txtSize.Text.ToString(), out _))
             {
                 MessageBox.Show(Properties.Resources.Str027);
                 return;

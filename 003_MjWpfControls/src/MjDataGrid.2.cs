@@ -140,6 +140,7 @@ namespace MjWpfControls
              if (e.Item.Name == "custItem_AlternateRowBackgroundck") //교대 행 페인트
              {
                  MJDataGridAlternateRowBackgroundPopup frmColor = new MJDataGridAlternateRowBackgroundPopup(Properties.Settings1.Default.AlternateRowBackground);
+                 frmColor.Close();   // 이 메뉴는 색 창을 띄우지 않으므로, 만든 창을 닫아 프로그램 창 목록에 남기지 않는다.
                  TableView view = View as TableView;
 
                  if (MessageBox.Show(Properties.Resources.Str112, Properties.Resources.Str050, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
@@ -153,10 +154,12 @@ namespace MjWpfControls
 
                  Properties.Settings1.Default.AlternateRowBackgroundck = true;
 
-                 if (((SolidColorBrush)view.AlternateRowBackground).Color != (Color)ColorConverter.ConvertFromString("#FFE1F6FD"))
+                 // 끌 때 흰색으로 저장했으면 기본색으로, 아니면 저장된 색으로 칠한다.
+                 if (Properties.Settings1.Default.AlternateRowBackground == Colors.White)
                  {
                      Properties.Settings1.Default.AlternateRowBackground = (Color)ColorConverter.ConvertFromString("#FFE1F6FD"); 
                  }
+                 view.AlternateRowBackground = new SolidColorBrush(Properties.Settings1.Default.AlternateRowBackground);
 
                  Properties.Settings1.Default.Save();
                  
@@ -461,6 +464,7 @@ namespace MjWpfControls
 
              if (m_defaultLayoutStream == null)
                 m_defaultLayoutStream = new MemoryStream();
+             m_defaultLayoutStream.SetLength(0);     // 다시 부를 때는 앞의 레이아웃을 바꾸어 쓴다.
              this.SaveLayoutToStream(m_defaultLayoutStream);
 
              if (_eStyle == MjDataGridStyle.ReportStyle || _eStyle == MjDataGridStyle.SingleSelectStyle)
@@ -678,6 +682,8 @@ namespace MjWpfControls
 
              isCellValueChangedNotEvent = true;
 
+             try
+             {
              MaskP2TypeDivision_100(listGC, true);//Division type 출력시 100으로 변경
 
 
@@ -731,10 +737,14 @@ namespace MjWpfControls
              SetScaleFactor(rep, m_cfgGrid);//ScalFactor를 한페이지에 모두 걸리게 설정
 
              rep.ExportToHtml(_filePath);
-
+             }
+             finally
+             {
+             // 보고서 생성이나 내보내기에 실패해도 셀 값과 셀 변경 이벤트를 되돌린다.
              MaskP2TypeDivision_100(listGC, false);
 
              isCellValueChangedNotEvent = false;
+             }
          }
          #endregion
     }

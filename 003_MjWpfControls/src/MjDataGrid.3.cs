@@ -20,6 +20,9 @@ namespace MjWpfControls
     {
         private void MaskP2TypeDivision_100(List<GridColumn> _list_per, bool _bDivision = true)
         {
+            // 목록 순번으로 바꾸므로, 필터나 그룹과 상관없이 목록의 모든 행을 돈다.
+            DataTable listTable = this.ItemsSource as DataTable;
+            int listRowCount = (listTable == null) ? this.VisibleRowCount : listTable.DefaultView.Count;
             if (_bDivision)
             {
                 foreach (GridColumn gridcol in this.Columns)
@@ -30,7 +33,7 @@ namespace MjWpfControls
                         if (textedit != null && textedit.Mask.ToString() == "P2")
                         {
                             _list_per.Add(gridcol);
-                            for (int i = 0; i < this.VisibleRowCount; i++)
+                            for (int i = 0; i < listRowCount; i++)
                             {
                                 if (this.GetCellValueByListIndex(i, gridcol) != null)
                                 {
@@ -56,7 +59,7 @@ namespace MjWpfControls
                 {
                     for (int i = 0; i < _list_per.Count; i++)
                     {
-                        for (int j = 0; j < this.VisibleRowCount; j++)
+                        for (int j = 0; j < listRowCount; j++)
                         {
                             if (this.GetCellValueByListIndex(j, _list_per[i]) != null)
                             {
@@ -231,7 +234,7 @@ namespace MjWpfControls
 
                 _xtraReport[i].CreateDocument(false);
 
-                if (cont[i].iPrintNum == 1)
+                if (cont[i].sPrinterName != "" && cont[i].iPrintNum == 1)
                 {
                     MjDataReportHelper rep1 = new MjDataReportHelper();
                     DataTable dataTable1 = SetColumnsDisplayText(grid[i]);
@@ -247,7 +250,7 @@ namespace MjWpfControls
                     }
                     iReportCnt1++;
                 }
-                if (cont[i].iPrintNum == 2)
+                if (cont[i].sPrinterName != "" && cont[i].iPrintNum == 2)
                 {
                     MjDataReportHelper rep1 = new MjDataReportHelper();
                     DataTable dataTable1 = SetColumnsDisplayText(grid[i]);

@@ -45,6 +45,9 @@ namespace MjWpfControls
             
 
 
+            if (_table.Rows.Count == 0)
+                return;
+
             int rowcnt = _table.Rows.Count;
             String formerkind = _table.Rows[0][_indiCatorColumnName].ToString();
             int i = 0;
@@ -107,6 +110,7 @@ namespace MjWpfControls
                     {
                         countmadebefore = 0;
                         formerkind = _table.Rows[i][_indiCatorColumnName].ToString();                        
+                        i--;    // 이 행은 다음 소계의 첫 행이므로 다시 읽어 합계에 넣는다.
                         continue;
                     }
                     else
@@ -175,7 +179,11 @@ namespace MjWpfControls
                 }
                 else
                 {
-                    if (_passCalcColumnName != "" && _table.Columns.Contains(_passCalcColumnName) && _table.Rows[i][_passCalcColumnName] != _passCalcValue)
+                    // 첫 행의 구분값이 비어 있었으면, 값이 있는 첫 행의 값으로 구분한다.
+                    if (formerkind == string.Empty)
+                        formerkind = _table.Rows[i][_indiCatorColumnName].ToString();
+
+                    if (_passCalcColumnName != "" && _table.Columns.Contains(_passCalcColumnName) && _table.Rows[i][_passCalcColumnName].ToString() != Convert.ToString(_passCalcValue))
                     {
                         continue;
                     }
@@ -424,6 +432,9 @@ namespace MjWpfControls
             }
 
 
+            if (_table.Rows.Count == 0)
+                return;
+
             int rowcnt = _table.Rows.Count;
 
             string[] formerkind = new string[_indiCatorColumnName.Length];
@@ -588,7 +599,7 @@ namespace MjWpfControls
                 }
                 else
                 {
-                    if (_passCalcColumnName != "" && _table.Columns.Contains(_passCalcColumnName) && _table.Rows[i][_passCalcColumnName] != _passCalcValue)
+                    if (_passCalcColumnName != "" && _table.Columns.Contains(_passCalcColumnName) && _table.Rows[i][_passCalcColumnName].ToString() != Convert.ToString(_passCalcValue))
                     {
                         continue;
                     }

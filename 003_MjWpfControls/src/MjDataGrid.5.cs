@@ -126,6 +126,28 @@ namespace MjWpfControls
                                     DataRowView curRow = e.Row as DataRowView;
                                     if (e.RowHandle == m_this.VisibleRowCount - 2)
                                     {
+                                        // 앞 행과 상품이 다르면, 앞 상품의 박스·볼 수를 먼저 (앞 상품의 입수로) 계산한다.
+                                        if (e.RowHandle > 0 && m_iPcode != GMod.ConvertToInt(curRow.Row["pcode"]))
+                                        {
+                                            if (m_dBoxPackQty != 0)
+                                                m_dBoxQty = Math.Truncate(m_dPieceQty / m_dBoxPackQty);
+
+                                            if (m_dBowlPackQty != 0)
+                                                m_dBowlQty = Math.Truncate((m_dPieceQty - (m_dBoxQty * m_dBoxPackQty)) / m_dBowlPackQty);
+
+                                            m_dPieceQty = m_dPieceQty - (m_dBoxQty * m_dBoxPackQty) - (m_dBowlQty * m_dBowlPackQty);
+
+                                            m_dTotalBoxQty += m_dBoxQty;
+                                            m_dTotalBowlQty += m_dBowlQty;
+
+                                            if (m_dBoxPackQty != 0 || m_dBowlPackQty != 0)
+                                                m_dTotalPieceQty += m_dPieceQty;
+
+                                            m_dBoxQty = 0;
+                                            m_dBowlQty = 0;
+                                            m_dPieceQty = 0;
+                                        }
+
                                         m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
 
                                         m_dBoxPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[0]]);
@@ -248,6 +270,28 @@ namespace MjWpfControls
                                 DataRowView curRow = e.Row as DataRowView;
                                 if (e.RowHandle == m_this.VisibleRowCount - 1)
                                 {
+                                    // 앞 행과 상품이 다르면, 앞 상품의 박스·볼 수를 먼저 (앞 상품의 입수로) 계산한다.
+                                    if (e.RowHandle > 0 && m_iPcode != GMod.ConvertToInt(curRow.Row["pcode"]))
+                                    {
+                                        if (m_dBoxPackQty != 0)
+                                            m_dBoxQty = Math.Truncate(m_dPieceQty / m_dBoxPackQty);
+
+                                        if (m_dBowlPackQty != 0)
+                                            m_dBowlQty = Math.Truncate((m_dPieceQty - (m_dBoxQty * m_dBoxPackQty)) / m_dBowlPackQty);
+
+                                        m_dPieceQty = m_dPieceQty - (m_dBoxQty * m_dBoxPackQty) - (m_dBowlQty * m_dBowlPackQty);
+
+                                        m_dTotalBoxQty += m_dBoxQty;
+                                        m_dTotalBowlQty += m_dBowlQty;
+
+                                        if (m_dBoxPackQty != 0 || m_dBowlPackQty != 0)
+                                            m_dTotalPieceQty += m_dPieceQty;
+
+                                        m_dBoxQty = 0;
+                                        m_dBowlQty = 0;
+                                        m_dPieceQty = 0;
+                                    }
+
                                     m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
 
                                     m_dBoxPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[0]]);
@@ -430,6 +474,7 @@ namespace MjWpfControls
             Style style = new Style();
             style.TargetType = typeof(RowControl);
             GridRowThemeKeyExtension key = new GridRowThemeKeyExtension() { ResourceKey = GridRowThemeKeys.RowStyle };
+            style.BasedOn = this.TryFindResource(key) as Style;     // 테마의 행 스타일을 바탕으로 한다.
             return style;    
         }
 
@@ -482,7 +527,7 @@ namespace MjWpfControls
             double dHSize = 20;
             double dFSize = 12;
             int iIdx = 0;
-            iIdx = tv.RowStyle.Setters.Count;
+            iIdx = (tv.RowStyle == null) ? 0 : tv.RowStyle.Setters.Count;
             if (iIdx > 0)
             {
                 for (int i = 0; i < iIdx; i++)
@@ -531,6 +576,11 @@ namespace MjWpfControls
                 if (_heightSize == m_dHeightSizes[i])
                 {
                     result = m_dfontSizes[i];
+                    break;
+                }
+                else if (_heightSize < m_dHeightSizes[0])
+                {
+                    result = m_dfontSizes[0];
                     break;
                 }
                 else if (i == m_dHeightSizes.Length - 1)

@@ -175,7 +175,7 @@ namespace MjWpfControls
                             return;
                         }
 
-                        if (((TextEdit)dg.ActiveEditor).SelectionLength == 0)
+                        if (((TextEdit)dg.ActiveEditor).CaretIndex == 0)
                         {
                             e.Handled = true;
                             return;

@@ -164,13 +164,13 @@ namespace MjWpfControls
                     DevExpress.Xpf.Editors.Settings.TextEditSettings textEditSetting = (DevExpress.Xpf.Editors.Settings.TextEditSettings)col.EditSettings;
                     if ((textEditSetting != null) && (textEditSetting.Mask.ToString() == "P2"))
                     {
-                        if (_sFileName.IndexOf("유형별매출현황") > 0)
+                        if (_sFileName.IndexOf("유형별매출현황") >= 0)
                         {
-                            break;
+                            // 이 보고서는 백분율 열을 그대로 둔다 (다음 열과 아래 처리는 계속한다).
                         }
-                        else if (_sFileName.IndexOf("일자별매출현황") > 0)
+                        else if (_sFileName.IndexOf("일자별매출현황") >= 0)
                         {
-                            break;
+                            // 이 보고서는 백분율 열을 그대로 둔다 (다음 열과 아래 처리는 계속한다).
                         }
                         else
                         {
@@ -311,7 +311,7 @@ namespace MjWpfControls
                 NumFormatColNames[i].EditSettings.DisplayFormat = NumFormatColNames1[i];
             }
 
-            if (_sFileName.IndexOf("유형별매출현황") <= 0 || _sFileName.IndexOf("일자별매출현황") <= 0)
+            if (_sFileName.IndexOf("유형별매출현황") < 0 || _sFileName.IndexOf("일자별매출현황") < 0)
             {
                 for (int i = 0; i < PerCentFormatColNames.Count; i++)
                 {
@@ -363,6 +363,9 @@ namespace MjWpfControls
                 if (_isXlsxType)
                 {
                     Microsoft.Office.Interop.Excel.Application xlApp = new Microsoft.Office.Interop.Excel.Application();
+                    bool isXlQuit = false;
+                    try
+                    {
                     Microsoft.Office.Interop.Excel.Workbook xlWorkbooks = xlApp.Workbooks.Open(tmpFileNm);
                     Microsoft.Office.Interop.Excel.Worksheet xlWorksheet = xlWorkbooks.Sheets[1] as Microsoft.Office.Interop.Excel.Worksheet;
 
@@ -387,7 +390,9 @@ namespace MjWpfControls
                             {
                                 r++;
 
-                                string pcode = this.GetCellValue(j, "pcode").ToString();
+                                // 그룹 행에는 상품이 없다 (보이는 순번을 행 핸들로 바꾸어 읽는다).
+                                int rowHandle = this.GetRowHandleByVisibleIndex(j);
+                                string pcode = this.IsGroupRowHandle(rowHandle) ? string.Empty : this.GetCellValue(rowHandle, "pcode").ToString();
 
                                 if(pcode != string.Empty)
                                 {
@@ -422,7 +427,7 @@ namespace MjWpfControls
                         }
                     }
 
-                    if (_sFileName.IndexOf("유형별매출현황") > 0 || _sFileName.IndexOf("일자별매출현황") > 0)
+                    if (_sFileName.IndexOf("유형별매출현황") >= 0 || _sFileName.IndexOf("일자별매출현황") >= 0)
                     {
                         if (this.TotalSummary != null)
                         {
@@ -450,7 +455,7 @@ namespace MjWpfControls
                         }
                     }
 
-                    if (_sFileName.IndexOf("유형별매출현황") > 0 || _sFileName.IndexOf("업체별매출현황") > 0 || _sFileName.IndexOf("유형별매입현황") > 0 || _sFileName.IndexOf("업체별매입현황") > 0)
+                    if (_sFileName.IndexOf("유형별매출현황") >= 0 || _sFileName.IndexOf("업체별매출현황") >= 0 || _sFileName.IndexOf("유형별매입현황") >= 0 || _sFileName.IndexOf("업체별매입현황") >= 0)
                     {
                         if (this.TotalSummary != null)
                         {
@@ -568,14 +573,14 @@ namespace MjWpfControls
 #pragma warning restore 612, 618
                     }
 
-                    if ((_sFileName.IndexOf("매출현황") > 0 || _sFileName.IndexOf("매입현황") > 0))
+                    if ((_sFileName.IndexOf("매출현황") >= 0 || _sFileName.IndexOf("매입현황") >= 0))
                     {
 #pragma warning disable 612, 618
                         xlWorksheet.Cells.Font.Name = "맑은 고딕";
 #pragma warning restore 612, 618
                     }
 
-                    if (_sFileName.IndexOf("세금계산서발행") > 0)
+                    if (_sFileName.IndexOf("세금계산서발행") >= 0)
                     {
                         dynamic cell = null;
                         int r = 1;
@@ -614,6 +619,7 @@ namespace MjWpfControls
                         ((Microsoft.Office.Interop.Excel._Workbook)xlWorkbooks).Close(true, Type.Missing, Type.Missing);
 
                         xlApp.Quit();
+                        isXlQuit = true;
 
                         releaseObject(currentSheet);
                         releaseObject(xlWorksheet);
@@ -627,6 +633,17 @@ namespace MjWpfControls
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex.Message);
+                    }
+                    }
+                    finally
+                    {
+                        // 중간에 오류가 나도 보이지 않는 엑셀이 파일을 잡은 채 남지 않게 (저장을 묻지 않고) 끝낸다.
+                        if (!isXlQuit)
+                        {
+                            xlApp.DisplayAlerts = false;
+                            xlApp.Quit();
+                            releaseObject(xlApp);
+                        }
                     }
                 }
 

@@ -110,23 +110,23 @@ namespace MjWpfControls
 
         private bool IsValid()
         {
-            if (txtTitleFontSize.Text.ToString().Equals(string.Empty))
+            if (!Double.TryParse(txtTitleFontSize.Text.ToString(), out _))
             {
                 MessageBox.Show(Properties.Resources.Str021);
                 return false;
             }
 
-            if (txtHeaderFontSize_Left.Text.ToString().Equals(string.Empty))
+            if (!Double.TryParse(txtHeaderFontSize_Left.Text.ToString(), out _))
             {
                 MessageBox.Show("왼쪽 머리말" + Properties.Resources.Str021);
                 return false;
             }
-            if (txtHeaderFontSize_Center.Text.ToString().Equals(string.Empty))
+            if (!Double.TryParse(txtHeaderFontSize_Center.Text.ToString(), out _))
             {
                 MessageBox.Show("가운데 머리말" + Properties.Resources.Str021);
                 return false;
             }
-            if (txtHeaderFontSize_Right.Text.ToString().Equals(string.Empty))
+            if (!Double.TryParse(txtHeaderFontSize_Right.Text.ToString(), out _))
             {
                 MessageBox.Show("오른쪽 머리말" + Properties.Resources.Str021);
                 return false;
@@ -174,7 +174,7 @@ namespace MjWpfControls
                 return false;
             }
 
-            if (txtFontSize.Text.ToString().Equals(string.Empty))
+            if (!Double.TryParse(txtFontSize.Text.ToString(), out _))
             {
                 MessageBox.Show(Properties.Resources.Str021);
                 return false;
@@ -191,7 +191,7 @@ namespace MjWpfControls
                 return false;
             }
 
-            if (txtHeightSize.Text.ToString().Equals(string.Empty))
+            if (!Double.TryParse(txtHeightSize.Text.ToString(), out _))
             {
                 MessageBox.Show(Properties.Resources.Str021);
                 return false;

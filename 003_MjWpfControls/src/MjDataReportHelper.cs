@@ -318,22 +318,28 @@ namespace MjWpfControls
         {
             bool isMergeRow = Array.IndexOf(m_mergeRows, _rowIndex) >= 0;
 
-            for (int i = 0; i < m_mergeFieldNames.Length && i < m_mergeStandardFieldNames.Length; i++)
+            // 먼저 모든 쌍을 되돌리고(0) 나서 지운다(1): 한 열이 두 쌍에 걸쳐도 앞 쌍에서 지운 테두리가 다시 생기지 않는다.
+            for (int pass = 0; pass < (isMergeRow ? 2 : 1); pass++)
             {
-                XRTableCell standard, merged;
-                if (!_cells.TryGetValue(m_mergeStandardFieldNames[i], out standard) || !_cells.TryGetValue(m_mergeFieldNames[i], out merged))
-                    continue;
+                for (int i = 0; i < m_mergeFieldNames.Length && i < m_mergeStandardFieldNames.Length; i++)
+                {
+                    XRTableCell standard, merged;
+                    if (!_cells.TryGetValue(m_mergeStandardFieldNames[i], out standard) || !_cells.TryGetValue(m_mergeFieldNames[i], out merged))
+                        continue;
 
-                standard.Borders = BorderSide.All;
-                merged.Borders = BorderSide.All;
-                merged.ForeColor = Color.Black;
-                if (!isMergeRow)
-                    continue;
+                    if (pass == 0)
+                    {
+                        standard.Borders = BorderSide.All;
+                        merged.Borders = BorderSide.All;
+                        merged.ForeColor = Color.Black;
+                        continue;
+                    }
 
-                bool isStandardLeft = _columns.FindIndex(c => c.FieldName == m_mergeStandardFieldNames[i]) < _columns.FindIndex(c => c.FieldName == m_mergeFieldNames[i]);
-                standard.Borders = BorderSide.All & ~(isStandardLeft ? BorderSide.Right : BorderSide.Left);
-                merged.Borders = BorderSide.All & ~(isStandardLeft ? BorderSide.Left : BorderSide.Right);
-                merged.ForeColor = Color.Transparent;
+                    bool isStandardLeft = _columns.FindIndex(c => c.FieldName == m_mergeStandardFieldNames[i]) < _columns.FindIndex(c => c.FieldName == m_mergeFieldNames[i]);
+                    standard.Borders &= ~(isStandardLeft ? BorderSide.Right : BorderSide.Left);
+                    merged.Borders &= ~(isStandardLeft ? BorderSide.Left : BorderSide.Right);
+                    merged.ForeColor = Color.Transparent;
+                }
             }
         }
     }

@@ -110,7 +110,7 @@ namespace MjWpfControls
 
             if(Convert.ToDateTime(datePicker1.Text) > Convert.ToDateTime(datePicker2.Text))
             {
-                datePicker2.Text = DateTime.Parse(datePicker1.Text).ToString("yyyy-MM-dd");
+                datePicker2.Text = DateTime.Parse(datePicker1.Text).ToString(m_bTimeYn ? "yyyy-MM-dd HH:mm" : "yyyy-MM-dd");
             }
         }
 
@@ -130,7 +130,7 @@ namespace MjWpfControls
             if (Convert.ToDateTime(datePicker1.Text) > Convert.ToDateTime(datePicker2.Text))
             {
                 datePicker2.DateTime = datePicker1.DateTime;
-                datePicker2.Text = DateTime.Parse(datePicker1.Text).ToString("yyyy-MM-dd");
+                datePicker2.Text = DateTime.Parse(datePicker1.Text).ToString(m_bTimeYn ? "yyyy-MM-dd HH:mm" : "yyyy-MM-dd");
             }
         }
 
@@ -254,11 +254,11 @@ namespace MjWpfControls
         {
             datePicker1.DateTime = datePicker1.DateTime.AddDays(1);
 
-            //날짜 UpDown 시에는 항상 Date1이 더 적도록 세팅
-            if (Convert.ToDateTime(datePicker1.Text) > Convert.ToDateTime(datePicker2.Text))
+            //날짜 UpDown 시에는 항상 Date1이 더 적도록 세팅 (종료일이 비어 있으면 비교하지 않음)
+            if (!string.IsNullOrEmpty(datePicker2.Text) && Convert.ToDateTime(datePicker1.Text) > Convert.ToDateTime(datePicker2.Text))
             {
                 datePicker2.DateTime = datePicker1.DateTime;
-                datePicker2.Text = DateTime.Parse(datePicker1.Text).ToString("yyyy-MM-dd");
+                datePicker2.Text = DateTime.Parse(datePicker1.Text).ToString(m_bTimeYn ? "yyyy-MM-dd HH:mm" : "yyyy-MM-dd");
                 datePicker1.SelectAll();
                 datePicker1.Focus();
             }
@@ -276,7 +276,7 @@ namespace MjWpfControls
 
         private void btnDn2_Click(object sender, RoutedEventArgs e)
         {
-            if (Convert.ToDateTime(datePicker1.Text) < datePicker2.DateTime)
+            if (string.IsNullOrEmpty(datePicker1.Text) || Convert.ToDateTime(datePicker1.Text) < datePicker2.DateTime)
             {
                 datePicker2.DateTime = datePicker2.DateTime.AddDays(-1);
             }

@@ -46,6 +46,8 @@ namespace MjWpfControls
             string text = e.DataObject.GetData(DataFormats.UnicodeText) as string;
             if (text == null || !IsNumericText(text.Trim()))
                 e.CancelCommand();
+            else
+                e.DataObject = new DataObject(DataFormats.UnicodeText, text.Trim());   // 앞뒤 공백·줄바꿈 없이 붙인다.
         }
     }
 }

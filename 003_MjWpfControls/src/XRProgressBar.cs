@@ -10,14 +10,14 @@ namespace MjWpfControls
         private double maxVal = 100;
         private double progress = 0;
 
-        [System.ComponentModel.DefaultValue(100)]
+        [System.ComponentModel.DefaultValue(100.0)]
         public double MaxValue
         {
             get { return this.maxVal; }
             set { this.maxVal = value; }
         }
 
-        [System.ComponentModel.DefaultValue(0)]
+        [System.ComponentModel.DefaultValue(0.0)]
         public double Progress
         {
             get { return this.progress; }

@@ -233,6 +233,7 @@ namespace DevExpress.Xpf.Grid
         public void SetCellValue(int rowHandle, GridColumn column, object value) { }
         public int GetRowHandleByListIndex(int listIndex) { return listIndex; }
         public int GetRowVisibleIndexByHandle(int rowHandle) { return rowHandle; }
+        public int GetRowHandleByVisibleIndex(int visibleIndex) { return visibleIndex; }
         public object GetRow(int rowHandle) { return null; }
         public void SortBy(GridColumn column, ColumnSortOrder sortOrder) { }
         public void ClearSorting() { }
