@@ -36,6 +36,14 @@ namespace ALLALOR.Tests
             m_db.ExecuteNonQuery("DROP TABLE IF EXISTS approval_details");
             m_db.ExecuteNonQuery("ALTER TABLE customers DROP COLUMN IF EXISTS cms_bankcode, DROP COLUMN IF EXISTS cms_acntnumber, DROP COLUMN IF EXISTS cms_accountholder");
 
+            // 패치 문장이 실패하면 (이미 있는 열) 패치는 실패하고 버전은 그대로이다.
+            m_db.ExecuteNonQuery("ALTER TABLE customers ADD COLUMN cms_bankcode VARCHAR(3)");
+            Assert.False(new AppDbPatch().CheckDBpatch(m_db));
+            Assert.Equal("19", m_db.ExecuteScalar("SELECT ver FROM db_version WHERE code = 'main'"));
+            Assert.False(m_db.IsExistTable("approval_details"));
+            m_db.ExecuteNonQuery("ALTER TABLE customers DROP COLUMN cms_bankcode");
+            m_db.ExecuteNonQuery("DELETE FROM db_version_history WHERE ver = 20");
+
             Assert.True(new AppDbPatch().CheckDBpatch(m_db));
 
             Assert.Equal("20", GVar.DbVer);

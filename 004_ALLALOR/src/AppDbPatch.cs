@@ -165,11 +165,11 @@ namespace ALLALOR
             //[부가세발행]
             //Patch v2 매출[부가세발행]
             sql = " ALTER TABLE `sale_tax_m` CHANGE COLUMN `immd_yn` `immd_yn` TINYINT(4) NOT NULL DEFAULT '0' COMMENT '임의발행여부[CAT:10]{0:일반, 1:임의, 2:입금}' AFTER `bookno2`";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //Patch v2 매입[부가세발행]
             sql = " ALTER TABLE `buy_tax_m` CHANGE COLUMN `immd_yn` `immd_yn` TINYINT(4) NOT NULL DEFAULT '0' COMMENT '임의발행여부[CAT:10]{0:일반, 1:임의, 2:출금(사용안함)}' AFTER `ocode`";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------------
 
@@ -184,15 +184,15 @@ namespace ALLALOR
             //상품조정CS 
             //Patch v3 행사 단가
             sql = " CREATE TABLE `event_price` ( `nidx`          INT          NOT NULL AUTO_INCREMENT COMMENT '자동번호', `ocode`         INT          NOT NULL DEFAULT '1'    COMMENT '사업장코드', `name`          VARCHAR(100) NOT NULL DEFAULT ''     COMMENT '행사명', `start_date`    DATE             NULL DEFAULT NULL   COMMENT '시작 일자', `end_date`      DATE             NULL DEFAULT NULL   COMMENT '종료 일자', `e_base_price`  TINYINT(4)   NOT NULL DEFAULT '0'    COMMENT '기본가 구분{0:매입단가, 1:매출단가, 2:기준단가}', `e_type`        TINYINT(4)   NOT NULL DEFAULT '0'    COMMENT '이벤트 구분{0:직접, 1:기본가+, 2:기본가%}', `e_price`       DOUBLE       NOT NULL DEFAULT '0'    COMMENT '적용값', `remarks`       VARCHAR(100) NOT NULL DEFAULT ''     COMMENT '비고', `hidden`        TINYINT(1)   NOT NULL DEFAULT '0'    COMMENT '자료종결', `data_created`  DATETIME     NOT NULL                COMMENT '자료등록일시', `data_creator`  INT          NOT NULL DEFAULT '0'    COMMENT '자료등록자', `data_updated`  TIMESTAMP    NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP COMMENT '자료수정일시', `data_updater`  INT          NOT NULL DEFAULT '0'    COMMENT '자료수정자', PRIMARY KEY (`nidx`), CONSTRAINT `fk_event_price__ocode` FOREIGN KEY (`ocode`) REFERENCES `offices` (`code`) ON UPDATE CASCADE ON DELETE CASCADE ) ENGINE=InnoDB CHARSET=utf8 COMMENT='행사 단가'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //Patch v3 행사 거래처
             sql = " CREATE TABLE `event_x_customer` ( `nidx`          INT          NOT NULL                COMMENT '행사코드', `ccode`         INT          NOT NULL                COMMENT '거래처코드', `data_created`  DATETIME     NOT NULL                COMMENT '자료등록일시', `data_creator`  INT          NOT NULL DEFAULT '0'    COMMENT '자료등록자', PRIMARY KEY (`nidx`, `ccode`), CONSTRAINT `fk_event_x_customer__nidx` FOREIGN KEY (`nidx`) REFERENCES `event_price` (`nidx`) ON UPDATE CASCADE ON DELETE CASCADE, CONSTRAINT `fk_event_x_customer__ccode` FOREIGN KEY (`ccode`) REFERENCES `customers` (`code`) ON UPDATE CASCADE ON DELETE CASCADE ) ENGINE=InnoDB CHARSET=utf8 COMMENT='행사별 거래처지정'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //Patch v3 행사 상품
             sql = " CREATE TABLE `event_x_product` ( `nidx`          INT          NOT NULL                COMMENT '행사코드', `pcode`         INT          NOT NULL                COMMENT '상품코드', `price`         DOUBLE       NOT NULL DEFAULT '0'    COMMENT '이벤트적용가', `data_created`  DATETIME     NOT NULL                COMMENT '자료등록일시', `data_creator`  INT          NOT NULL DEFAULT '0'    COMMENT '자료등록자', `data_updated`  TIMESTAMP    NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP COMMENT '자료수정일시', `data_updater`  INT          NOT NULL DEFAULT '0'    COMMENT '자료수정자', PRIMARY KEY (`nidx`, `pcode`), CONSTRAINT `fk_event_x_product__nidx` FOREIGN KEY (`nidx`) REFERENCES `event_price` (`nidx`) ON UPDATE CASCADE ON DELETE CASCADE, CONSTRAINT `fk_event_x_product__pcode` FOREIGN KEY (`pcode`) REFERENCES `product_m` (`code`) ON UPDATE CASCADE ON DELETE CASCADE ) ENGINE=InnoDB CHARSET=utf8 COMMENT='행사별 상품지정'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------------
 
@@ -205,10 +205,10 @@ namespace ALLALOR
             string sql = string.Empty;
 
             sql = " ALTER TABLE `sale_ord_m` ADD COLUMN `print_yn` TINYINT(1) NOT NULL DEFAULT '0' COMMENT '수발주 발행 여부{0:미발행, 1:발행}'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             
             sql = " ALTER TABLE `buy_ord_m` ADD COLUMN `print_yn` TINYINT(1) NOT NULL DEFAULT '0' COMMENT '수발주 발행 여부{0:미발행, 1:발행}'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------------
 
@@ -222,16 +222,16 @@ namespace ALLALOR
 
             //보안관리 기능 테이블
             sql = " CREATE TABLE `security_ip` ( `nidx`          INT          NOT NULL AUTO_INCREMENT COMMENT '자동번호', `ipv4`          VARCHAR(15)  NOT NULL DEFAULT ''     COMMENT 'IPv4 주소', `memo`          VARCHAR(255) NOT NULL DEFAULT ''     COMMENT '메모', `isuse`         TINYINT      NOT NULL DEFAULT '0'    COMMENT '사용여부', `aprvucode`     INT          NOT NULL DEFAULT '0'    COMMENT '처리자', `aprvdate`      DATETIME     NOT NULL                COMMENT '처리일자', `data_created`  DATETIME     NOT NULL                COMMENT '자료등록일시', `data_creator`  INT          NOT NULL DEFAULT '0'    COMMENT '자료등록자', PRIMARY KEY (`nidx`) ) ENGINE=InnoDB CHARSET=utf8 COMMENT='접속허용 IP 관리'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             
             sql = " CREATE TABLE `security_mac` ( `mac`           VARCHAR(12)  NOT NULL DEFAULT ''	  COMMENT 'MAC 주소', `pcname`        VARCHAR(255) NOT NULL DEFAULT ''	  COMMENT 'PC이름', `isapproval`    TINYINT      NOT NULL DEFAULT '0'    COMMENT '승인여부', `aprvucode`     INT          NOT NULL DEFAULT '0'    COMMENT '처리자', `aprvdate`      DATETIME     NOT NULL                COMMENT '처리일자', `data_created`  DATETIME     NOT NULL                COMMENT '자료등록일시', `data_creator`  INT          NOT NULL DEFAULT '0'    COMMENT '자료등록자', PRIMARY KEY (`mac`) ) ENGINE=InnoDB CHARSET=utf8 COMMENT='접속허용 MAC 관리'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = " CREATE TABLE `securitymac_x_employees` ( `mac`           VARCHAR(12)  NOT NULL DEFAULT ''	  COMMENT 'MAC 주소', `user_code`     INT          NOT NULL DEFAULT '0'	  COMMENT '사용자코드', `isapproval`    TINYINT      NOT NULL DEFAULT '0'    COMMENT '승인여부', `aprvucode`     INT          NOT NULL DEFAULT '0'    COMMENT '처리자', `aprvdate`      DATETIME     NOT NULL                COMMENT '처리일자', `memo`          VARCHAR(255) NOT NULL DEFAULT ''	  COMMENT '메모', `lastdate`      DATETIME     NOT NULL                COMMENT '최종접속일시',	 `data_created`  DATETIME     NOT NULL                COMMENT '자료등록일시', `data_creator`  INT          NOT NULL DEFAULT '0'    COMMENT '자료등록자', PRIMARY KEY (`mac`, `user_code`), INDEX `fk_securitymac_x_employees__user_code` (`user_code`), CONSTRAINT `fk_securitymac_x_employees__mac` FOREIGN KEY (`mac`) REFERENCES `security_mac` (`mac`) ON UPDATE CASCADE ON DELETE CASCADE, CONSTRAINT `fk_securitymac_x_employees__user_code` FOREIGN KEY (`user_code`) REFERENCES `employees` (`code`) ON UPDATE CASCADE ON DELETE CASCADE ) ENGINE=InnoDB CHARSET=utf8 COMMENT='MAC별 사용자지정'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = " CREATE TABLE `security_time` ( `user_code`     INT          NOT NULL DEFAULT '0'     COMMENT '유저코드', `stime1`        TIME         NOT NULL DEFAULT '00:00' COMMENT '제한시작시간1', `etime1`        TIME         NOT NULL DEFAULT '00:00' COMMENT '제한종료시간1', `stime2`        TIME         NOT NULL DEFAULT '00:00' COMMENT '제한시작시간2', `etime2`        TIME         NOT NULL DEFAULT '00:00' COMMENT '제한종료시간2', `isuse`         TINYINT      NOT NULL DEFAULT '0'     COMMENT '제한시간사용 여부', `aprvucode`     INT          NOT NULL DEFAULT '0'     COMMENT '설정유저', `aprvdate`      DATETIME     NOT NULL                 COMMENT '설정일자', `data_created`  DATETIME     NOT NULL                 COMMENT '자료등록일시', `data_creator`  INT          NOT NULL DEFAULT '0'     COMMENT '자료등록자', PRIMARY KEY (`user_code`), CONSTRAINT `fk_security_time__user_code` FOREIGN KEY (`user_code`) REFERENCES `employees` (`code`) ON UPDATE CASCADE ON DELETE CASCADE ) ENGINE=InnoDB CHARSET=utf8 COMMENT='접속차단 시간 관리'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------------
 
@@ -248,7 +248,7 @@ namespace ALLALOR
             sql += " ADD COLUMN `loadplace` VARCHAR(50) NOT NULL DEFAULT '' COMMENT '적재위치' ,";
             sql += " ADD COLUMN `min_optimum_qty` DOUBLE NOT NULL DEFAULT '0' COMMENT '최소적정수량' ,";
             sql += " ADD COLUMN `max_optimum_qty` DOUBLE NOT NULL DEFAULT '0' COMMENT '최대적정수량' ";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             MjWpfForms.WaitDialog waitDlg = new MjWpfForms.WaitDialog(App.Current.MainWindow, "DB업데이트 중..");
 
@@ -259,7 +259,7 @@ namespace ALLALOR
                 sql += " a.loadplace = b.loadplace";
                 sql += " ,a.min_optimum_qty = b.min_optimum_qty";
                 sql += " ,a.max_optimum_qty = b.max_optimum_qty";
-                m_db.ExecuteNonQuery(sql);
+                if (m_db.ExecuteNonQuery(sql) < 0) { waitDlg.Close(); return false; }
             }
             else
             {
@@ -275,7 +275,7 @@ namespace ALLALOR
 				sql += " a.loadplace = b.loadplace";
 				sql += " ,a.min_optimum_qty = b.min_optimum_qty";
                 sql += " ,a.max_optimum_qty = b.max_optimum_qty";
-                m_db.ExecuteNonQuery(sql);
+                if (m_db.ExecuteNonQuery(sql) < 0) { waitDlg.Close(); return false; }
             }
 
             waitDlg.Close();
@@ -293,7 +293,7 @@ namespace ALLALOR
             //영수증 길이
             sql = " ALTER TABLE `receipt_m`";
             sql += " ADD COLUMN `total_length` TINYINT(4) NOT NULL DEFAULT '42' COMMENT '영수증 총 길이' ";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------------
 
@@ -310,7 +310,7 @@ namespace ALLALOR
             sql = "";
             sql = " ALTER TABLE `constrt`";
             sql += " ADD COLUMN `email` VARCHAR(50) NOT NULL DEFAULT '' COMMENT '이메일' ";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
 
@@ -344,7 +344,7 @@ namespace ALLALOR
             sql += "CONSTRAINT `fk_aslist_m__ocode` FOREIGN KEY (`ocode`) REFERENCES `offices` (`code`) ON UPDATE CASCADE,";
             sql += "CONSTRAINT `fk_aslist_m__charge_code` FOREIGN KEY (`charge_code`) REFERENCES `employees` (`code`) ON UPDATE CASCADE";
             sql += ") ENGINE=InnoDB CHARSET=utf8 COMMENT='A/S관리 마스터'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             
             sql = "";
             sql = "CREATE TABLE `aslist_d` (";
@@ -368,7 +368,7 @@ namespace ALLALOR
             sql += "CONSTRAINT `fk_aslist_d__midx` FOREIGN KEY (`midx`) REFERENCES `aslist_m` (`midx`) ON UPDATE CASCADE ON DELETE CASCADE,";
             sql += "CONSTRAINT `fk_aslist_d__pcode` FOREIGN KEY (`pcode`) REFERENCES `product_m` (`code`) ON UPDATE CASCADE";
             sql += ") ENGINE=InnoDB CHARSET=utf8 COMMENT='A/S관리 디테일';";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //==================================================================
             //테이블 수정 - 계좌정보
@@ -385,7 +385,7 @@ namespace ALLALOR
             sql += "ADD COLUMN `wid`   VARCHAR(50)  NOT NULL DEFAULT ''   COMMENT '웹ID' AFTER `part`,";
             sql += "ADD COLUMN `wpwd`  VARCHAR(100) NOT NULL DEFAULT ''   COMMENT '웹 비밀번호' AFTER `wid`,";
             sql += "ADD COLUMN `edate` VARCHAR(10)  NOT NULL DEFAULT ''   COMMENT '은행최종조회일' AFTER `wpwd`";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             
             sql = "";
             sql = "CREATE TABLE IF NOT EXISTS `bank_log` (";
@@ -406,12 +406,12 @@ namespace ALLALOR
             sql += "`data_updater`  INT          NOT NULL DEFAULT '0' COMMENT '자료수정자',";
             sql += "PRIMARY KEY(code)";
             sql += ") ENGINE=InnoDB CHARSET=utf8 COMMENT='은행계좌사용LOG'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //수입지출관리 단축메뉴 추가
             sql = "";
             sql += "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`, `remarks`) VALUES (7, 80, '은행계좌 연계관리 넘김', '은행계좌 연계관리에서 넘김')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------------
 
@@ -427,12 +427,12 @@ namespace ALLALOR
             sql = "";
             sql = " ALTER TABLE `receive`";
             sql += " ADD COLUMN `b_logcode` INT NOT NULL DEFAULT '0' COMMENT '은행계좌사용log code' ";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = "";
             sql = " ALTER TABLE `payment`";
             sql += " ADD COLUMN `b_logcode` INT NOT NULL DEFAULT '0' COMMENT '은행계좌사용log code' ";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
 
@@ -448,26 +448,26 @@ namespace ALLALOR
             // 코드사전 
             //코드 구분
             sql = "INSERT INTO `code_dict_category` (`code`, `name`) VALUES (24, '회계반영 상태')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`) VALUES (24, 0, '미반영')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`) VALUES (24, 1, '계산서기준')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`) VALUES (24, 2, '전표기준')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = "ALTER TABLE `buy_m`" +
                 "ADD COLUMN `acnt_stat` TINYINT NOT NULL DEFAULT '0' COMMENT '회계반영 상태[CAT:24]{0:미반영, 1:계산서기준, 2:전표기준}'," +
                 "ADD COLUMN `accountbook_code` INT NULL DEFAULT NULL COMMENT '회계전표코드'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = "ALTER TABLE `sale_m`" +
                 "ADD COLUMN `acnt_stat` TINYINT NOT NULL DEFAULT '0' COMMENT '회계반영 상태[CAT:24]{0:미반영, 1:계산서기준, 2:전표기준}'," +
                 "ADD COLUMN `accountbook_code` INT NULL DEFAULT NULL COMMENT '회계전표코드'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             
             //반영 데이터 처리
             if (GVar.License.IsAcntDbLicensed) 
@@ -477,14 +477,14 @@ namespace ALLALOR
                     " INNER JOIN buy_tax_m AS t ON d.taxno = t.midx"+
                     " SET m.acnt_stat = 1"+
                     " WHERE t.accountbook_code IS NOT NULL AND t.accountbook_code > 0 AND m.acnt_stat = 0";
-                m_db.ExecuteNonQuery(sql);
+                if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
                 
                 sql = "UPDATE sale_m AS m"+
                     " INNER JOIN sale_d AS d ON m.midx = d.midx"+
                     " INNER JOIN sale_tax_m AS t ON d.taxno = t.midx"+
                     " SET m.acnt_stat = 1"+
                     " WHERE t.accountbook_code IS NOT NULL AND t.accountbook_code > 0 AND m.acnt_stat = 0";
-                m_db.ExecuteNonQuery(sql);
+                if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             }
             
             //END-----------------------------------------------------------------
@@ -496,7 +496,7 @@ namespace ALLALOR
         {
             //START---------------------------------------------------------------
             //거래처 - SMS발송 사용유무 컬럼추가
-            m_db.AddColumn(false, "customers", "smsnonuse", DB_TYPE_TINYINT1, false, "0", "문자발송안함 {0:발송함,1:안함}");
+            if (!m_db.AddColumn(false, "customers", "smsnonuse", DB_TYPE_TINYINT1, false, "0", "문자발송안함 {0:발송함,1:안함}")) { return false; }
             //END-----------------------------------------------------------------        
             return true;
         }
@@ -510,7 +510,7 @@ namespace ALLALOR
             sql = " ALTER TABLE `customers`";
             sql += " ADD COLUMN `acnt_code_sale` VARCHAR(5) NOT NULL DEFAULT '10800' COMMENT '매출 계정과목코드' ,";
             sql += " ADD COLUMN `acnt_code_buy` VARCHAR(5) NOT NULL DEFAULT '25100' COMMENT '매입 계정과목코드' ";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //상품관리 자재바코드 컬럼 추가
             sql = "";
@@ -519,7 +519,7 @@ namespace ALLALOR
             sql += " ADD COLUMN `bowl_bcode1`  VARCHAR(50) NULL     DEFAULT NULL COMMENT '볼 바코드1',";
             sql += " ADD COLUMN `bowl_bcode2`  VARCHAR(50) NULL     DEFAULT NULL COMMENT '볼 바코드2', ";
             sql += " ADD COLUMN `bowl_bcode3`  VARCHAR(50) NULL     DEFAULT NULL COMMENT '볼 바코드3'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //상품관리 계정과목명칭 추가
             sql = "";
@@ -527,37 +527,37 @@ namespace ALLALOR
             sql += " ADD COLUMN `acnt_code_sale` VARCHAR(5)  NOT NULL DEFAULT '40100' COMMENT '매출 계정과목코드',";
             sql += " ADD COLUMN `acnt_code_buy`  VARCHAR(5)  NOT NULL DEFAULT '14600' COMMENT '매입 계정과목코드',";
             sql += " ADD COLUMN `acnt_tax_non`   TINYINT     NOT NULL DEFAULT '0'     COMMENT '부가세 불공제(경비처리) 여부'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //볼수량 컬럼 추가
-            m_db.AddColumn(false, "sale_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-            m_db.AddColumn(false, "buy_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-            m_db.AddColumn(false, "estimate_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-            m_db.AddColumn(false, "sale_ord_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-            m_db.AddColumn(false, "buy_ord_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-            m_db.AddColumn(false, "stock_move", "qty_bowl", "DOUBLE", false, "0", "볼 수량");
-            m_db.AddColumn(false, "stock_move_plan", "qty_bowl", "DOUBLE", false, "0", "볼 수량");
+            if (!m_db.AddColumn(false, "sale_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+            if (!m_db.AddColumn(false, "buy_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+            if (!m_db.AddColumn(false, "estimate_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+            if (!m_db.AddColumn(false, "sale_ord_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+            if (!m_db.AddColumn(false, "buy_ord_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+            if (!m_db.AddColumn(false, "stock_move", "qty_bowl", "DOUBLE", false, "0", "볼 수량")) { return false; }
+            if (!m_db.AddColumn(false, "stock_move_plan", "qty_bowl", "DOUBLE", false, "0", "볼 수량")) { return false; }
 
 
             //입금자 추가
-            m_db.AddColumn(false, "receive", "userstype", "VARCHAR(50)", false, "''", "관리구분");
-            m_db.AddColumn(false, "payment", "userstype", "VARCHAR(50)", false, "''", "관리구분");
+            if (!m_db.AddColumn(false, "receive", "userstype", "VARCHAR(50)", false, "''", "관리구분")) { return false; }
+            if (!m_db.AddColumn(false, "payment", "userstype", "VARCHAR(50)", false, "''", "관리구분")) { return false; }
 
             //추가 eztax 전표번호로 발행하기 추가
             //temp 로 복사후 처리
-            m_db.AddColumn(false, "sale_tax_m", "etax_temp_no", "VARCHAR(24)", false, "''", "임시");
+            if (!m_db.AddColumn(false, "sale_tax_m", "etax_temp_no", "VARCHAR(24)", false, "''", "임시")) { return false; }
             sql = " update sale_tax_m set etax_appv_no = etax_srvc_no where etax_appv_no = ''";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = " update sale_tax_m set etax_temp_no = etax_appv_no";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             sql = " update sale_tax_m set etax_appv_no = etax_srvc_no";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             sql = " update sale_tax_m set etax_srvc_no = etax_temp_no";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             sql = " ALTER TABLE `sale_tax_m` DROP COLUMN `etax_temp_no`";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
             return true;
@@ -572,7 +572,7 @@ namespace ALLALOR
             sql = "";
             sql = " ALTER TABLE `bankbook`";
             sql += " ADD COLUMN `acnt_code` VARCHAR(5) NOT NULL DEFAULT '' COMMENT '회계계정과목코드'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
             return true;
@@ -588,14 +588,14 @@ namespace ALLALOR
             sql = "";
             sql = " ALTER TABLE `product_m`";
             sql += " ADD COLUMN `stockuseup` SMALLINT NOT NULL DEFAULT 0 COMMENT '재고소진예상일'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //코드사전 값 추가
             sql = "";
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`, `remarks`) VALUES";
             sql += " (7, 46, '온주자동등록', '온라인 주문자료 매출 자동 등록 기능')";
             sql += ", (7, 47, '자동매입등록', '매출에서 자동매입등록 처리')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
             return true;
@@ -610,23 +610,23 @@ namespace ALLALOR
             //테이블 추가
             //상품단위테이블
             sql = " CREATE TABLE `product_unit` ( `code`         INT          NOT NULL             COMMENT '코드', `name`         VARCHAR(50)  NOT NULL DEFAULT ''  COMMENT '단위명', `remarks`      VARCHAR(100) NOT NULL DEFAULT ''  COMMENT '비고', `use_stop_yn`  TINYINT(4)   NOT NULL DEFAULT '0' COMMENT '사용중지여부{0:사용, 1:중지}', `data_created` DATETIME     NOT NULL             COMMENT '자료등록일시', `data_creator` INT(11)      NOT NULL DEFAULT '0' COMMENT '자료등록자', `data_updated` TIMESTAMP    NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP COMMENT '자료수정일시', `data_updater` INT(11)      NOT NULL DEFAULT '0' COMMENT '자료수정자', PRIMARY KEY (`code`)) ENGINE=InnoDB CHARSET=utf8 COMMENT='상품 단위'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //단위(미지정)
             sql = "INSERT INTO `product_unit` (`code`, `name`, `data_created`) VALUES (0, '(미지정)', NOW())";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             //단위(세트)
             sql = "INSERT INTO `product_unit` (`code`, `name`, `data_created`) VALUES (1, '세트', NOW())";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             //단위(EA)
             sql = "INSERT INTO `product_unit` (`code`, `name`, `data_created`) VALUES (2, 'EA', NOW())";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             //단위(kg)
             sql = "INSERT INTO `product_unit` (`code`, `name`, `data_created`) VALUES (3, 'kg', NOW())";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             //단위(mm)
             sql = "INSERT INTO `product_unit` (`code`, `name`, `data_created`) VALUES (4, 'mm', NOW())";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //상품별 단위 구해옴
             sql = " SELECT unit AS unitvalue FROM product_m WHERE unit NOT IN ( '', '세트', 'EA' , 'kg', 'mm')" +
@@ -646,13 +646,13 @@ namespace ALLALOR
                 {
                     sql = " INSERT INTO product_unit ( code, name, data_created) VALUES (";
                     sql += code.ToString() + ", '" + m_db.AddSlashes(dr["unitvalue"].ToString()) + "', NOW() )";
-                    m_db.ExecuteNonQuery(sql);
+                    if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
                 }
             }
 
             //거래명세서 비고 컬럼 추가
             sql = "INSERT INTO `receipt_base` (`code`, `rep_name`, `rep_alias`, `rep_col`, `rep_type`, `data_type`, `data_created`) VALUES (35, '전표비고', '비고', 'remarks', 0, 0, NOW())";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
 
             //회계기능 - 수정및 삭제시 로그 쌓기
@@ -681,7 +681,7 @@ namespace ALLALOR
                 "  PRIMARY KEY (`logno`, `part`)," +
                 "  INDEX `idx_accountbook_log__data_created` (`data_created`)" +
                 ") ENGINE=InnoDB CHARSET=utf8 COMMENT='회계 수정 로그'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
             return true;
@@ -697,13 +697,13 @@ namespace ALLALOR
             //payment 에 입출금명세서 번호 컬럼 추가
             sql = "ALTER TABLE `payment`";
             sql += "ADD COLUMN `dealnum_recv` VARCHAR(30) NULL DEFAULT NULL COMMENT '입출금 명세서 번호'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //receive 에 입출금명세서 번호 컬럼 추가
             sql = "";
             sql = "ALTER TABLE `receive`";
             sql += "ADD COLUMN `dealnum_recv` VARCHAR(30) NULL DEFAULT NULL COMMENT '입출금 명세서 번호'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
 
             //데이터 점검 항목기록 테이블 생성
@@ -721,7 +721,7 @@ namespace ALLALOR
             sql += " INDEX `idx_repairlist_key_code` (`key_code`)";
             sql += " )";
             sql += " COMMENT='데이터점검항목'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
             return true;
@@ -739,7 +739,7 @@ namespace ALLALOR
             sql += " ADD COLUMN `bef_arrear` DOUBLE NOT NULL DEFAULT '0' COMMENT '이전 미불금' ,";
             sql += " ADD COLUMN `bef_recvbl` DOUBLE NOT NULL DEFAULT '0' COMMENT '이전 미수금' ,";
             sql += " ADD COLUMN `bef_date` DATE NULL DEFAULT NULL COMMENT '이전 잔액일자'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
             return true;
@@ -753,7 +753,7 @@ namespace ALLALOR
 
             //repairlist 테이블 utf8 로 collation 맞춰주기
             sql = "ALTER TABLE `repairlist` COLLATE='utf8_general_ci'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //=============================================
             //실시간원가계산 - 원가산출 완료된 내역들이 저장되는 테이블 
@@ -770,7 +770,7 @@ namespace ALLALOR
             sql += " INDEX `idx_calclist_temp_calctype` (`calctype`)";
             sql += " )";
             sql += " COMMENT='실시간원가완료임시테이블' COLLATE='utf8_general_ci' ENGINE=InnoDB";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //실시간원가계산 - 원가산출 완료된 년월내역들이 저장되는 테이블 
             sql = "";
@@ -780,7 +780,7 @@ namespace ALLALOR
             sql += " PRIMARY KEY (`basem`)";
             sql += " ) ";
             sql += " COMMENT='실시간원가년월임시테이블' COLLATE='utf8_general_ci' ENGINE=InnoDB";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
 
             //===================================================
@@ -791,7 +791,7 @@ namespace ALLALOR
             sql += " ADD COLUMN `cost_amt_backf_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_선입선출' ,";
             sql += " ADD COLUMN `cost_amt_backa`       DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세포함)_이동평균' ,";
             sql += " ADD COLUMN `cost_amt_backa_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_이동평균'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //매출 세트 실시간원가계산 문단위 단가 저장 테이블 컬럼 추가
             sql = "";
@@ -800,7 +800,7 @@ namespace ALLALOR
             sql += " ADD COLUMN `cost_amt_backf_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_선입선출' ,";
             sql += " ADD COLUMN `cost_amt_backa`       DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세포함)_이동평균' ,";
             sql += " ADD COLUMN `cost_amt_backa_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_이동평균'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //재고관리 - 실시간원가계산 문단위 단가 저장 테이블 컬럼 추가
             sql = "";
@@ -809,7 +809,7 @@ namespace ALLALOR
             sql += " ADD COLUMN `price_backf_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_선입선출' ,";
             sql += " ADD COLUMN `price_backa`       DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세포함)_이동평균' ,";
             sql += " ADD COLUMN `price_backa_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_이동편균' ";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //재고이동 - 실시간원가계산 문단위 단가 저장 테이블 컬럼 추가
             sql = "";
@@ -818,26 +818,26 @@ namespace ALLALOR
             sql += " ADD COLUMN `price_backf_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_선입선출' ,";
             sql += " ADD COLUMN `price_backa`       DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세포함)_이동평균' ,";
             sql += " ADD COLUMN `price_backa_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_이동편균' ";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //수입지출관리 코드사전
             //[801093]연결전표삭제화면 표시 컨텐츠 변경
             sql = "UPDATE `code_dictionary` SET `name` = '자동생성(PC)', `remarks` = '회계전표 자동생성(PC)-사용종결' WHERE `cate_code` = 7 AND `code` = 50";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //[801094]연결전표삭제화면 컨텐츠 신규
             sql = "UPDATE `code_dictionary` SET `name` = '자동(매입)', `remarks` = '회계전표 자동생성(PC)-매입전표' WHERE `cate_code` = 7 AND `code` = 51";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`, `remarks`) VALUES (7, 52, '자동(매출)', '회계전표 자동생성(PC)-매출전표')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`, `remarks`) VALUES (7, 53, '자동(출금)', '회계전표 자동생성(PC)-출금전표')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`, `remarks`) VALUES (7, 54, '자동(입금)', '회계전표 자동생성(PC)-입금전표')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`, `remarks`) VALUES (7, 55, '자동(매입계산서)', '회계전표 자동생성(PC)-매입계산서')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`, `remarks`) VALUES (7, 56, '자동(매출계산서)', '회계전표 자동생성(PC)-매출계산서')";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
             return true;
@@ -857,7 +857,7 @@ namespace ALLALOR
             sql += "ADD COLUMN `cms_bankcode` VARCHAR(3) NOT NULL DEFAULT '003' COMMENT 'CMS은행코드',";
             sql += " ADD COLUMN `cms_acntnumber` VARCHAR(20) NOT NULL DEFAULT '' COMMENT 'CMS코드',";
             sql += " ADD COLUMN `cms_accountholder` VARCHAR(50) NOT NULL DEFAULT '' COMMENT 'CMS예금주'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //방판폰 자료 저장하기 위한 테이블 생성
             sql = "";
@@ -888,7 +888,7 @@ namespace ALLALOR
             sql += " `data_updater` INT(11) NOT NULL DEFAULT '0' COMMENT '자료수정자',";
             sql += " PRIMARY KEY (`code`)";
             sql += ") ENGINE=InnoDB CHARSET=utf8 COMMENT='안드로이드 결제내역'";
-            m_db.ExecuteNonQuery(sql);
+            if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //END-----------------------------------------------------------
             return true;

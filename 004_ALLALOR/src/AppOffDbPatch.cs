@@ -136,8 +136,8 @@ namespace ALLALOR
 		{
 			string strSql = string.Empty;
 
-			m_db.ExecuteNonQuery("DELETE FROM account_cust");
-			m_db.ExecuteNonQuery("DELETE FROM bankbook");
+			if (m_db.ExecuteNonQuery("DELETE FROM account_cust") < 0) { return false; }
+			if (m_db.ExecuteNonQuery("DELETE FROM bankbook") < 0) { return false; }
 
 			// AS번호부
 			strSql = "";
@@ -156,7 +156,7 @@ namespace ALLALOR
 			strSql += "`data_updater`  INT          NOT NULL DEFAULT 0 ,";
 			strSql += "PRIMARY KEY (`midx`)";
 			strSql += ") ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 
 			// AS번호부
 			strSql = "";
@@ -179,31 +179,31 @@ namespace ALLALOR
 			strSql += "`data_updater`  INT          NOT NULL DEFAULT '0' ,";
 			strSql += "PRIMARY KEY (`midx`,`seq`)";
 			strSql += ");";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 
 			// 은행계좌
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `pwd` VARCHAR(100) NOT NULL DEFAULT ''";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `bid` VARCHAR(50) NOT NULL DEFAULT '' ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `bpwd` VARCHAR(100) NOT NULL DEFAULT '' ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `idnum` VARCHAR(100) NOT NULL DEFAULT '' ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `buse` TINYINT NOT NULL ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `dealdatetime` DATETIME NULL ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `ipwd` VARCHAR(100) NOT NULL DEFAULT '' ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `part` TINYINT NOT NULL ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `wid` VARCHAR(50) NOT NULL DEFAULT '' ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `wpwd` VARCHAR(100) NOT NULL DEFAULT '' ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `bankbook` ADD COLUMN `edate` VARCHAR(10) NOT NULL DEFAULT '' ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 
 			// 은행계좌변동데이터
 			strSql = "";
@@ -225,24 +225,24 @@ namespace ALLALOR
 			strSql += "`data_updater`    INT          NOT NULL DEFAULT 0 ,";
 			strSql += "PRIMARY KEY(code)";
 			strSql += ") ";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 
 			// ctgr7 80 '은행계좌 연계관리 넘김' // 은행계좌 연계관리에서 넘김
 			strSql = "";
 			strSql += "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`, `remarks`) VALUES (7, 80, '은행계좌 연계관리 넘김', '은행계좌 연계관리에서 넘김')";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 
 			// receive
 			strSql = "";
 			strSql = " ALTER TABLE `receive`";
 			strSql += " ADD COLUMN `b_logcode` INT NOT NULL DEFAULT 0";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 
 			// payment
 			strSql = "";
 			strSql = " ALTER TABLE `payment`";
 			strSql += " ADD COLUMN `b_logcode` INT NOT NULL DEFAULT 0";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 
 			return true;
 		}
@@ -256,66 +256,66 @@ namespace ALLALOR
 			string strSql = string.Empty;
 
 			// 회계반영 상태
-			m_db.ExecuteNonQuery("INSERT INTO `code_dict_category` (`code`, `name`) VALUES (24, '회계반영 상태')");
-			m_db.ExecuteNonQuery("INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`) VALUES (24, 0, '미반영')");
-			m_db.ExecuteNonQuery("INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`) VALUES (24, 1, '계산서기준')");
-			m_db.ExecuteNonQuery("INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`) VALUES (24, 2, '전표기준')");
+			if (m_db.ExecuteNonQuery("INSERT INTO `code_dict_category` (`code`, `name`) VALUES (24, '회계반영 상태')") < 0) { return false; }
+			if (m_db.ExecuteNonQuery("INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`) VALUES (24, 0, '미반영')") < 0) { return false; }
+			if (m_db.ExecuteNonQuery("INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`) VALUES (24, 1, '계산서기준')") < 0) { return false; }
+			if (m_db.ExecuteNonQuery("INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`) VALUES (24, 2, '전표기준')") < 0) { return false; }
 
 			// 매출전표, 매입전표에 회계반영 상태 컬럼
-			m_db.AddColumn(false, "buy_m", "acnt_stat", DB_TYPE_TINYINT, false, "0", "회계반영 상태[CAT:24]{0:미반영, 1:계산서기준, 2:전표기준}");
-			m_db.AddColumn(false, "buy_m", "accountbook_code", "INT", true, "NULL", "회계전표코드");
-			m_db.AddColumn(false, "sale_m", "acnt_stat", DB_TYPE_TINYINT, false, "0", "회계반영 상태[CAT:24]{0:미반영, 1:계산서기준, 2:전표기준}");
-			m_db.AddColumn(false, "sale_m", "accountbook_code", "INT", true, "NULL", "회계전표코드");
+			if (!m_db.AddColumn(false, "buy_m", "acnt_stat", DB_TYPE_TINYINT, false, "0", "회계반영 상태[CAT:24]{0:미반영, 1:계산서기준, 2:전표기준}")) { return false; }
+			if (!m_db.AddColumn(false, "buy_m", "accountbook_code", "INT", true, "NULL", "회계전표코드")) { return false; }
+			if (!m_db.AddColumn(false, "sale_m", "acnt_stat", DB_TYPE_TINYINT, false, "0", "회계반영 상태[CAT:24]{0:미반영, 1:계산서기준, 2:전표기준}")) { return false; }
+			if (!m_db.AddColumn(false, "sale_m", "accountbook_code", "INT", true, "NULL", "회계전표코드")) { return false; }
 
 			// ----------------
 
-			m_db.AddColumn(false, "customers", "smsnonuse", DB_TYPE_TINYINT1, false, "0", "문자발송안함 {0:발송함,1:안함}");
+			if (!m_db.AddColumn(false, "customers", "smsnonuse", DB_TYPE_TINYINT1, false, "0", "문자발송안함 {0:발송함,1:안함}")) { return false; }
 
 			// 매출회계 계정과목
-			m_db.AddColumn(false, "customers", "acnt_code_sale", "VARCHAR(5)", false, "10800", "매출 계정과목코드");
+			if (!m_db.AddColumn(false, "customers", "acnt_code_sale", "VARCHAR(5)", false, "10800", "매출 계정과목코드")) { return false; }
 			// 매입회계 계정과목
-			m_db.AddColumn(false, "customers", "acnt_code_buy", "VARCHAR(5)", false, "25100", "매입 계정과목코드");
+			if (!m_db.AddColumn(false, "customers", "acnt_code_buy", "VARCHAR(5)", false, "25100", "매입 계정과목코드")) { return false; }
 
 			// ----------------
 
 			// 제품
-			m_db.AddColumn(false, "product_m", "bowlpackqty", "INT", false, "0", "볼내품수량");
-			m_db.AddColumn(false, "product_m", "bowl_bcode1", "VARCHAR(50)", true, "NULL", "볼 바코드1");
-			m_db.AddColumn(false, "product_m", "bowl_bcode2", "VARCHAR(50)", true, "NULL", "볼 바코드2");
-			m_db.AddColumn(false, "product_m", "bowl_bcode3", "VARCHAR(50)", true, "NULL", "볼 바코드3");
+			if (!m_db.AddColumn(false, "product_m", "bowlpackqty", "INT", false, "0", "볼내품수량")) { return false; }
+			if (!m_db.AddColumn(false, "product_m", "bowl_bcode1", "VARCHAR(50)", true, "NULL", "볼 바코드1")) { return false; }
+			if (!m_db.AddColumn(false, "product_m", "bowl_bcode2", "VARCHAR(50)", true, "NULL", "볼 바코드2")) { return false; }
+			if (!m_db.AddColumn(false, "product_m", "bowl_bcode3", "VARCHAR(50)", true, "NULL", "볼 바코드3")) { return false; }
 
-			m_db.AddColumn(false, "product_d", "acnt_code_sale", "VARCHAR(5)", false, "40100", "매출 계정과목코드");
-			m_db.AddColumn(false, "product_d", "acnt_code_buy", "VARCHAR(5)", false, "14600", "매입 계정과목코드");
-			m_db.AddColumn(false, "product_d", "acnt_tax_non", DB_TYPE_TINYINT, false, "0", "부가세 불공제(경비처리) 여부");
-
-			// ----------------
-
-			m_db.AddColumn(false, "sale_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-			m_db.AddColumn(false, "buy_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-			m_db.AddColumn(false, "estimate_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-			m_db.AddColumn(false, "sale_ord_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-			m_db.AddColumn(false, "buy_ord_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량");
-			m_db.AddColumn(false, "stock_move", "qty_bowl", "DOUBLE", false, "0", "볼 수량");
-			m_db.AddColumn(false, "stock_move_plan", "qty_bowl", "DOUBLE", false, "0", "볼 수량");
+			if (!m_db.AddColumn(false, "product_d", "acnt_code_sale", "VARCHAR(5)", false, "40100", "매출 계정과목코드")) { return false; }
+			if (!m_db.AddColumn(false, "product_d", "acnt_code_buy", "VARCHAR(5)", false, "14600", "매입 계정과목코드")) { return false; }
+			if (!m_db.AddColumn(false, "product_d", "acnt_tax_non", DB_TYPE_TINYINT, false, "0", "부가세 불공제(경비처리) 여부")) { return false; }
 
 			// ----------------
 
-			m_db.AddColumn(false, "receive", "userstype", "VARCHAR(50)", false, "''", "관리구분");
-			m_db.AddColumn(false, "payment", "userstype", "VARCHAR(50)", false, "''", "관리구분");
+			if (!m_db.AddColumn(false, "sale_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+			if (!m_db.AddColumn(false, "buy_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+			if (!m_db.AddColumn(false, "estimate_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+			if (!m_db.AddColumn(false, "sale_ord_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+			if (!m_db.AddColumn(false, "buy_ord_d", "bowl_qty", "DOUBLE", false, "0", "볼 수량")) { return false; }
+			if (!m_db.AddColumn(false, "stock_move", "qty_bowl", "DOUBLE", false, "0", "볼 수량")) { return false; }
+			if (!m_db.AddColumn(false, "stock_move_plan", "qty_bowl", "DOUBLE", false, "0", "볼 수량")) { return false; }
 
 			// ----------------
 
-			m_db.AddColumn(false, "sale_tax_m", "etax_temp_no", "VARCHAR(24)", false, "''", "임시");
+			if (!m_db.AddColumn(false, "receive", "userstype", "VARCHAR(50)", false, "''", "관리구분")) { return false; }
+			if (!m_db.AddColumn(false, "payment", "userstype", "VARCHAR(50)", false, "''", "관리구분")) { return false; }
+
+			// ----------------
+
+			if (!m_db.AddColumn(false, "sale_tax_m", "etax_temp_no", "VARCHAR(24)", false, "''", "임시")) { return false; }
 			strSql = " update sale_tax_m set etax_appv_no = etax_srvc_no where etax_appv_no = ''";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " update sale_tax_m set etax_temp_no = etax_appv_no";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " update sale_tax_m set etax_appv_no = etax_srvc_no";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " update sale_tax_m set etax_srvc_no = etax_temp_no";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 			strSql = " ALTER TABLE `sale_tax_m` DROP COLUMN `etax_temp_no`";
-			m_db.ExecuteNonQuery(strSql);
+			if (m_db.ExecuteNonQuery(strSql) < 0) { return false; }
 
 			return true;
 		}

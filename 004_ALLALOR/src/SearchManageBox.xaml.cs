@@ -189,7 +189,7 @@ namespace UserControls
 
             if(db_name.IndexOf(",") > 0 )
             {
-                dblcomma = db_name.Substring(1, db_name.IndexOf(",") - 1).Length;
+                dblcomma = db_name.Substring(0, db_name.IndexOf(",")).Length;
             }
                      
             if( dblcomma == 0)
