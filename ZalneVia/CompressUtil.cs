@@ -18,8 +18,8 @@ namespace ZalneVia
         {
             using (var output = new MemoryStream())
             {
-                using (var gzip = new DeflateStream(output, CompressionMode.Compress))
-                using (var writer = new StreamWriter(gzip, Encoding.UTF8))
+                using (var deflate = new DeflateStream(output, CompressionMode.Compress))
+                using (var writer = new StreamWriter(deflate, Encoding.UTF8))
                     writer.Write(str);
 
                 return output.ToArray();
@@ -28,9 +28,7 @@ namespace ZalneVia
 
         public static string ZipToBase64String(string str)
         {
-            byte[] byteZip = Zip(str);
-
-            return Convert.ToBase64String(byteZip);
+            return Convert.ToBase64String(Zip(str));
         }
 
         /// <summary>
@@ -41,16 +39,14 @@ namespace ZalneVia
         public static string UnZip(byte[] input)
         {
             using (var inputStream = new MemoryStream(input))
-            using (var gzip = new DeflateStream(inputStream, CompressionMode.Decompress))
-            using (var outputStream = new StreamReader(gzip, Encoding.UTF8))
-                return outputStream.ReadToEnd();
+            using (var deflate = new DeflateStream(inputStream, CompressionMode.Decompress))
+            using (var reader = new StreamReader(deflate, Encoding.UTF8))
+                return reader.ReadToEnd();
         }
 
         public static string UnZipFromBase64String(string input)
         {
-            byte[] inputBytes = Convert.FromBase64String(input);
-
-            return UnZip(inputBytes);
+            return UnZip(Convert.FromBase64String(input));
         }
     }
 }

@@ -29,17 +29,17 @@ namespace ZalneVia
 
             using (Aes aesAlg = Aes.Create())
             {
-                byte[] keyByte = System.Text.Encoding.UTF8.GetBytes(_key);
-                byte[] keyB = new byte[16];
+                byte[] keyByte = Encoding.UTF8.GetBytes(_key);
+                byte[] key128 = new byte[16];
                 Int32 len = keyByte.Length;
 
-                if (len > keyB.Length)
+                if (len > key128.Length)
                 {
-                    len = keyB.Length;
+                    len = key128.Length;
                 }
-                System.Array.Copy(keyByte, keyB, len);
+                Array.Copy(keyByte, key128, len);
 
-                aesAlg.Key = keyB;
+                aesAlg.Key = key128;
                 aesAlg.IV = new byte[16];
 
                 ICryptoTransform encryptor = aesAlg.CreateEncryptor(aesAlg.Key, aesAlg.IV);
@@ -87,7 +87,7 @@ namespace ZalneVia
 
             for (int i = 0; i < _cipherText.Length; i++)
             {
-                char c = Convert.ToChar(_cipherText.Substring(i, 1));
+                char c = _cipherText[i];
                 if ((c < '0' || c > '9') && (c < 'a' || c > 'f') && (c < 'A' || c > 'F'))
                     return _cipherText;
             }
@@ -96,26 +96,25 @@ namespace ZalneVia
 
             using (Aes aesAlg = Aes.Create())
             {
-                byte[] keyByte = System.Text.Encoding.UTF8.GetBytes(_key);
-                byte[] keyB = new byte[16];
+                byte[] keyByte = Encoding.UTF8.GetBytes(_key);
+                byte[] key128 = new byte[16];
                 Int32 len = keyByte.Length;
 
-                if (len > keyB.Length)
+                if (len > key128.Length)
                 {
-                    len = keyB.Length;
+                    len = key128.Length;
                 }
-                System.Array.Copy(keyByte, keyB, len);
+                Array.Copy(keyByte, key128, len);
                 
-                aesAlg.Key = keyB;
+                aesAlg.Key = key128;
                 aesAlg.IV = new byte[16];
 
                 ICryptoTransform decryptor = aesAlg.CreateDecryptor(aesAlg.Key, aesAlg.IV);
 
-                int len1 = _cipherText.Length;
-                var bytes = new byte[len1 / 2];
+                var bytes = new byte[_cipherText.Length / 2];
 
 
-                for (int i = 0; i < len1; i += 2)
+                for (int i = 0; i < _cipherText.Length; i += 2)
                 {
                     bytes[i / 2] = Convert.ToByte(_cipherText.Substring(i, 2), 16);
                 }
@@ -197,7 +196,7 @@ namespace ZalneVia
 
         public static string EncryptDES(string plain_text, string deskey)
         {
-            return EncryptDES(plain_text, System.Text.Encoding.ASCII.GetBytes(deskey));
+            return EncryptDES(plain_text, Encoding.ASCII.GetBytes(deskey));
         }
 
         public static string DecryptDES(string cypher_text, byte[] deskey)
@@ -241,7 +240,7 @@ namespace ZalneVia
 
         public static string DecryptDES(string cypher_text, string deskey)
         {
-            return DecryptDES(cypher_text, System.Text.Encoding.ASCII.GetBytes(deskey));
+            return DecryptDES(cypher_text, Encoding.ASCII.GetBytes(deskey));
         }
 
         public static string GetMD5Hash(string input)
@@ -268,10 +267,10 @@ namespace ZalneVia
 
         public static string GetSHA1Hash(string input)
         {
-            SHA1CryptoServiceProvider md5Hasher = new SHA1CryptoServiceProvider();
+            SHA1CryptoServiceProvider sha1Hasher = new SHA1CryptoServiceProvider();
 
             // Convert the input string to a byte array and compute the hash.
-            byte[] data = md5Hasher.ComputeHash(Encoding.UTF8.GetBytes(input));
+            byte[] data = sha1Hasher.ComputeHash(Encoding.UTF8.GetBytes(input));
 
             // Create a new Stringbuilder to collect the bytes
             // and create a string.
