@@ -27,9 +27,9 @@ namespace ZalneVia
             return true;
         }
 
-        public static bool FormatSaUpNumb(string strNum, ref string outResult, bool vaildCheck = true)
+        public static bool FormatSaUpNumb(string strNum, ref string outResult, bool validCheck = true)
         {
-            if (vaildCheck && !IsValidSaUpNumb(strNum))
+            if (validCheck && !IsValidSaUpNumb(strNum))
                 return false;
 
             if (strNum.Length == 12)
@@ -45,9 +45,9 @@ namespace ZalneVia
             return true;
         }
 
-        public static bool FormatJuMinNumb(string strNum, ref string outResult, bool vaildCheck = true)
+        public static bool FormatJuMinNumb(string strNum, ref string outResult, bool validCheck = true)
         {
-            if (vaildCheck && !IsValidJuMinNumb(strNum))
+            if (validCheck && !IsValidJuMinNumb(strNum))
                 return false;
 
             if (strNum.Length == 14)
@@ -129,27 +129,25 @@ namespace ZalneVia
         /// <returns></returns>
         public static bool IsValidBarCode(string _barcode)
         {
-            int i = 0, j = 0, k = 0;
-            int l = 0;
+            int i = 0, oddSum = 0, evenSum = 0;
+            int length = _barcode.Length;
 
-            l = _barcode.Length;
-
-            if (l % 2 == 0)     // 바코드 넘버링이 홀수인가?
+            if (length % 2 == 0)     // 바코드 넘버링이 홀수인가?
                 return false;
 
-            for (i = 1; i < l - 1; i += 2)
+            for (i = 1; i < length - 1; i += 2)
             {
-                j += Convert.ToInt32(_barcode.Substring(i, 1));
+                oddSum += Convert.ToInt32(_barcode.Substring(i, 1));
             }
 
-            j *= 3;
+            oddSum *= 3;
 
-            for (i = 0; i < l - 2; i += 2)
+            for (i = 0; i < length - 2; i += 2)
             {
-                k += Convert.ToInt32(_barcode.Substring(i, 1));
+                evenSum += Convert.ToInt32(_barcode.Substring(i, 1));
             }
 
-            if ((j + k + Convert.ToInt32(_barcode.Substring(l - 1, 1))) % 10 == 0)
+            if ((oddSum + evenSum + Convert.ToInt32(_barcode.Substring(length - 1, 1))) % 10 == 0)
                 return true;
 
             return false;
@@ -178,10 +176,8 @@ namespace ZalneVia
         /// <returns></returns>
         public static bool IsValidJuMinNumb(string _jumin, bool _bMsg = true)
         {
-            float sum = 0;
-            string jumin_tmp = string.Empty;
-            
-            jumin_tmp = _jumin.Trim().Replace("-", "");
+            int sum = 0;
+            string jumin_tmp = _jumin.Trim().Replace("-", "");
 
 
             if (jumin_tmp.Length != 13)
@@ -206,7 +202,7 @@ namespace ZalneVia
             }
 
 
-            if (Convert.ToDouble(jumin_tmp.ToString().Substring(0, 4)) >= 2010)
+            if (Convert.ToDouble(jumin_tmp.Substring(0, 4)) >= 2010)
             {
                 if (jumin_tmp.Substring(6, 1).Equals("3") || jumin_tmp.Substring(6, 1).Equals("4")
                         || jumin_tmp.Substring(6, 1).Equals("7") || jumin_tmp.Substring(6, 1).Equals("8"))
@@ -228,7 +224,7 @@ namespace ZalneVia
             else if (sum == 11) sum = 1;
 
 
-            if (Convert.ToBoolean(Convert.ToInt32(jumin_tmp.Substring(12, 1)) == sum))
+            if (Convert.ToInt32(jumin_tmp.Substring(12, 1)) == sum)
             {
                 return true;
             }
@@ -284,9 +280,7 @@ namespace ZalneVia
         public static bool IsValidSaUpNumb(string _saupNumb, bool _isSilent)
         {
             long sum = 0, sum2 = 0;
-            string num = string.Empty;
-
-            num = _saupNumb.Trim().Replace("-", "");
+            string num = _saupNumb.Trim().Replace("-", "");
 
             if (num.Length != 10)
             {
@@ -332,7 +326,7 @@ namespace ZalneVia
             sum2 = Convert.ToInt32(num.Substring(8, 1)) * 5;
 
 
-            if ((sum + ((Convert.ToInt32(sum2) / 10) + (Convert.ToInt32(sum2) % 10)) + Convert.ToInt32(num.Substring(9, 1))) % 10 == 0)
+            if ((sum + (sum2 / 10 + sum2 % 10) + Convert.ToInt32(num.Substring(9, 1))) % 10 == 0)
             {
                 return true;
             }
