@@ -25,7 +25,7 @@ namespace ZalneVia
 
                     if (attributes != null && attributes.Length > 0)
                     {
-                        companyName = ((System.Reflection.AssemblyCompanyAttribute)(attributes[0])).Company;
+                        companyName = ((AssemblyCompanyAttribute)attributes[0]).Company;
                     }
 
                     if (string.IsNullOrEmpty(companyName))
@@ -57,7 +57,7 @@ namespace ZalneVia
 
                     if (attributes != null && attributes.Length > 0)
                     {
-                        productName = ((AssemblyProductAttribute)(attributes[0])).Product;
+                        productName = ((AssemblyProductAttribute)attributes[0]).Product;
                     }
                     if (string.IsNullOrEmpty(productName))
                     {
@@ -82,7 +82,7 @@ namespace ZalneVia
 
                     if (attributes != null && attributes.Length > 0)
                     {
-                        copyRightsDetail = ((AssemblyCopyrightAttribute)(attributes[0])).Copyright;
+                        copyRightsDetail = ((AssemblyCopyrightAttribute)attributes[0]).Copyright;
                     }
 
                     if (string.IsNullOrEmpty(copyRightsDetail))
@@ -106,7 +106,7 @@ namespace ZalneVia
 
                     if (attributes != null && attributes.Length > 0)
                     {
-                        productTitle = ((AssemblyTitleAttribute)(attributes[0])).Title;
+                        productTitle = ((AssemblyTitleAttribute)attributes[0]).Title;
                     }
 
                     if (string.IsNullOrEmpty(productTitle))
@@ -130,7 +130,7 @@ namespace ZalneVia
 
                     if (attributes != null && attributes.Length > 0)
                     {
-                        productDescription = ((AssemblyDescriptionAttribute)(attributes[0])).Description;
+                        productDescription = ((AssemblyDescriptionAttribute)attributes[0]).Description;
                     }
 
                     if (string.IsNullOrEmpty(productDescription))

@@ -43,10 +43,7 @@ namespace ZalneVia
         /// <returns>거래처명 축약</returns>
         public static string GetCompNameAlias(string CompName)
         {
-            string strAliasName = string.Empty;
-
-
-            strAliasName = CompName.Replace("(주)", "").Replace("(유)", "").Replace("㈜", "");
+            string strAliasName = CompName.Replace("(주)", "").Replace("(유)", "").Replace("㈜", "");
 
             if (strAliasName.Equals(""))
             {

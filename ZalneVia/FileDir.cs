@@ -24,12 +24,12 @@ namespace ZalneVia
 
         public static long GetFileSize(string filePath)
         {
-            if (System.IO.File.Exists(filePath) == false)
+            if (File.Exists(filePath) == false)
                 return -1;
 
             try
             {
-                System.IO.FileInfo fileInfo = new System.IO.FileInfo(filePath);
+                FileInfo fileInfo = new FileInfo(filePath);
                 return fileInfo.Length;
             }
             catch (Exception e)
@@ -70,13 +70,9 @@ namespace ZalneVia
         /// <returns></returns>
         public static string GetFileVersion(string sFilePath)
         {
-            string retStr = string.Empty;
-
             try
             {
-                retStr = FileVersionInfo.GetVersionInfo(sFilePath).FileVersion;
-
-                return retStr;
+                return FileVersionInfo.GetVersionInfo(sFilePath).FileVersion;
             }
             catch (Exception e)
             {
