@@ -112,59 +112,59 @@ namespace ZalneVia.DB
 
         public override DbParameter CreateDbParameter(string _parameterName, CommonDbType _dbType)
         {
-            OleDbType _oleDbType = GetDbTypeConvert(_dbType);
+            OleDbType oleDbType = GetDbTypeConvert(_dbType);
 
-            return new OleDbParameter(_parameterName, _oleDbType);
+            return new OleDbParameter(_parameterName, oleDbType);
         }
 
         public override DbParameter CreateDbParameter(string _parameterName, CommonDbType _dbType, int _size)
         {
-            OleDbType _oleDbType = GetDbTypeConvert(_dbType);
+            OleDbType oleDbType = GetDbTypeConvert(_dbType);
 
-            return new OleDbParameter(_parameterName, _oleDbType, _size);
+            return new OleDbParameter(_parameterName, oleDbType, _size);
         }
 
         private OleDbType GetDbTypeConvert(CommonDbType _dbType)
         {
-            OleDbType _oleDbType = OleDbType.VarChar;
+            OleDbType oleDbType = OleDbType.VarChar;
 
             switch (_dbType) {
                 case CommonDbType.Decimal:
-                    _oleDbType = OleDbType.Decimal;
+                    oleDbType = OleDbType.Decimal;
                     break;
                 case CommonDbType.Byte:
-                    _oleDbType = OleDbType.TinyInt;
+                    oleDbType = OleDbType.TinyInt;
                     break;
                 case CommonDbType.Int16:
-                    _oleDbType = OleDbType.SmallInt;
+                    oleDbType = OleDbType.SmallInt;
                     break;
                 case CommonDbType.Int32:
-                    _oleDbType = OleDbType.Integer;
+                    oleDbType = OleDbType.Integer;
                     break;
                 case CommonDbType.Double:
-                    _oleDbType = OleDbType.Double;
+                    oleDbType = OleDbType.Double;
                     break;
                 case CommonDbType.Int64:
-                    _oleDbType = OleDbType.BigInt;
+                    oleDbType = OleDbType.BigInt;
                     break;
                 case CommonDbType.Date:
-                    _oleDbType = OleDbType.DBDate;
+                    oleDbType = OleDbType.DBDate;
                     break;
                 case CommonDbType.Time:
-                    _oleDbType = OleDbType.DBTime;
+                    oleDbType = OleDbType.DBTime;
                     break;
                 case CommonDbType.DateTime:
-                    _oleDbType = OleDbType.Date;
+                    oleDbType = OleDbType.Date;
                     break;
                 case CommonDbType.Binary:
-                    _oleDbType = OleDbType.Binary;
+                    oleDbType = OleDbType.Binary;
                     break;
                 case CommonDbType.VarChar:
-                    _oleDbType = OleDbType.VarChar;
+                    oleDbType = OleDbType.VarChar;
                     break;
             }
 
-            return _oleDbType;
+            return oleDbType;
         }
 
         public override DbDataAdapter CreateDataAdapter(string sSQL)
@@ -175,7 +175,7 @@ namespace ZalneVia.DB
         public override bool AddColumn(bool _checkExist, string _tableName, string _columnName, string _columnType, bool _allowNull, string _defaultValue, string _comment)
         {
             string query, allowNull;
-            string _defaultValue1 = string.Empty;
+            string defaultClause = string.Empty;
 
             if (_checkExist) {
                 if (IsExistColumn(_tableName, _columnName)) return true;
@@ -184,14 +184,14 @@ namespace ZalneVia.DB
             allowNull = (_allowNull) ? "NULL" : "NOT NULL";
 
             if (_defaultValue == string.Empty) {
-                _defaultValue1 = " DEFAULT ''";
+                defaultClause = " DEFAULT ''";
             }
             else {
-                _defaultValue1 = " DEFAULT " + _defaultValue.Replace('\'', '"');
+                defaultClause = " DEFAULT " + _defaultValue.Replace('\'', '"');
             }
 
             query = string.Format("ALTER TABLE `{0}` ADD COLUMN `{1}` {2} {3}{4}",
-                                                        new object[] { _tableName, _columnName, _columnType, allowNull, _defaultValue1 });
+                                                        _tableName, _columnName, _columnType, allowNull, defaultClause);
 
             if (this.ExecuteNonQuery(query) < 0) return false;
 
@@ -238,11 +238,8 @@ namespace ZalneVia.DB
         {
             if (string.IsNullOrEmpty(sData)) return string.Empty;
 
-            int intLen = 0;
-
             if (sData.IndexOf('\0') > 0) {
-                intLen = sData.Substring(0, sData.IndexOf('\0')).Length;
-                sData = sData.Substring(0, intLen);
+                sData = sData.Substring(0, sData.IndexOf('\0'));
             }
 
             sData = sData.Replace("'", "''");
@@ -256,7 +253,7 @@ namespace ZalneVia.DB
 
             object objID;
 
-            System.Data.Common.DbCommand objCommand = this.DbConnX.CreateCommand();
+            DbCommand objCommand = this.DbConnX.CreateCommand();
             string strSQL = "SELECT @@Identity";
             objCommand.CommandText = strSQL;
 
@@ -375,7 +372,7 @@ namespace ZalneVia.DB
         }
 
         // 괄호에 해당하는 끝 인덱스를 구한다.
-        private int GetEndBlaceIndex(string _text, int startIndex)
+        private int GetEndBraceIndex(string _text, int startIndex)
         {
             bool isInString = false;
             int bracketCount = 0;
@@ -406,7 +403,7 @@ namespace ZalneVia.DB
 
         // ACCESS는 IF와 IFNULL 문을 사용하려면 쿼리를 바꾸어야 한다.
         // http://support.microsoft.com/kb/269241/ko
-        private string ReplaceSqlSyntax_SUBSTRING(string _sql)
+        private string ReplaceSqlSyntax_IF(string _sql)
         {
             return System.Text.RegularExpressions.Regex.Replace(_sql, "IF\\(", "IIF(", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
         }
@@ -419,7 +416,7 @@ namespace ZalneVia.DB
 
             int index = 0;
             while ((index = result.IndexOf("CONCAT(", index, StringComparison.InvariantCultureIgnoreCase)) != -1) {
-                int endIndex = GetEndBlaceIndex(result, index + "CONCAT(".Length - 1);
+                int endIndex = GetEndBraceIndex(result, index + "CONCAT(".Length - 1);
 
                 if (endIndex == -1) return result;
 
