@@ -1125,7 +1125,7 @@ namespace ZalneVia.DB
                     }
                     else
                     {
-                        int CurSeq = System.Convert.ToInt32(value);
+                        int CurSeq = Convert.ToInt32(value);
                         if (limitNum == -1 || CurSeq < limitNum)
                         {
                             result = ++CurSeq;
@@ -1203,16 +1203,14 @@ namespace ZalneVia.DB
 
                     if (value == null || value == DBNull.Value)
                     {
-                        return ZalneVia.ElvevanFunc.StrDup(iCodeLen - 1, "0") + "1";
+                        return ElvevanFunc.StrDup(iCodeLen - 1, "0") + "1";
                     }
                     else
                     {
-                        int CurSeq = System.Convert.ToInt32(value);
-                        if (CurSeq < Math.Pow(10, Convert.ToDouble(iCodeLen)) - 1)
+                        int CurSeq = Convert.ToInt32(value);
+                        if (CurSeq < Math.Pow(10, iCodeLen) - 1)
                         {
-                            string sCode = string.Format("{0:D" + iCodeLen.ToString() + "}", CurSeq + 1);
-
-                            return sCode;
+                            return string.Format("{0:D" + iCodeLen.ToString() + "}", CurSeq + 1);
                         }
                         else
                         {
@@ -1582,9 +1580,9 @@ namespace ZalneVia.DB
 
         public Object GetDbNotNullValue(Type _columnDataType)
         {
-            if (_columnDataType == typeof(System.String))
+            if (_columnDataType == typeof(String))
                 return String.Empty;
-            else if (_columnDataType == typeof(System.Double))
+            else if (_columnDataType == typeof(Double))
                 return 0.0d;
             else
                 return DBNull.Value;

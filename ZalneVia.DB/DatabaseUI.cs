@@ -22,11 +22,11 @@ namespace ZalneVia.DB
             }
         }
 
-        public static void BindFindKeyCombo(ComboBox cmb1, List<KeyValuePair<string, string>> vdp1, int defidx)
+        public static void BindFindKeyCombo(ComboBox cmb1, List<KeyValuePair<string, string>> keyValueList, int defidx)
         {
             cmb1.DisplayMemberPath = "Value";
             cmb1.SelectedValuePath = "Key";
-            cmb1.ItemsSource = vdp1;
+            cmb1.ItemsSource = keyValueList;
 
             if (defidx < cmb1.Items.Count) {
                 cmb1.SelectedIndex = defidx;
@@ -56,7 +56,7 @@ namespace ZalneVia.DB
             if (string.IsNullOrEmpty(_findWord)) {
                 if (_opcode != "=" && _opcode != "≠") {
                     if (_isShowErrorMessage) {
-                        MessageBox.Show(ZalneVia.DB.Properties.Resources.Str003);
+                        MessageBox.Show(Properties.Resources.Str003);
                     }
                     return "1 <> 1";
                 }
@@ -78,7 +78,7 @@ namespace ZalneVia.DB
                         double chk_nu;
                         if (!Double.TryParse(_findWord, out chk_nu)) {
                             if (_isShowErrorMessage) {
-                                MessageBox.Show(string.Format(ZalneVia.DB.Properties.Resources.Str004, _findWord));
+                                MessageBox.Show(string.Format(Properties.Resources.Str004, _findWord));
                             }
                             return "1 <> 1";
                         }
@@ -234,7 +234,7 @@ namespace ZalneVia.DB
                     db = new DbSqlCe();
                     break;
                 case Database.DbTypes.MySQL:
-                    db = new DbMySQL(); ;
+                    db = new DbMySQL();
                     break;
                 default:
                     db = null;
@@ -313,9 +313,9 @@ namespace ZalneVia.DB
 
             if (bShowYesNoMsg) {
                 if (MessageBoxResult.Yes == MessageBox.Show(
-                    string.Format(ZalneVia.DB.Properties.Resources.Str005 + "\n\n" + ZalneVia.DB.Properties.Resources.Str006
+                    string.Format(Properties.Resources.Str005 + "\n\n" + Properties.Resources.Str006
                     , data, sTitle)
-                    , string.Format(ZalneVia.DB.Properties.Resources.Str007, sTitle)
+                    , string.Format(Properties.Resources.Str007, sTitle)
                     , MessageBoxButton.YesNo
                     , MessageBoxImage.Question
                     , MessageBoxResult.No
@@ -325,8 +325,8 @@ namespace ZalneVia.DB
             }
             else {
                 MessageBox.Show(
-                    string.Format(ZalneVia.DB.Properties.Resources.Str005, data, sTitle)
-                    , string.Format(ZalneVia.DB.Properties.Resources.Str007, sTitle)
+                    string.Format(Properties.Resources.Str005, data, sTitle)
+                    , string.Format(Properties.Resources.Str007, sTitle)
                     );
             }
             return false;
