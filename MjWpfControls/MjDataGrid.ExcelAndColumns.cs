@@ -1677,7 +1677,7 @@ MjWpfControls
         ""
         ,
         string
-        _TotalCoulmnName
+        _TotalColumnName
         =
         ""
         )
@@ -1709,9 +1709,9 @@ MjWpfControls
             _PackColumnNames
             ;
             
-            m_sTotalCoulmnName
+            m_sTotalColumnName
             =
-            _TotalCoulmnName
+            _TotalColumnName
             ;
             m_sPieceColumnName
             =

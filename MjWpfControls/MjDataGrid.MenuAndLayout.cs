@@ -447,9 +447,9 @@ namespace MjWpfControls
                  this.m_dDefaultRowHeight = 22;               
              }
 
-             if (_builder.DefaultFontSzie > 8)
+             if (_builder.DefaultFontSize > 8)
              {
-                 this.m_dDefaultRowFont = _builder.DefaultFontSzie;
+                 this.m_dDefaultRowFont = _builder.DefaultFontSize;
              }
              else
              {
@@ -675,8 +675,8 @@ namespace MjWpfControls
              String sDefaultScaleFactor = IsSubNameUsed == true ? m_cfgGrid.GetValue(this.Name + "_ScaleFactor", "0") : "0";
              cont.fScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_ScaleFactor", sDefaultScaleFactor));
 
-             String sDefaultFristScaleFactor = IsSubNameUsed == true ? m_cfgGrid.GetValue(this.Name + "_FScaleFactor", "0") : "0";
-             cont.fFristScaleFactor = float.Parse( m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", sDefaultFristScaleFactor) );
+             String sDefaultFirstScaleFactor = IsSubNameUsed == true ? m_cfgGrid.GetValue(this.Name + "_FScaleFactor", "0") : "0";
+             cont.fFirstScaleFactor = float.Parse( m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", sDefaultFirstScaleFactor) );
 
              List<GridColumn> listGC = new List<GridColumn>();
 
@@ -710,9 +710,9 @@ namespace MjWpfControls
 
              rep.CreateDocument(false);
 
-             if (cont.fFristScaleFactor != 0)
+             if (cont.fFirstScaleFactor != 0)
              {
-                 if (cont.fFristScaleFactor.ToString() != rep.PrintingSystem.Document.ScaleFactor.ToString() )
+                 if (cont.fFirstScaleFactor.ToString() != rep.PrintingSystem.Document.ScaleFactor.ToString() )
                  {
                      isScaleFactorDifferent = true;
                  }

@@ -161,7 +161,7 @@ namespace MjWpfControls
         public static bool oneline = true;
 
         private string m_sPieceColumnName = "";
-        private string m_sTotalCoulmnName = "";
+        private string m_sTotalColumnName = "";
 
         #region 엑셀 파일 저장 후 열기
         public void MergeXlsxFilesDevExpress(string destXlsxFileName, params string[] sourceXlsxFileNames)

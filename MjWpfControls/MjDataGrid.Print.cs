@@ -213,7 +213,7 @@ namespace MjWpfControls
                 string sScaleFactor = IsSubNameUsed ? m_cfgGrid.GetValue(this.Name + "_ScaleFactor", "0") : "0";
                 cont[i].fScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_ScaleFactor", sScaleFactor));
                 string s_FScaleFactor = IsSubNameUsed ? m_cfgGrid.GetValue(this.Name + "_FScaleFactor", "0") : "0";
-                cont[i].fFristScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", s_FScaleFactor));                
+                cont[i].fFirstScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", s_FScaleFactor));                
                 cont[i].bWorkWrap = bWorkWrap;
                 cont[i].TitleFontSize = fPrintTitleSize;
 
@@ -359,7 +359,7 @@ namespace MjWpfControls
             string sScaleFactor = IsSubNameUsed ? m_cfgGrid.GetValue(this.Name + "_ScaleFactor", "0") : "0";
             cont.fScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_ScaleFactor", sScaleFactor));
             string s_FScaleFactor = IsSubNameUsed ? m_cfgGrid.GetValue(this.Name + "_FScaleFactor", "0") : "0";
-            cont.fFristScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", s_FScaleFactor));
+            cont.fFirstScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", s_FScaleFactor));
 
             if (!_isBeforePrint)
             {
@@ -459,9 +459,9 @@ namespace MjWpfControls
 
                 report.CreateDocument(false);
 
-                if (cont.fFristScaleFactor != 0f)
+                if (cont.fFirstScaleFactor != 0f)
                 {
-                    if (cont.fFristScaleFactor.ToString() != report.PrintingSystem.Document.ScaleFactor.ToString())
+                    if (cont.fFirstScaleFactor.ToString() != report.PrintingSystem.Document.ScaleFactor.ToString())
                     {
                         bScaleFactor = true;
                     }
@@ -626,22 +626,22 @@ namespace MjWpfControls
 
             try
             {
-                string[] strTempTour = sConfigPrintContent.Split(';');
-                foreach (string strTempTour1 in strTempTour)
+                string[] settings = sConfigPrintContent.Split(';');
+                foreach (string setting in settings)
                 {
-                    if (strTempTour1 == string.Empty) break;
+                    if (setting == string.Empty) break;
 
-                    string[] strTempTour1_2 = strTempTour1.Split('=');
-                    if (strTempTour1_2[0] == "Landscape")
-                        cont.IsLandscape = bool.Parse(strTempTour1_2[1]);
-                    else if (strTempTour1_2[0] == "LeftMargin")
-                        cont.Margin.Left = int.Parse(strTempTour1_2[1]);
-                    else if (strTempTour1_2[0] == "RightMargin")
-                        cont.Margin.Right = int.Parse(strTempTour1_2[1]);
-                    else if (strTempTour1_2[0] == "TopMargin")
-                        cont.Margin.Top = int.Parse(strTempTour1_2[1]);
-                    else if (strTempTour1_2[0] == "BottomMargin")
-                        cont.Margin.Bottom = int.Parse(strTempTour1_2[1]);
+                    string[] keyValue = setting.Split('=');
+                    if (keyValue[0] == "Landscape")
+                        cont.IsLandscape = bool.Parse(keyValue[1]);
+                    else if (keyValue[0] == "LeftMargin")
+                        cont.Margin.Left = int.Parse(keyValue[1]);
+                    else if (keyValue[0] == "RightMargin")
+                        cont.Margin.Right = int.Parse(keyValue[1]);
+                    else if (keyValue[0] == "TopMargin")
+                        cont.Margin.Top = int.Parse(keyValue[1]);
+                    else if (keyValue[0] == "BottomMargin")
+                        cont.Margin.Bottom = int.Parse(keyValue[1]);
                 }
             }
             catch (Exception ex)

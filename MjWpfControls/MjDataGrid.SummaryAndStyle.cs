@@ -85,7 +85,7 @@ namespace MjWpfControls
                         }
                         if (isValue)
                         {
-                            string sFieldName = (e.Item as GridSummaryItem).FieldName; ;
+                            string sFieldName = (e.Item as GridSummaryItem).FieldName;
                             int rowHandle = e.RowHandle;
 
                             if (isRowSelectedSummary && !m_this.View.IsRowSelected(e.RowHandle))
@@ -148,7 +148,7 @@ namespace MjWpfControls
                                             m_dPieceQty = 0;
                                         }
 
-                                        m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
+                                        m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalColumnName]);
 
                                         m_dBoxPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[0]]);
                                         m_dBowlPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[1]]);
@@ -181,7 +181,7 @@ namespace MjWpfControls
                                             m_dTotalBowlQty = 0;
                                             m_dTotalPieceQty = 0;
 
-                                            m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
+                                            m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalColumnName]);
 
                                             m_dBoxPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[0]]);
                                             m_dBowlPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[1]]);
@@ -213,13 +213,13 @@ namespace MjWpfControls
                                                 m_dBoxPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[0]]);
                                                 m_dBowlPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[1]]);
 
-                                                m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
+                                                m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalColumnName]);
 
                                                 m_iPcode = GMod.ConvertToInt(curRow.Row["pcode"]);
                                             }
                                             else
                                             {
-                                                m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
+                                                m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalColumnName]);
                                             }
                                         }
                                     }
@@ -229,7 +229,7 @@ namespace MjWpfControls
                     }
                     else
                     {
-                        string sFieldName = (e.Item as GridSummaryItem).FieldName; ;
+                        string sFieldName = (e.Item as GridSummaryItem).FieldName;
                         int rowHandle = e.RowHandle;
 
                         if (isRowSelectedSummary && !m_this.View.IsRowSelected(e.RowHandle))
@@ -292,7 +292,7 @@ namespace MjWpfControls
                                         m_dPieceQty = 0;
                                     }
 
-                                    m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
+                                    m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalColumnName]);
 
                                     m_dBoxPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[0]]);
                                     m_dBowlPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[1]]);
@@ -325,7 +325,7 @@ namespace MjWpfControls
                                         m_dTotalBowlQty = 0;
                                         m_dTotalPieceQty = 0;
 
-                                        m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
+                                        m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalColumnName]);
 
                                         m_dBoxPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[0]]);
                                         m_dBowlPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[1]]);
@@ -357,13 +357,13 @@ namespace MjWpfControls
                                             m_dBoxPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[0]]);
                                             m_dBowlPackQty = GMod.ConvertToDouble(curRow.Row[m_sPackColumnNames[1]]);
 
-                                            m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
+                                            m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalColumnName]);
 
                                             m_iPcode = GMod.ConvertToInt(curRow.Row["pcode"]);
                                         }
                                         else
                                         {
-                                            m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalCoulmnName]);
+                                            m_dPieceQty += GMod.ConvertToDouble(curRow.Row[m_sTotalColumnName]);
                                         }
                                     }
                                 }
@@ -425,14 +425,14 @@ namespace MjWpfControls
             }
         }
 
-        public object GetTotalSummaryValue2(string sFeildName)
+        public object GetTotalSummaryValue2(string sFieldName)
         {
             if (TotalSummary == null)
                 return null;
 
             for (int i = 0; i < TotalSummary.Count; i++)
             {
-                if (TotalSummary[i].FieldName == sFeildName)
+                if (TotalSummary[i].FieldName == sFieldName)
                 {
                     return GetTotalSummaryValue(TotalSummary[i]);
                 }
@@ -719,7 +719,7 @@ namespace MjWpfControls
             SelectItem(View.FocusedRowHandle);
         }
 
-        public void SetPrintOptonSettings()
+        public void SetPrintOptionSettings()
         {
         }
         #endregion
