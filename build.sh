@@ -41,7 +41,7 @@ CREATE DATABASE allalor CHARACTER SET utf8;
 CREATE USER 'allalor'@'127.0.0.1' IDENTIFIED BY '$ALLALOR_TEST_DB_PASSWORD';
 GRANT ALL ON allalor.* TO 'allalor'@'127.0.0.1';
 SQL
-mariadb --socket="$dbdir/sock" -u root allalor <004_ALLALOR/src/Sql/allalor.sql
+mariadb --socket="$dbdir/sock" -u root allalor <ALLALOR/Sql/allalor.sql
 
 set +e
 mono "$runner" tests/bin/Release/net48/ALLALOR.Tests.dll -noshadow | tee "$log"
