@@ -45,7 +45,7 @@ namespace ALLALOR
             }
             else if (curVer > LAST_DB_VER_NO)
             {
-                if (System.Windows.MessageBox.Show("지금 접속중인 제품의 버전이 최신 버전보다 낮습니다.\n" +
+                if (MessageBox.Show("지금 접속중인 제품의 버전이 최신 버전보다 낮습니다.\n" +
                                                    "최신 버전으로 재설치 후 접속이 가능합니다." + "\n\n" +
                                                    string.Format("▶서버 DB버전: {0} ({1})\n", curVerName, curVer) +
                                                    string.Format("▶현재 DB버전: {0} ({1})\n\n", LAST_DB_VER_NAME, LAST_DB_VER_NO) +
@@ -307,7 +307,6 @@ namespace ALLALOR
             string sql = string.Empty;
 
             //컬럼추가 - 거래처 이메일
-            sql = "";
             sql = " ALTER TABLE `constrt`";
             sql += " ADD COLUMN `email` VARCHAR(50) NOT NULL DEFAULT '' COMMENT '이메일' ";
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
@@ -324,7 +323,6 @@ namespace ALLALOR
             string sql = string.Empty;
 
             //테이블 추가 - AS관리
-            sql = "";
             sql = "CREATE TABLE `aslist_m` (";
             sql += "`midx`          INT          NOT NULL AUTO_INCREMENT COMMENT '마스터번호',";
             sql += "`dealdate`      DATE         NOT NULL             COMMENT '접수일자',";
@@ -346,7 +344,6 @@ namespace ALLALOR
             sql += ") ENGINE=InnoDB CHARSET=utf8 COMMENT='A/S관리 마스터'";
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             
-            sql = "";
             sql = "CREATE TABLE `aslist_d` (";
             sql += "`midx`          INT          NOT NULL             COMMENT '마스터번호',";
             sql += "`seq`           INT          NOT NULL DEFAULT '0' COMMENT '순번',";
@@ -372,7 +369,6 @@ namespace ALLALOR
 
             //==================================================================
             //테이블 수정 - 계좌정보
-            sql = "";
             sql = "ALTER TABLE `bankbook`";
             sql += "ADD COLUMN `pwd`   VARCHAR(100) NOT NULL DEFAULT ''   COMMENT '비밀번호' AFTER `data_updater`,";
             sql += "ADD COLUMN `bid`   VARCHAR(50)  NOT NULL DEFAULT ''   COMMENT '뱅킹ID' AFTER `pwd`,";
@@ -387,7 +383,6 @@ namespace ALLALOR
             sql += "ADD COLUMN `edate` VARCHAR(10)  NOT NULL DEFAULT ''   COMMENT '은행최종조회일' AFTER `wpwd`";
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
             
-            sql = "";
             sql = "CREATE TABLE IF NOT EXISTS `bank_log` (";
             sql += "`code`            INT          NOT NULL AUTO_INCREMENT COMMENT '코드',";
             sql += "`bkname`          VARCHAR(30)  NOT NULL DEFAULT ''     COMMENT '은행명',";
@@ -424,12 +419,10 @@ namespace ALLALOR
 
             string sql = string.Empty;
 
-            sql = "";
             sql = " ALTER TABLE `receive`";
             sql += " ADD COLUMN `b_logcode` INT NOT NULL DEFAULT '0' COMMENT '은행계좌사용log code' ";
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
-            sql = "";
             sql = " ALTER TABLE `payment`";
             sql += " ADD COLUMN `b_logcode` INT NOT NULL DEFAULT '0' COMMENT '은행계좌사용log code' ";
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
@@ -506,14 +499,12 @@ namespace ALLALOR
             //START---------------------------------------------------------------
             string sql = "";
             //거래처관리 계정과목명칭 추가
-            sql = "";
             sql = " ALTER TABLE `customers`";
             sql += " ADD COLUMN `acnt_code_sale` VARCHAR(5) NOT NULL DEFAULT '10800' COMMENT '매출 계정과목코드' ,";
             sql += " ADD COLUMN `acnt_code_buy` VARCHAR(5) NOT NULL DEFAULT '25100' COMMENT '매입 계정과목코드' ";
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //상품관리 자재바코드 컬럼 추가
-            sql = "";
             sql = " ALTER TABLE `product_m`";
             sql += " ADD COLUMN `bowlpackqty`  INT         NOT NULL DEFAULT '0'  COMMENT '볼내품수량',";
             sql += " ADD COLUMN `bowl_bcode1`  VARCHAR(50) NULL     DEFAULT NULL COMMENT '볼 바코드1',";
@@ -522,7 +513,6 @@ namespace ALLALOR
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //상품관리 계정과목명칭 추가
-            sql = "";
             sql = " ALTER TABLE `product_d`";
             sql += " ADD COLUMN `acnt_code_sale` VARCHAR(5)  NOT NULL DEFAULT '40100' COMMENT '매출 계정과목코드',";
             sql += " ADD COLUMN `acnt_code_buy`  VARCHAR(5)  NOT NULL DEFAULT '14600' COMMENT '매입 계정과목코드',";
@@ -569,7 +559,6 @@ namespace ALLALOR
             string sql = "";
 
             //은행계좌관리 계정과목명 추가 
-            sql = "";
             sql = " ALTER TABLE `bankbook`";
             sql += " ADD COLUMN `acnt_code` VARCHAR(5) NOT NULL DEFAULT '' COMMENT '회계계정과목코드'";
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
@@ -585,13 +574,11 @@ namespace ALLALOR
             string sql = "";
 
             //재고소진예상일 컬럼추가
-            sql = "";
             sql = " ALTER TABLE `product_m`";
             sql += " ADD COLUMN `stockuseup` SMALLINT NOT NULL DEFAULT 0 COMMENT '재고소진예상일'";
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //코드사전 값 추가
-            sql = "";
             sql = "INSERT INTO `code_dictionary` (`cate_code`, `code`, `name`, `remarks`) VALUES";
             sql += " (7, 46, '온주자동등록', '온라인 주문자료 매출 자동 등록 기능')";
             sql += ", (7, 47, '자동매입등록', '매출에서 자동매입등록 처리')";
@@ -700,14 +687,12 @@ namespace ALLALOR
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //receive 에 입출금명세서 번호 컬럼 추가
-            sql = "";
             sql = "ALTER TABLE `receive`";
             sql += "ADD COLUMN `dealnum_recv` VARCHAR(30) NULL DEFAULT NULL COMMENT '입출금 명세서 번호'";
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
 
             //데이터 점검 항목기록 테이블 생성
-            sql = "";
             sql = "CREATE TABLE `repairlist` (";
             sql += " `code` INT(11) NOT NULL AUTO_INCREMENT COMMENT '고유번호',";
             sql += " `key_code` VARCHAR(100) NOT NULL DEFAULT '' COMMENT '상품, 거래처 코드 등등',";
@@ -734,7 +719,6 @@ namespace ALLALOR
             //파트너 관리에 이전 미수금 이전 미불금 컬럼 추가
             string sql = string.Empty;
 
-            sql = "";
             sql = " ALTER TABLE `customers`";
             sql += " ADD COLUMN `bef_arrear` DOUBLE NOT NULL DEFAULT '0' COMMENT '이전 미불금' ,";
             sql += " ADD COLUMN `bef_recvbl` DOUBLE NOT NULL DEFAULT '0' COMMENT '이전 미수금' ,";
@@ -757,7 +741,6 @@ namespace ALLALOR
 
             //=============================================
             //실시간원가계산 - 원가산출 완료된 내역들이 저장되는 테이블 
-            sql = "";
             sql = "CREATE TABLE `calclist_temp` (";
             sql += " `pcode` INT         NOT NULL DEFAULT '0',";
             sql += " `ocode` SMALLINT(5) UNSIGNED NOT NULL DEFAULT '1',";
@@ -773,7 +756,6 @@ namespace ALLALOR
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //실시간원가계산 - 원가산출 완료된 년월내역들이 저장되는 테이블 
-            sql = "";
             sql = "CREATE TABLE `calcmonthlist_temp` (";
             sql += " `basem` VARCHAR(10) NOT NULL,";
             sql += " `calcyn` SMALLINT(5) UNSIGNED NOT NULL DEFAULT '0',";
@@ -785,7 +767,6 @@ namespace ALLALOR
 
             //===================================================
             //매출 실시간원가계산 문단위 단가 저장 테이블 컬럼 추가
-            sql = "";
             sql = " ALTER TABLE `sale_d`";
             sql += " ADD COLUMN `cost_amt_backf`       DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세포함)_선입선출' ,";
             sql += " ADD COLUMN `cost_amt_backf_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_선입선출' ,";
@@ -794,7 +775,6 @@ namespace ALLALOR
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //매출 세트 실시간원가계산 문단위 단가 저장 테이블 컬럼 추가
-            sql = "";
             sql = " ALTER TABLE `sale_d_set`";
             sql += " ADD COLUMN `cost_amt_backf`       DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세포함)_선입선출' ,";
             sql += " ADD COLUMN `cost_amt_backf_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_선입선출' ,";
@@ -803,7 +783,6 @@ namespace ALLALOR
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //재고관리 - 실시간원가계산 문단위 단가 저장 테이블 컬럼 추가
-            sql = "";
             sql = " ALTER TABLE `stock_move`";
             sql += " ADD COLUMN `price_backf`       DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세포함)_선입선출' ,";
             sql += " ADD COLUMN `price_backf_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_선입선출' ,";
@@ -812,7 +791,6 @@ namespace ALLALOR
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //재고이동 - 실시간원가계산 문단위 단가 저장 테이블 컬럼 추가
-            sql = "";
             sql = " ALTER TABLE `stock_edit`";
             sql += " ADD COLUMN `price_backf`       DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세포함)_선입선출' ,";
             sql += " ADD COLUMN `price_backf_novat` DOUBLE NOT NULL DEFAULT '0' COMMENT '실시간 원가계산 데이터(부가세미포함)_선입선출' ,";
@@ -852,7 +830,6 @@ namespace ALLALOR
             string sql = string.Empty;
 
             //파트너 테이블에 CMS계좌정보 컬럼 추가
-            sql = "";
             sql = " ALTER TABLE `customers`";
             sql += "ADD COLUMN `cms_bankcode` VARCHAR(3) NOT NULL DEFAULT '003' COMMENT 'CMS은행코드',";
             sql += " ADD COLUMN `cms_acntnumber` VARCHAR(20) NOT NULL DEFAULT '' COMMENT 'CMS코드',";
@@ -860,7 +837,6 @@ namespace ALLALOR
             if (m_db.ExecuteNonQuery(sql) < 0) { return false; }
 
             //방판폰 자료 저장하기 위한 테이블 생성
-            sql = "";
             sql = "CREATE TABLE `approval_details` (";
             sql += " `code` INT NOT NULL AUTO_INCREMENT,";
             sql += " `old_code` INT(11) NOT NULL DEFAULT '0' COMMENT '기존코드값',";

@@ -24,17 +24,17 @@ namespace ALLALOR
 
 		private const string LAST_DB_VER_NAME = "18.03.21";  // (패치 일자) 은행계좌연계
 
-		private ZalneVia.DB.Database m_db = null;
+		private Database m_db = null;
 
 		/// <summary>
 		/// 권한관리DB 버전 체크(ver 번호에 따라 패치스크립트 호출)
 		///  - 버전번호는 다른권한관리앱과 공유되는 번호입니다.(datapack 패치 번호도 공통)
 		/// </summary>
-		public bool CheckDBpatch(ZalneVia.DB.Database _db)
+		public bool CheckDBpatch(Database _db)
 		{
 			string strSql;
 			int curVer = 0;
-			string tmpAt = string.Empty;
+			string curVerName = string.Empty;
 
 			this.m_db = _db;
 
@@ -52,9 +52,9 @@ namespace ALLALOR
 			else
 			{
 				curVer = (int)dr["ver"];
-				if (dr["ver_name"] != System.DBNull.Value)
+				if (dr["ver_name"] != DBNull.Value)
 				{
-					tmpAt = dr["ver_name"].ToString();
+					curVerName = dr["ver_name"].ToString();
 				}
 
 				if (curVer == LAST_DB_VER_NO)
