@@ -10,9 +10,7 @@ using System.Collections;
 
 using ZalneVia;
 
-namespace ALLALOR
-{
-namespace UserControls
+namespace ALLALOR.UserControls
 {
     /// <summary>
     /// SearchManageBox.xaml에 대한 상호 작용 논리
@@ -130,12 +128,12 @@ namespace UserControls
             SearchItem csiItem = (SearchItem)cmbSearchKey.SelectedItem;
             
 
-            string db_name = csiItem.Value;
-            string item_name = cmbSearchOp.Text;
+            string field_name = csiItem.Value;
+            string op_code = cmbSearchOp.Text;
             string search_data = txtSearch.Text;
             string ret = String.Empty;
 
-            item_name = item_name.Substring(0, item_name.IndexOf(":")).Trim();
+            op_code = op_code.Substring(0, op_code.IndexOf(":")).Trim();
 
             bool notop = false;
 
@@ -147,7 +145,7 @@ namespace UserControls
 
             if (search_data.Equals("''"))
             {
-                if(item_name != "=" && item_name != "≠")
+                if(op_code != "=" && op_code != "≠")
                 {
                     MessageBox.Show("검색방식이 {= 또는 ≠}일 경우만 공란검색이 가능합니다.");
                     return "1!=1";
@@ -165,10 +163,10 @@ namespace UserControls
 
             if(csiItem.IsNumeric)
             {
-                if(item_name != "IN")
+                if(op_code != "IN")
                     search_data = search_data.Replace(",", "");
 
-                if(item_name != "~" && item_name != "IN")
+                if(op_code != "~" && op_code != "IN")
                 {                    
                     double dbl;
                     if (search_data == String.Empty || Double.TryParse(search_data, out dbl) == false)
@@ -180,22 +178,22 @@ namespace UserControls
             }
             
 
-            string op = GetOPSQL(item_name, search_data, csiItem.IsNumeric);
+            string op = GetOPSQL(op_code, search_data, csiItem.IsNumeric);
 
             if (op.Equals(""))
                 return "1!=1";
 
-            int dblcomma = 0;
+            int commaIndex = 0;
 
-            if(db_name.IndexOf(",") > 0 )
+            if(field_name.IndexOf(",") > 0 )
             {
-                dblcomma = db_name.Substring(0, db_name.IndexOf(",")).Length;
+                commaIndex = field_name.IndexOf(",");
             }
                      
-            if( dblcomma == 0)
+            if( commaIndex == 0)
             {
-                if(search_data.Equals("") && item_name.Equals("="))
-                    ret = "(" + db_name + " = '' OR " + db_name + " IS NULL)";
+                if(search_data.Equals("") && op_code.Equals("="))
+                    ret = "(" + field_name + " = '' OR " + field_name + " IS NULL)";
                 else
                 {
                     if (notop)
@@ -203,29 +201,29 @@ namespace UserControls
                     else
                         ret = "";
 
-                    ret = ret + db_name + op;
+                    ret = ret + field_name + op;
                 }                
             }
             else
             {
-                string[] db_names = db_name.Split(',');
+                string[] field_names = field_name.Split(',');
 
                 if (notop)
                     ret = "NOT ";
                 else
                     ret = "";
 
-                ret = ret + "(" + db_names[0] + op;
+                ret = ret + "(" + field_names[0] + op;
 
-                if (search_data.Equals("") && item_name.Equals("="))
-                    ret = ret + " OR " + db_names[0] + " IS NULL";
+                if (search_data.Equals("") && op_code.Equals("="))
+                    ret = ret + " OR " + field_names[0] + " IS NULL";
 
-                for (int i = 1; i < db_names.Length; i++)
+                for (int i = 1; i < field_names.Length; i++)
                 {
-                    ret = ret + " OR " + db_names[i] + op ;
+                    ret = ret + " OR " + field_names[i] + op ;
 
-                    if (search_data.Equals("") && item_name.Equals("="))
-                        ret = ret + " OR " + db_names[i] + " IS NULL" ;
+                    if (search_data.Equals("") && op_code.Equals("="))
+                        ret = ret + " OR " + field_names[i] + " IS NULL" ;
                 }
 
                 ret += ")";
@@ -238,45 +236,45 @@ namespace UserControls
         private string GetOPSQL(string opcode, string sData, bool isNumb = false)
         {
             string result = string.Empty;
-            string sData2 = sData.Replace("'", "''");
-            string strCot;
+            string sDataEscaped = sData.Replace("'", "''");
+            string strQuote;
 
             if (isNumb)
-                strCot = "";
+                strQuote = "";
             else
-                strCot = "'";
+                strQuote = "'";
 
             switch (opcode)
 	        {
                 case "*s*":
-                        result = " LIKE '%" + sData2 + "%'";
+                        result = " LIKE '%" + sDataEscaped + "%'";
                     break;
                 case "*s":
-                        result = " LIKE '%"  + sData2 + "'";
+                        result = " LIKE '%"  + sDataEscaped + "'";
                     break;
                  case "s*":
-                        result = " LIKE '"  + sData2 + "%'";
+                        result = " LIKE '"  + sDataEscaped + "%'";
                         break; 
                 case "=":
-                        result = " = " + strCot  + sData2 + strCot;
+                        result = " = " + strQuote  + sDataEscaped + strQuote;
                         break;
                 case ">":
-                        result = " > " + strCot  + sData2 + strCot;
+                        result = " > " + strQuote  + sDataEscaped + strQuote;
                         break;
                 case ">=":
-                        result = " >= " + strCot  + sData2 + strCot;
+                        result = " >= " + strQuote  + sDataEscaped + strQuote;
                         break;
                 case "<":
-                        result = " < " + strCot + sData2 + strCot;
+                        result = " < " + strQuote + sDataEscaped + strQuote;
                         break;
                 case "<=":
-                        result = " <= " + strCot  + sData2 + strCot;
+                        result = " <= " + strQuote  + sDataEscaped + strQuote;
                         break;
                 case "≠":
-                        result = " <> " + strCot + sData2 + strCot;
+                        result = " <> " + strQuote + sDataEscaped + strQuote;
                         break;
                 case "~":
-                        string[] datas = sData2.Split('~');
+                        string[] datas = sDataEscaped.Split('~');
 
                         if(datas.Length != 2)
                         {
@@ -296,11 +294,11 @@ namespace UserControls
                             }
                         }
 
-                        result = " BETWEEN " + strCot+ datas[0].Trim() + strCot + " AND " + strCot + datas[1].Trim() + strCot;
+                        result = " BETWEEN " + strQuote+ datas[0].Trim() + strQuote + " AND " + strQuote + datas[1].Trim() + strQuote;
                         break;
                 case "IN":
 
-                        string[] indatas = sData2.Split(',');
+                        string[] indatas = sDataEscaped.Split(',');
 
 
                         if (isNumb)
@@ -316,11 +314,11 @@ namespace UserControls
                             }
                         }
 
-                        result = " IN (" + strCot + indatas[0].Trim() + strCot  ;
+                        result = " IN (" + strQuote + indatas[0].Trim() + strQuote  ;
 
                         for(int i = 1; i< indatas.Length; i++)
                         {
-                            result = result + "," + strCot + indatas[i].Trim()+ strCot;
+                            result = result + "," + strQuote + indatas[i].Trim()+ strQuote;
                         }
 
                         result +=")";
@@ -350,5 +348,4 @@ namespace UserControls
 
 
     }    
-}
 }
