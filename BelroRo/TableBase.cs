@@ -128,7 +128,7 @@ namespace BelroRo
 		/// <summary>
 		/// Database object
 		/// </summary>
-		protected ZalneVia.DB.Database m_db { get; private set; }
+		protected Database m_db { get; private set; }
 
 		#endregion
 
@@ -1275,7 +1275,7 @@ namespace BelroRo
 		{
 			if (table.PrimaryKey.Length == 0)
 			{
-				System.Windows.Forms.MessageBox.Show("DataTable에 PrimaryKey가 설정되지 않아 해당 기능을 처리할 수 없습니다.");
+				MessageBox.Show("DataTable에 PrimaryKey가 설정되지 않아 해당 기능을 처리할 수 없습니다.");
 				return false;
 			}
 
