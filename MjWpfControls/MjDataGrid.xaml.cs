@@ -16,7 +16,7 @@ using DevExpress.Spreadsheet;
 
 namespace MjWpfControls
 {
-    public partial class MjDataGrid : DevExpress.Xpf.Grid.GridControl
+    public partial class MjDataGrid : GridControl
     {
         public MjDataGrid()
         {
@@ -31,46 +31,46 @@ namespace MjWpfControls
             bool result = false;
             m_isAllowSubTotalColor = _isAllowSubTotalColor;
             m_isDecNum = _isDecNum;
-            if ((base.VisibleRowCount == 0))
+            if (base.VisibleRowCount == 0)
             {
-                MessageBox.Show(MjWpfControls.Properties.Resources.Str013, MjWpfControls.Properties.Resources.Str014);
+                MessageBox.Show(Properties.Resources.Str013, Properties.Resources.Str014);
                 return false;
             }
 
             if (!_isSkipMsgBox)
             {
-                if ((MessageBox.Show(MjWpfControls.Properties.Resources.Str015, MjWpfControls.Properties.Resources.Str014, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) == MessageBoxResult.No))
+                if (MessageBox.Show(Properties.Resources.Str015, Properties.Resources.Str014, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes) == MessageBoxResult.No)
                 {
                     return false;
                 }
             }
 
-            string tmpSubDir = AppDomain.CurrentDomain.BaseDirectory + ("ExpExcel");
+            string tmpSubDir = AppDomain.CurrentDomain.BaseDirectory + "ExpExcel";
             if (!System.IO.Directory.Exists(tmpSubDir))
             {
                 System.IO.Directory.CreateDirectory(tmpSubDir);
             }
             string tmpFileNm = string.Empty;
-            if ((_sFileName == string.Empty))
+            if (_sFileName == string.Empty)
             {
-                tmpFileNm = tmpSubDir + ("\\Exp") + DateTime.Now.ToString(("yyMMdd_HHmmss"));
+                tmpFileNm = tmpSubDir + "\\Exp" + DateTime.Now.ToString("yyMMdd_HHmmss");
             }
             else
             {
-                tmpFileNm = tmpSubDir + ("\\") + _sFileName;
+                tmpFileNm = tmpSubDir + "\\" + _sFileName;
             }
 
             if (_isXlsxType)
             {
-                tmpFileNm += (".xlsx");
+                tmpFileNm += ".xlsx";
             }
             else
             {
-                tmpFileNm += (".xls");
+                tmpFileNm += ".xls";
             }
             TableView tmpTableView = this.View as TableView;
 
-            if ((tmpTableView == null))
+            if (tmpTableView == null)
             {
                 MessageBox.Show("Error: TableView 타입이 아닙니다.");
                 return false;
@@ -81,22 +81,22 @@ namespace MjWpfControls
             {
                 tmpTableView.AllowCellMerge = true;
             }
-            List<DevExpress.Xpf.Grid.GridColumn> NonePrintColNames = new List<DevExpress.Xpf.Grid.GridColumn>();
-            List<DevExpress.Xpf.Grid.GridColumn> NumFormatColNames = new List<DevExpress.Xpf.Grid.GridColumn>();
+            List<GridColumn> NonePrintColNames = new List<GridColumn>();
+            List<GridColumn> NumFormatColNames = new List<GridColumn>();
             List<String> NumFormatColNames1 = new List<String>();
-            List<DevExpress.Xpf.Grid.GridColumn> PerCentFormatColNames = new List<DevExpress.Xpf.Grid.GridColumn>();
-            List<DevExpress.Xpf.Grid.GridColumn> cellMergeColNames = new List<DevExpress.Xpf.Grid.GridColumn>();
+            List<GridColumn> PerCentFormatColNames = new List<GridColumn>();
+            List<GridColumn> cellMergeColNames = new List<GridColumn>();
             isCellValueChangedNotEvent = true;
-            List<DevExpress.Xpf.Grid.GridSummaryItem> GrpSummaryItem = new List<DevExpress.Xpf.Grid.GridSummaryItem>();
+            List<GridSummaryItem> GrpSummaryItem = new List<GridSummaryItem>();
             List<string> GrpSummaryDisplayFormat = new List<string>();
-            List<DevExpress.Xpf.Grid.GridSummaryItem> TotalSummaryItem = new List<DevExpress.Xpf.Grid.GridSummaryItem>();
+            List<GridSummaryItem> TotalSummaryItem = new List<GridSummaryItem>();
             List<string> TotalSummaryDisplayFormat = new List<string>();
 
             if (this.GroupSummary != null)
             {
-                foreach (DevExpress.Xpf.Grid.GridSummaryItem item in this.GroupSummary)
+                foreach (GridSummaryItem item in this.GroupSummary)
                 {
-                    if (item.SummaryType == DevExpress.Data.SummaryItemType.Sum && item.DisplayFormat.ToString().Contains("."))
+                    if (item.SummaryType == SummaryItemType.Sum && item.DisplayFormat.ToString().Contains("."))
                     {
                         GrpSummaryItem.Add(item);
                         GrpSummaryDisplayFormat.Add(item.DisplayFormat);
@@ -126,9 +126,9 @@ namespace MjWpfControls
 
             if (this.TotalSummary != null)
             {
-                foreach (DevExpress.Xpf.Grid.GridSummaryItem item in this.TotalSummary)
+                foreach (GridSummaryItem item in this.TotalSummary)
                 {
-                    if (item.SummaryType == DevExpress.Data.SummaryItemType.Sum && item.DisplayFormat.ToString().Contains("."))
+                    if (item.SummaryType == SummaryItemType.Sum && item.DisplayFormat.ToString().Contains("."))
                     {
                         TotalSummaryItem.Add(item);
                         TotalSummaryDisplayFormat.Add(item.DisplayFormat);
@@ -157,7 +157,7 @@ namespace MjWpfControls
             }
 
             m_PerCentColName.Clear();
-            foreach (DevExpress.Xpf.Grid.GridColumn col in this.Columns)
+            foreach (GridColumn col in this.Columns)
             {
                 if (col.ActualEditSettings.GetType().Equals(typeof(DevExpress.Xpf.Editors.Settings.TextEditSettings)))
                 {
@@ -178,11 +178,11 @@ namespace MjWpfControls
                             m_PerCentColName.Add(col.FieldName);
                             if (this.Columns[col.FieldName].SortOrder == ColumnSortOrder.Descending)
                             {
-                                base.SortBy(col, DevExpress.Data.ColumnSortOrder.Descending);
+                                base.SortBy(col, ColumnSortOrder.Descending);
                             }
                             else if (this.Columns[col.FieldName].SortOrder == ColumnSortOrder.Ascending)
                             {
-                                base.SortBy(col, DevExpress.Data.ColumnSortOrder.Ascending);
+                                base.SortBy(col, ColumnSortOrder.Ascending);
                             }
                         }
                     }
@@ -221,7 +221,7 @@ namespace MjWpfControls
                     }
                 }
 
-                if ((!_isAllowPrinting && !col.AllowPrinting))
+                if (!_isAllowPrinting && !col.AllowPrinting)
                 {
                     col.AllowPrinting = true;
                     NonePrintColNames.Add(col);
@@ -229,9 +229,7 @@ namespace MjWpfControls
 
                 if (!_bMargeMustYn)
                 {
-                    Nullable<bool> temp = col.AllowCellMerge;
-                    Nullable<bool> temp1 = true;
-                    if (temp == temp1)
+                    if (col.AllowCellMerge == true)
                     {
                         col.AllowCellMerge = false;
                         cellMergeColNames.Add(col);
@@ -241,14 +239,14 @@ namespace MjWpfControls
 
             if (_isXlsxType)
             {
-                DevExpress.XtraPrinting.XlsxExportOptionsEx _options = null;
+                XlsxExportOptionsEx _options = null;
                 if(_exportOptionsEx == null)
                 {
-                    _options = new DevExpress.XtraPrinting.XlsxExportOptionsEx();
+                    _options = new XlsxExportOptionsEx();
                 }
                 else
                 {
-                    _options = (DevExpress.XtraPrinting.XlsxExportOptionsEx)_exportOptionsEx;
+                    _options = (XlsxExportOptionsEx)_exportOptionsEx;
                 }
 
                 _options.CustomizeCell += (e) => Options_CustomizeCell(e, _isSetLineColorJH);
@@ -270,14 +268,14 @@ namespace MjWpfControls
             }
             else
             {
-                DevExpress.XtraPrinting.XlsExportOptionsEx _options = null;
+                XlsExportOptionsEx _options = null;
                 if (_exportOptionsEx == null)
                 {
-                    _options = new DevExpress.XtraPrinting.XlsExportOptionsEx();
+                    _options = new XlsExportOptionsEx();
                 }
                 else
                 {
-                    _options = (DevExpress.XtraPrinting.XlsExportOptionsEx)_exportOptionsEx;
+                    _options = (XlsExportOptionsEx)_exportOptionsEx;
                 }
 
                 _options.CustomizeCell += (e) => Options_CustomizeCell(e, _isSetLineColorJH);
@@ -317,11 +315,11 @@ namespace MjWpfControls
                 {
                     if (this.Columns[PerCentFormatColNames[i].FieldName].SortOrder == ColumnSortOrder.Descending)
                     {
-                        base.SortBy(PerCentFormatColNames[i], DevExpress.Data.ColumnSortOrder.Descending);
+                        base.SortBy(PerCentFormatColNames[i], ColumnSortOrder.Descending);
                     }
                     else if (this.Columns[PerCentFormatColNames[i].FieldName].SortOrder == ColumnSortOrder.Ascending)
                     {
-                        base.SortBy(PerCentFormatColNames[i], DevExpress.Data.ColumnSortOrder.Ascending);
+                        base.SortBy(PerCentFormatColNames[i], ColumnSortOrder.Ascending);
                     }
                 }
             }
@@ -353,7 +351,7 @@ namespace MjWpfControls
 
             if (!result)
             {
-                MessageBox.Show(MjWpfControls.Properties.Resources.Str016, MjWpfControls.Properties.Resources.Str014);
+                MessageBox.Show(Properties.Resources.Str016, Properties.Resources.Str014);
                 return false;
             }
 
@@ -573,7 +571,7 @@ namespace MjWpfControls
 #pragma warning restore 612, 618
                     }
 
-                    if ((_sFileName.IndexOf("매출현황") >= 0 || _sFileName.IndexOf("매입현황") >= 0))
+                    if (_sFileName.IndexOf("매출현황") >= 0 || _sFileName.IndexOf("매입현황") >= 0)
                     {
 #pragma warning disable 612, 618
                         xlWorksheet.Cells.Font.Name = "맑은 고딕";
@@ -681,7 +679,7 @@ namespace MjWpfControls
             }
             catch (Exception ex)
             {
-                strMsg = MjWpfControls.Properties.Resources.Str019 + ex.Message;
+                strMsg = Properties.Resources.Str019 + ex.Message;
             }
 
             result = ExcelPrint(_isOpenExcel, tmpFileNm, strMsg, _isTitleYn, _sTitleMsg, _sSubTitleMsg);
