@@ -167,7 +167,7 @@ namespace MjWpfControls
                 }
                 else if (e.Key == Key.Left && e.KeyboardDevice.Modifiers == ModifierKeys.None)
                 {
-                    if ((this.CurrentColumn == dg.VisibleColumns[0]) && this.CurrentColumn == dg.VisibleColumns[0])
+                    if (this.CurrentColumn == dg.VisibleColumns[0])
                     {
                         if (dg.ActiveEditor == null || dg.ActiveEditor.GetType() != typeof(TextEdit))
                         {

@@ -132,8 +132,6 @@ namespace MjWpfControls
                      {
                          view.AlternateRowBackground = new SolidColorBrush(frmColor.mColor);
                      }
-
-                     string frmColor_Text = Properties.Settings1.Default.AlternateRowBackground.ToString();                     
                  }
              }
 
@@ -305,73 +303,73 @@ namespace MjWpfControls
 
                  try
                  {
-                     String[] arr = rowChangedString.Split(';');
+                     String[] settings = rowChangedString.Split(';');
 
-                     foreach (String columnName in arr)
+                     foreach (String setting in settings)
                      {
-                         if (columnName == String.Empty)
+                         if (setting == String.Empty)
                              break;
 
-                         String[] arr2 = columnName.Split('=');
+                         String[] keyValue = setting.Split('=');
 
-                         if (arr2[0] == "Height")
+                         if (keyValue[0] == "Height")
                          {
-                             _newRowHeight = double.Parse(arr2[1]);
+                             _newRowHeight = double.Parse(keyValue[1]);
                          }
-                         else if (arr2[0] == "Font")
+                         else if (keyValue[0] == "Font")
                          {
-                             _newRowFONT = double.Parse(arr2[1]);
+                             _newRowFONT = double.Parse(keyValue[1]);
                          }
-                         else if (arr2[0] == "WorkWrap")
+                         else if (keyValue[0] == "WorkWrap")
                          {
-                             _newWorkWrap = Boolean.Parse(arr2[1]);
+                             _newWorkWrap = Boolean.Parse(keyValue[1]);
                          }
-                         else if (arr2[0] == "PrintTitleFont")
+                         else if (keyValue[0] == "PrintTitleFont")
                          {
-                             _newPrintTitleFont = double.Parse(arr2[1]);
+                             _newPrintTitleFont = double.Parse(keyValue[1]);
                          }
-                         else if (arr2[0] == "PrintHeaderFont")
+                         else if (keyValue[0] == "PrintHeaderFont")
                          {
-                             _newPrintHeaderFont = double.Parse(arr2[1]);
+                             _newPrintHeaderFont = double.Parse(keyValue[1]);
                          }
-                         else if (arr2[0] == "PrintHeaderFont_Left")
+                         else if (keyValue[0] == "PrintHeaderFont_Left")
                          {
-                             _newPrintHeaderFont_Left = double.Parse(arr2[1]);
+                             _newPrintHeaderFont_Left = double.Parse(keyValue[1]);
                          }
-                         else if (arr2[0] == "PrintHeaderFont_Center")
+                         else if (keyValue[0] == "PrintHeaderFont_Center")
                          {
-                             _newPrintHeaderFont_Center = double.Parse(arr2[1]);
+                             _newPrintHeaderFont_Center = double.Parse(keyValue[1]);
                          }
-                         else if (arr2[0] == "PrintHeaderFont_Right")
+                         else if (keyValue[0] == "PrintHeaderFont_Right")
                          {
-                             _newPrintHeaderFont_Right = double.Parse(arr2[1]);
+                             _newPrintHeaderFont_Right = double.Parse(keyValue[1]);
                          }                         
-                         else if (arr2[0] == "PrintVerticalAlignment")
+                         else if (keyValue[0] == "PrintVerticalAlignment")
                          {
-                             if (arr2[1] == "Top")
+                             if (keyValue[1] == "Top")
                              {
                                  _newPrintVerticalAlignment = MjVerticalAlignment.Top;
                              }
-                             else if (arr2[1] == "Middle")
+                             else if (keyValue[1] == "Middle")
                              {
                                  _newPrintVerticalAlignment = MjVerticalAlignment.Middle;
                              }
-                             else if (arr2[1] == "Bottom")
+                             else if (keyValue[1] == "Bottom")
                              {
                                  _newPrintVerticalAlignment = MjVerticalAlignment.Bottom;
                              }
                          }
-                         else if (arr2[0] == "PrintDate")
+                         else if (keyValue[0] == "PrintDate")
                          {
-                             _newPrintDate = Boolean.Parse(arr2[1]);
+                             _newPrintDate = Boolean.Parse(keyValue[1]);
                          }
-                         else if (arr2[0] == "PrintTextFontSize")
+                         else if (keyValue[0] == "PrintTextFontSize")
                          {
-                             _newPrintTextFont = double.Parse(arr2[1]);
+                             _newPrintTextFont = double.Parse(keyValue[1]);
                          }
-                         else if (arr2[0] == "PrintLineHeight")
+                         else if (keyValue[0] == "PrintLineHeight")
                          {
-                             _newPrintLineHeight = double.Parse(arr2[1]);
+                             _newPrintLineHeight = double.Parse(keyValue[1]);
                          }
                      }
 
