@@ -16,7 +16,7 @@ using DevExpress.Xpf.Editors.Settings;
 
 namespace MjWpfControls
 {
-    public partial class MjDataGrid : DevExpress.Xpf.Grid.GridControl
+    public partial class MjDataGrid : GridControl
     {
         private void MaskP2TypeDivision_100(List<GridColumn> _list_per, bool _bDivision = true)
         {
@@ -88,9 +88,9 @@ namespace MjWpfControls
             }
             DataTable newTable = originalTable.Clone();
 
-            for (int rowIndex = 0; rowIndex < newTable.Columns.Count; rowIndex++)
+            for (int columnIndex = 0; columnIndex < newTable.Columns.Count; columnIndex++)
             {
-                newTable.Columns[rowIndex].AllowDBNull = true;
+                newTable.Columns[columnIndex].AllowDBNull = true;
             }
             // Initialize new dataTable
             for (int columnIndex = 0; columnIndex < _grid.Columns.Count; columnIndex++)
@@ -148,8 +148,8 @@ namespace MjWpfControls
                 return;
             }
             XtraReport[] _xtraReport = new XtraReport[_ReportCnt];
-            XtraReport[] _xtraReport_print = null;
-            XtraReport[] _xtraReport_print_008 = null;
+            XtraReport[] _xtraReport_print1 = null;
+            XtraReport[] _xtraReport_print2 = null;
 
             int ReportCnt1 = 0;
             int ReportCnt2 = 0;
@@ -166,14 +166,13 @@ namespace MjWpfControls
             }
 
             if (ReportCnt1 > 0)
-                _xtraReport_print = new XtraReport[ReportCnt1];
+                _xtraReport_print1 = new XtraReport[ReportCnt1];
 
             if (ReportCnt2 > 0)
-                _xtraReport_print_008 = new XtraReport[ReportCnt2];
+                _xtraReport_print2 = new XtraReport[ReportCnt2];
 
             // 그리드로 대표로 설정될 값가져옴.
-            MjDataGrid grid_first = new MjDataGrid();
-            grid_first = ((MjDataGrid)grid[0]);
+            MjDataGrid grid_first = (MjDataGrid)grid[0];
 
             // 폰트 사이즈
             double PrintTextFont = grid_first.mjdatagridprintoption.PrintTextFont;
@@ -217,11 +216,11 @@ namespace MjWpfControls
                 cont[i].bWorkWrap = bWorkWrap;
                 cont[i].TitleFontSize = fPrintTitleSize;
 
-                if (cont[i].Header.FontSize_Left == (float)11)
+                if (cont[i].Header.FontSize_Left == 11)
                     cont[i].Header.FontSize_Left = fPrintHeaderSize_Left;
-                if (cont[i].Header.FontSize_Center == (float)11)
+                if (cont[i].Header.FontSize_Center == 11)
                     cont[i].Header.FontSize_Center = fPrintHeaderSize_Center;
-                if (cont[i].Header.FontSize_Right == (float)11)
+                if (cont[i].Header.FontSize_Right == 11)
                     cont[i].Header.FontSize_Right = fPrintHeaderSize_Right;
 
                 
@@ -238,11 +237,11 @@ namespace MjWpfControls
                 {
                     MjDataReportHelper rep1 = new MjDataReportHelper();
                     DataTable dataTable1 = SetColumnsDisplayText(grid[i]);
-                    _xtraReport_print[iReportCnt1] = rep1.GenerateReport(grid[i], dataTable1, cont[i], true, false, false, false, false, "", "");
-                    _xtraReport_print[iReportCnt1].CreateDocument(false);
+                    _xtraReport_print1[iReportCnt1] = rep1.GenerateReport(grid[i], dataTable1, cont[i], true, false, false, false, false, "", "");
+                    _xtraReport_print1[iReportCnt1].CreateDocument(false);
                     if (iReportCnt1 > 0)
                     {
-                        _xtraReport_print[0].Pages.AddRange(_xtraReport_print[iReportCnt1].Pages);
+                        _xtraReport_print1[0].Pages.AddRange(_xtraReport_print1[iReportCnt1].Pages);
                     }
                     else
                     {
@@ -254,11 +253,11 @@ namespace MjWpfControls
                 {
                     MjDataReportHelper rep1 = new MjDataReportHelper();
                     DataTable dataTable1 = SetColumnsDisplayText(grid[i]);
-                    _xtraReport_print_008[iReportCnt2] = rep1.GenerateReport(grid[i], dataTable1, cont[i], true, false, false, false, false, "", "");
-                    _xtraReport_print_008[iReportCnt2].CreateDocument(false);
+                    _xtraReport_print2[iReportCnt2] = rep1.GenerateReport(grid[i], dataTable1, cont[i], true, false, false, false, false, "", "");
+                    _xtraReport_print2[iReportCnt2].CreateDocument(false);
                     if (iReportCnt2 > 0)
                     {
-                        _xtraReport_print_008[0].Pages.AddRange(_xtraReport_print_008[iReportCnt2].Pages);
+                        _xtraReport_print2[0].Pages.AddRange(_xtraReport_print2[iReportCnt2].Pages);
                     }
                     else
                     {
@@ -276,10 +275,10 @@ namespace MjWpfControls
             // 리포트 미리보기.
             _xtraReport[0].PrintingSystem.ContinuousPageNumbering = true;
             if (ReportCnt1 > 0)
-                _xtraReport_print[0].PrintingSystem.ContinuousPageNumbering = true;
+                _xtraReport_print1[0].PrintingSystem.ContinuousPageNumbering = true;
 
             if(ReportCnt2 > 0)
-                _xtraReport_print_008[0].PrintingSystem.ContinuousPageNumbering = true;
+                _xtraReport_print2[0].PrintingSystem.ContinuousPageNumbering = true;
 
             DocumentPreviewWindow documentPreviewWindow1 = new DocumentPreviewWindow();
 
@@ -290,16 +289,16 @@ namespace MjWpfControls
                 XtraReport _xtraReport_pp1 = null;
                 XtraReport _xtraReport_pp2 = null;
 
-                if (_xtraReport_print != null)
+                if (_xtraReport_print1 != null)
                 {
-                    _xtraReport_pp1 = _xtraReport_print[0];
+                    _xtraReport_pp1 = _xtraReport_print1[0];
                 }
 
-                if (_xtraReport_print_008 != null)
+                if (_xtraReport_print2 != null)
                 {
-                    _xtraReport_pp2 = _xtraReport_print_008[0];
+                    _xtraReport_pp2 = _xtraReport_print2[0];
                 }
-                MjXtraReportPreviewModel model1 = new MjWpfControls.MjXtraReportPreviewModel(_xtraReport[0], documentPreviewWindow1, _xtraReport_pp1, _xtraReport_pp2, sPrintName1, sPrintName2);
+                MjXtraReportPreviewModel model1 = new MjXtraReportPreviewModel(_xtraReport[0], documentPreviewWindow1, _xtraReport_pp1, _xtraReport_pp2, sPrintName1, sPrintName2);
 
                 model1.IsOpenButtonVisible = false;
                 model1.IsSaveButtonVisible = false;
@@ -315,7 +314,7 @@ namespace MjWpfControls
             }
             else
             {
-                MjXtraReportPreviewModel model1 = new MjWpfControls.MjXtraReportPreviewModel(_xtraReport[0], documentPreviewWindow1);
+                MjXtraReportPreviewModel model1 = new MjXtraReportPreviewModel(_xtraReport[0], documentPreviewWindow1);
 
                 model1.IsOpenButtonVisible = false;
                 model1.IsSaveButtonVisible = false;
@@ -374,11 +373,11 @@ namespace MjWpfControls
                 cont.TitleFontSize = fPrintTitleSize;
                 cont.Vertical = mjdatagridprintoption.PrintVerticalAlignment;
                 cont.bPrintDate = mjdatagridprintoption.PrintDate;
-                if (cont.Header.FontSize_Left == (float)11)
+                if (cont.Header.FontSize_Left == 11)
                     cont.Header.FontSize_Left = fPrintHeaderSize_Left;
-                if (cont.Header.FontSize_Center == (float)11)
+                if (cont.Header.FontSize_Center == 11)
                     cont.Header.FontSize_Center = fPrintHeaderSize_Center;
-                if (cont.Header.FontSize_Right == (float)11)
+                if (cont.Header.FontSize_Right == 11)
                     cont.Header.FontSize_Right = fPrintHeaderSize_Right;
 
                 DataTable dataTable = SetColumnsDisplayText(this);
@@ -393,8 +392,7 @@ namespace MjWpfControls
 
                 if (_isShowNo && IsColumnNumberAllowPrint)
                 {
-                    DataTable Newdt = new DataTable();
-                    Newdt = dataTable.Clone();
+                    DataTable Newdt = dataTable.Clone();
                     DataColumn No = new DataColumn("No", typeof(double));
                     Newdt.Columns.Add(No);
                     No.SetOrdinal(0);
@@ -446,7 +444,7 @@ namespace MjWpfControls
                 }
 
 
-                MjXtraReportPreviewModel model1 = new MjWpfControls.MjXtraReportPreviewModel(report, documentPreviewWindow1);
+                MjXtraReportPreviewModel model1 = new MjXtraReportPreviewModel(report, documentPreviewWindow1);
                 model1.IsOpenButtonVisible = false;
                 model1.IsSaveButtonVisible = false;
                 model1.IsDocumentMapVisible = false;
@@ -523,7 +521,7 @@ namespace MjWpfControls
                 link1.PageFooterTemplate = (DataTemplate)this.FindResource("printFooterTemplate");
 
                 link1.PageHeaderData = cont.Header;
-                link1.PageFooterData = MjWpfControls.Properties.Resources.Str017 + DateTime.Now.ToString("yyyy-MM-dd HH:mm");
+                link1.PageFooterData = Properties.Resources.Str017 + DateTime.Now.ToString("yyyy-MM-dd HH:mm");
 
                 link1.Landscape = cont.IsLandscape;
 
@@ -550,21 +548,21 @@ namespace MjWpfControls
             cont.TitleFontSize = fPrintTitleSize;
             cont.Vertical = mjdatagridprintoption.PrintVerticalAlignment;
             cont.bPrintDate = mjdatagridprintoption.PrintDate;
-            if (cont.Header.FontSize == (float)11)
+            if (cont.Header.FontSize == 11)
                 cont.Header.FontSize = fPrintHeaderSize;
-            if (cont.Header.FontSize_Left == (float)11)
+            if (cont.Header.FontSize_Left == 11)
                 cont.Header.FontSize_Left = fPrintHeaderSize_Left;
-            if (cont.Header.FontSize_Center == (float)11)
+            if (cont.Header.FontSize_Center == 11)
                 cont.Header.FontSize_Center = fPrintHeaderSize_Center;
-            if (cont.Header.FontSize_Right == (float)11)
+            if (cont.Header.FontSize_Right == 11)
                 cont.Header.FontSize_Right = fPrintHeaderSize_Right;
 
             DataTable dt = SetColumnsDisplayText(this);
-            MjDataReportHelper report1 = new MjDataReportHelper();
-            report1.SetHorizontalMerges(horizontalMergeRows, horizontalStandardMergeColFieldNames, horizontalMergeColFieldNames);
-            XtraReport report1_1 = report1.GenerateReport(this, dt, cont, _isColor, _isCustomerLedger, _isWeblink, _isRightBacodeYn, _isReportHeader, _sGodoNum, _sCafe24Num);
+            MjDataReportHelper rep = new MjDataReportHelper();
+            rep.SetHorizontalMerges(horizontalMergeRows, horizontalStandardMergeColFieldNames, horizontalMergeColFieldNames);
+            XtraReport report = rep.GenerateReport(this, dt, cont, _isColor, _isCustomerLedger, _isWeblink, _isRightBacodeYn, _isReportHeader, _sGodoNum, _sCafe24Num);
 
-            report1_1.PrintingSystem.ExportOptions.SetOptionsVisibility(
+            report.PrintingSystem.ExportOptions.SetOptionsVisibility(
                    new DevExpress.XtraPrinting.ExportOptionKind[] {
                        DevExpress.XtraPrinting.ExportOptionKind.PdfDocumentApplication,
                        DevExpress.XtraPrinting.ExportOptionKind.PdfDocumentAuthor,
@@ -583,7 +581,7 @@ namespace MjWpfControls
                 documentPreviewWindow1.Owner = _win;
             }
 
-            MjXtraReportPreviewModel model1 = new MjWpfControls.MjXtraReportPreviewModel(report1_1, documentPreviewWindow1);
+            MjXtraReportPreviewModel model1 = new MjXtraReportPreviewModel(report, documentPreviewWindow1);
             
             model1.IsOpenButtonVisible = false;
             model1.IsSaveButtonVisible = false;
@@ -592,18 +590,18 @@ namespace MjWpfControls
 
             documentPreviewWindow1.Model = model1;
 
-            report1_1.CreateDocument(false);
+            report.CreateDocument(false);
 
             if (cont.fScaleFactor != 0f)
             {
-                report1_1.PrintingSystem.Document.ScaleFactor = cont.fScaleFactor;
+                report.PrintingSystem.Document.ScaleFactor = cont.fScaleFactor;
             }
 
             documentPreviewWindow1.WindowState = WindowState.Maximized;
             documentPreviewWindow1.ShowDialog();
             
-            SetPrintContent(report1_1, this.m_cfgGrid);
-            SetScaleFactor(report1_1, this.m_cfgGrid);
+            SetPrintContent(report, this.m_cfgGrid);
+            SetScaleFactor(report, this.m_cfgGrid);
 
             this.PrintYN = model1.bPrintResult;
 
