@@ -184,7 +184,7 @@ namespace MjWpfControls
                 }
             }
 
-            if (MjWpfControls.Properties.Settings1.Default.CellCopy
+            if (Properties.Settings1.Default.CellCopy
                 && Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.C)
             {
                 TableView tv = this.View as TableView;
@@ -335,7 +335,7 @@ namespace MjWpfControls
                 customItem = new BarButtonItem();
                 customItem.Name = "custItem_CellCopy";
 
-                if (MjWpfControls.Properties.Settings1.Default.CellCopy)
+                if (Properties.Settings1.Default.CellCopy)
                     customItem.Content = Properties.Resources.Str116;
                 else
                     customItem.Content = Properties.Resources.Str115;

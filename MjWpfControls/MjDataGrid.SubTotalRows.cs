@@ -13,10 +13,10 @@ namespace MjWpfControls
         {
             string sTitle = string.Empty;
 
-            if (_printText == "[소계]" && (MjWpfControls.Properties.Resources.Culture) != null
-            && MjWpfControls.Properties.Resources.Culture.Name != "ko-KR")
+            if (_printText == "[소계]" && Properties.Resources.Culture != null
+            && Properties.Resources.Culture.Name != "ko-KR")
             {
-                _printText = MjWpfControls.Properties.Resources.Str047;
+                _printText = Properties.Resources.Str047;
             }
 
             if (_sumColumnName.Length == 0 && _avgColumnNames == null)
@@ -217,7 +217,7 @@ namespace MjWpfControls
                             sumtotal[j] += Double.Parse(_table.Rows[i][sumname[j]].ToString());
                             sumtotalavg[j]++;
 
-                            if (sumname[j].ToString() == _TotalColumnName)
+                            if (sumname[j] == _TotalColumnName)
                             {
                                 subTotalNum = sumtotal[j];
                             }
@@ -356,16 +356,16 @@ namespace MjWpfControls
 
                     if (_BoxColumnNames != null)
                     {
-                        if (sumname[j].ToString() == _BoxColumnNames[0])
+                        if (sumname[j] == _BoxColumnNames[0])
                         {
                             subrow[sumname[j]] = subBoxNum;
 
                         }
-                        else if (sumname[j].ToString() == _BoxColumnNames[1])
+                        else if (sumname[j] == _BoxColumnNames[1])
                         {
                             subrow[sumname[j]] = subPackNum;
                         }
-                        else if (sumname[j].ToString() == _PieceColumnName)
+                        else if (sumname[j] == _PieceColumnName)
                         {
                             subrow[sumname[j]] = subSaveBox;
                         }
@@ -402,10 +402,10 @@ namespace MjWpfControls
             string sAddKey = string.Empty;
             int i3 = 0;
 
-            if (_printText == "[소계]" && (MjWpfControls.Properties.Resources.Culture) != null
-            && MjWpfControls.Properties.Resources.Culture.Name != "ko-KR")
+            if (_printText == "[소계]" && Properties.Resources.Culture != null
+            && Properties.Resources.Culture.Name != "ko-KR")
             {
-                _printText = MjWpfControls.Properties.Resources.Str047;
+                _printText = Properties.Resources.Str047;
             }
 
             if (_sumColumnName.Length == 0 && _avgColumnNames == null)
@@ -485,8 +485,7 @@ namespace MjWpfControls
                 sumtotalavg[j] = 0;
 
             }
-            string stadd;
-            stadd = _sAddData;
+            string stadd = _sAddData;
             if (_sAddData == "ledgerreportuc;dealnum;remarks_m")
             {
                 stadd = "";
@@ -754,10 +753,10 @@ namespace MjWpfControls
         public void AddGrandTotalSummaryRow(DataTable _table, string _indiCatorColumnName
             , string[] _sumColumnName, string _printText = "[합계]", string _printTextColumnName = "",string[] _avgColumnNames = null)
         {
-            if (_printText == "[합계]" && (MjWpfControls.Properties.Resources.Culture) != null
-            && MjWpfControls.Properties.Resources.Culture.Name != "ko-KR")
+            if (_printText == "[합계]" && Properties.Resources.Culture != null
+            && Properties.Resources.Culture.Name != "ko-KR")
             {
-                _printText = MjWpfControls.Properties.Resources.Str048;
+                _printText = Properties.Resources.Str048;
             }
 
             if (_sumColumnName.Length == 0 && _avgColumnNames==null)
