@@ -32,8 +32,7 @@ namespace MjWpfControls
         {
             if (e.IsGroupSummary)
                 return;
-            MjDataGrid m_this = this as MjDataGrid;
-            if (m_this == null || m_this.VisibleRowCount == 0)
+            if (this.VisibleRowCount == 0)
                 return;
 
             if (e.IsTotalSummary)
@@ -56,10 +55,9 @@ namespace MjWpfControls
                 }
                 if (e.SummaryProcess == CustomSummaryProcess.Calculate)
                 {
-                    if (m_this.GetCellValue(e.RowHandle, "isSubTotal") != null)
+                    if (this.GetCellValue(e.RowHandle, "isSubTotal") != null)
                     {
-                        string sVal = string.Empty;
-                        sVal = m_this.GetCellValue(e.RowHandle, "isSubTotal").ToString();
+                        string sVal = this.GetCellValue(e.RowHandle, "isSubTotal").ToString();
 
                         bool isValue = false;
                         if (!sVal.Equals(string.Empty) && sVal.Equals("0"))
@@ -68,9 +66,9 @@ namespace MjWpfControls
                         }
                         else
                         {
-                            if (m_this.FilterString.Contains("<>"))
+                            if (this.FilterString.Contains("<>"))
                             {
-                                if (m_this.FilterString.Contains("[isSubTotal] <> 0"))
+                                if (this.FilterString.Contains("[isSubTotal] <> 0"))
                                 {
                                     if (!sVal.Equals(string.Empty) && sVal.Equals("1"))
                                     {
@@ -88,7 +86,7 @@ namespace MjWpfControls
                             string sFieldName = (e.Item as GridSummaryItem).FieldName;
                             int rowHandle = e.RowHandle;
 
-                            if (isRowSelectedSummary && !m_this.View.IsRowSelected(e.RowHandle))
+                            if (isRowSelectedSummary && !this.View.IsRowSelected(e.RowHandle))
                                 return;
 
                             if (e.FieldValue != null && e.FieldValue.ToString() != "")
@@ -124,7 +122,7 @@ namespace MjWpfControls
                                 if (sFieldName == m_sBoxColumnNames[0])
                                 {
                                     DataRowView curRow = e.Row as DataRowView;
-                                    if (e.RowHandle == m_this.VisibleRowCount - 2)
+                                    if (e.RowHandle == this.VisibleRowCount - 2)
                                     {
                                         // 앞 행과 상품이 다르면, 앞 상품의 박스·볼 수를 먼저 (앞 상품의 입수로) 계산한다.
                                         if (e.RowHandle > 0 && m_iPcode != GMod.ConvertToInt(curRow.Row["pcode"]))
@@ -232,7 +230,7 @@ namespace MjWpfControls
                         string sFieldName = (e.Item as GridSummaryItem).FieldName;
                         int rowHandle = e.RowHandle;
 
-                        if (isRowSelectedSummary && !m_this.View.IsRowSelected(e.RowHandle))
+                        if (isRowSelectedSummary && !this.View.IsRowSelected(e.RowHandle))
                             return;
 
                         if (e.FieldValue != null && e.FieldValue.ToString() != "")
@@ -268,7 +266,7 @@ namespace MjWpfControls
                             if (sFieldName == m_sBoxColumnNames[0])
                             {
                                 DataRowView curRow = e.Row as DataRowView;
-                                if (e.RowHandle == m_this.VisibleRowCount - 1)
+                                if (e.RowHandle == this.VisibleRowCount - 1)
                                 {
                                     // 앞 행과 상품이 다르면, 앞 상품의 박스·볼 수를 먼저 (앞 상품의 입수로) 계산한다.
                                     if (e.RowHandle > 0 && m_iPcode != GMod.ConvertToInt(curRow.Row["pcode"]))
@@ -447,26 +445,26 @@ namespace MjWpfControls
 
         private Style GetRowStyle(TableView _tv)
         {
-            Style m_tableViewRowStyle;
+            Style rowStyle;
             int iIdx = 0;
             if (_tv.RowStyle == null || _tv.RowStyle.TargetType != typeof(RowControl))
             {
                 Style style = CreateRowStyle();
-                m_tableViewRowStyle = new Style(typeof(RowControl), style);
+                rowStyle = new Style(typeof(RowControl), style);
             }
             else
             {
-                m_tableViewRowStyle = new Style(typeof(RowControl), _tv.RowStyle);
+                rowStyle = new Style(typeof(RowControl), _tv.RowStyle);
                 iIdx = _tv.RowStyle.Setters.Count;
                 if (iIdx > 0)
                 {
                     for (int i = 0; i < iIdx; i++)
                     {
-                        m_tableViewRowStyle.Setters.Add(_tv.RowStyle.Setters[i]);
+                        rowStyle.Setters.Add(_tv.RowStyle.Setters[i]);
                     }
                 }
             }
-            return m_tableViewRowStyle;
+            return rowStyle;
         }
 
         private Style CreateRowStyle()
@@ -480,10 +478,10 @@ namespace MjWpfControls
 
         public void SetRowHeight(double _size)
         {
-            TableView _tv = (TableView)this.View;
-            Style rowStyle = GetRowStyle(_tv);
+            TableView tv = (TableView)this.View;
+            Style rowStyle = GetRowStyle(tv);
             rowStyle.Setters.Add(new Setter() { Property = RowControl.HeightProperty, Value = _size });
-            _tv.RowStyle = rowStyle;
+            tv.RowStyle = rowStyle;
 
             double fontSize = GetNormalFontSize(_size);
             double nowFontSize = GMod.ConvertToDouble(GetRowChangedStyle(SizeChangeType.FontSize));
@@ -495,10 +493,10 @@ namespace MjWpfControls
 
         public void SetRowFontSize(double _size)
         {
-            TableView _tv = (TableView)this.View;
-            Style rowStyle = GetRowStyle(_tv);
+            TableView tv = (TableView)this.View;
+            Style rowStyle = GetRowStyle(tv);
             rowStyle.Setters.Add(new Setter() { Property = Control.FontSizeProperty, Value = _size });
-            _tv.RowStyle = rowStyle;
+            tv.RowStyle = rowStyle;
 
             double heightSize = GetNormalHeightSize(_size);
             double nowHeightSize = GMod.ConvertToDouble(GetRowChangedStyle(SizeChangeType.HeightSize));
@@ -510,11 +508,11 @@ namespace MjWpfControls
 
         public void SetRowSize(double _heightSize, double _fontSize)
         {
-            TableView _tv = (TableView)this.View;
-            Style rowStyle = GetRowStyle(_tv);
+            TableView tv = (TableView)this.View;
+            Style rowStyle = GetRowStyle(tv);
             rowStyle.Setters.Add(new Setter() { Property = RowControl.HeightProperty, Value = _heightSize });
             rowStyle.Setters.Add(new Setter() { Property = Control.FontSizeProperty, Value = _fontSize });
-            _tv.RowStyle = rowStyle;
+            tv.RowStyle = rowStyle;
         }
 
         public string GetRowChangedStyle(SizeChangeType _type = SizeChangeType.SaveString, TableView _tv = null)
@@ -526,8 +524,7 @@ namespace MjWpfControls
                 tv = _tv;
             double dHSize = 20;
             double dFSize = 12;
-            int iIdx = 0;
-            iIdx = (tv.RowStyle == null) ? 0 : tv.RowStyle.Setters.Count;
+            int iIdx = (tv.RowStyle == null) ? 0 : tv.RowStyle.Setters.Count;
             if (iIdx > 0)
             {
                 for (int i = 0; i < iIdx; i++)
@@ -603,27 +600,27 @@ namespace MjWpfControls
 
         public void SetCellColor(int _rowHandle, string _fieldName, Brush _backColor, Brush _foreColor)
         {
-            LightweightCellEditor _cell = View.GetCellElementByRowHandleAndColumn(_rowHandle, Columns[_fieldName]) as LightweightCellEditor;
-            if (_cell == null)
+            LightweightCellEditor cell = View.GetCellElementByRowHandleAndColumn(_rowHandle, Columns[_fieldName]) as LightweightCellEditor;
+            if (cell == null)
                 return;
-            _cell.Foreground = _foreColor;
-            _cell.Background = _backColor;
+            cell.Foreground = _foreColor;
+            cell.Background = _backColor;
         }
 
         public void SetCellBackColor(int _rowHandle, string _fieldName, Brush _backColor)
         {
-            LightweightCellEditor _cell = View.GetCellElementByRowHandleAndColumn(_rowHandle, Columns[_fieldName]) as LightweightCellEditor;
-            if (_cell == null)
+            LightweightCellEditor cell = View.GetCellElementByRowHandleAndColumn(_rowHandle, Columns[_fieldName]) as LightweightCellEditor;
+            if (cell == null)
                 return;
-            _cell.Background = _backColor;
+            cell.Background = _backColor;
         }
 
         public void SetCellForeColor(int _rowHandle, string _fieldName, Brush _foreColor)
         {
-            LightweightCellEditor _cell = View.GetCellElementByRowHandleAndColumn(_rowHandle, Columns[_fieldName]) as LightweightCellEditor;
-            if (_cell == null)
+            LightweightCellEditor cell = View.GetCellElementByRowHandleAndColumn(_rowHandle, Columns[_fieldName]) as LightweightCellEditor;
+            if (cell == null)
                 return;
-            _cell.Foreground = _foreColor;
+            cell.Foreground = _foreColor;
         }
 
         private Style GetCellStyle(GridColumn _column)
