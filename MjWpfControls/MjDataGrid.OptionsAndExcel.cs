@@ -217,7 +217,7 @@ namespace MjWpfControls
             catch (Exception)
             {
                 try { Process.Start(destXlsxFileName); }
-                catch (Exception _e) { MessageBox.Show(Properties.Resources.Str019 + _e.Message, "ExportToExcel Error!"); }
+                catch (Exception ex) { MessageBox.Show(Properties.Resources.Str019 + ex.Message, "ExportToExcel Error!"); }
             }
         }
 
@@ -235,8 +235,8 @@ namespace MjWpfControls
             {
             wbs = aExcel.Workbooks.Open(
                 _path,
-                System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing,
-                System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing);
+                Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
+                Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 
             #endregion Microsoft의 Excel 호출
             int sheetNo = 0;
@@ -291,14 +291,14 @@ namespace MjWpfControls
                     }
                     else
                     {
-                        string _strOrNumberFormat = "#,##0";
+                        string numberFormat = "#,##0";
                         // 소수자리 만큼 #추가.
                         if (_decimalPlaces[i] > 0)
                         {
-                            _strOrNumberFormat = _strOrNumberFormat + ".";
-                            _strOrNumberFormat = _strOrNumberFormat.PadRight(_strOrNumberFormat.Length + _decimalPlaces[i], '#');
+                            numberFormat = numberFormat + ".";
+                            numberFormat = numberFormat.PadRight(numberFormat.Length + _decimalPlaces[i], '#');
                         }
-                        gsiSummary.DisplayFormat = _sAddText + "{0:" + _strOrNumberFormat + "}";
+                        gsiSummary.DisplayFormat = _sAddText + "{0:" + numberFormat + "}";
                     }
                 }
             }
@@ -360,30 +360,30 @@ namespace MjWpfControls
 
         private void Options_CustomizeCell(DevExpress.Export.CustomizeCellEventArgs e, bool _isSetLineColor)
         {
-            dynamic dTestValue = null;
+            dynamic cellValue = null;
             if (m_PerCentColName.Contains(e.ColumnFieldName))
             {
-                dTestValue = e.Value;
+                cellValue = e.Value;
 
-                if (dTestValue is decimal)
+                if (cellValue is decimal)
                 {
-                    decimal dTemp = (decimal)dTestValue;
+                    decimal dTemp = (decimal)cellValue;
                     e.Value = dTemp / 100;
                 }
-                else if (dTestValue is double)
+                else if (cellValue is double)
                 {
-                    double dTemp = (double)dTestValue;
+                    double dTemp = (double)cellValue;
                     e.Value = dTemp / 100;
                 }
                 e.Formatting.NumberFormat = "0.00%";
             }
             else
             {
-                dTestValue = e.Value;
+                cellValue = e.Value;
 
-                if(dTestValue is double)
+                if(cellValue is double)
                 {
-                    double dTemp = (double)dTestValue;
+                    double dTemp = (double)cellValue;
                     if (dTemp % 1 == 0)
                     {
                         e.Formatting.NumberFormat = "#,0";
