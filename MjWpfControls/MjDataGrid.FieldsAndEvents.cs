@@ -188,8 +188,8 @@ namespace MjWpfControls
                 && Keyboard.Modifiers == ModifierKeys.Control && e.Key == Key.C)
             {
                 TableView tv = this.View as TableView;
-                object val = ((GridViewBase)tv).Grid.GetCellValue(tv.FocusedRowHandle
-                               , ((GridViewBase)tv).FocusedColumn);
+                object val = tv.Grid.GetCellValue(tv.FocusedRowHandle
+                               , tv.FocusedColumn);
                 if (val != null && !string.IsNullOrEmpty(val.ToString()))
                 {
                   
@@ -215,7 +215,7 @@ namespace MjWpfControls
             }
             base.OnPreviewKeyDown(e);
 
-            if (e.Key == System.Windows.Input.Key.Return)
+            if (e.Key == Key.Return)
                 this.IsEnterKeyPressed = true;
             else
                 this.IsEnterKeyPressed = false;
@@ -393,7 +393,7 @@ namespace MjWpfControls
             if (e.MenuType != GridMenuType.Column)
                 return;
 
-            System.Data.DataTable dt = this.ItemsSource as DataTable;
+            DataTable dt = this.ItemsSource as DataTable;
             if (dt == null || dt.Rows.Count == 0)
                 return;
 
@@ -405,8 +405,7 @@ namespace MjWpfControls
             {
                 e.Customizations.Add(new BarItemLinkSeparator());
 
-                BarButtonItem customItem;
-                customItem = new BarButtonItem();
+                BarButtonItem customItem = new BarButtonItem();
                 customItem.Name = "custItem_ShowOnlySubTotal";
                 customItem.Content = Properties.Resources.Str006;
                 customItem.Glyph = new BitmapImage(new Uri("pack://application:,,,/MjWpfControls;component/Images/소계_16.png"));
