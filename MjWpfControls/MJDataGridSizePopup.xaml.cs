@@ -24,7 +24,7 @@ namespace MjWpfControls
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
 
-            if (!Double.TryParse(txtSize.Text.ToString(), out _))
+            if (!Double.TryParse(txtSize.Text, out _))
             {
                 MessageBox.Show(Properties.Resources.Str027);
                 return;
@@ -32,12 +32,12 @@ namespace MjWpfControls
 
             if (m_type == SizeChangeType.RowHeight)
             {
-                if (Double.Parse(txtSize.Text.ToString()) < 20)
+                if (Double.Parse(txtSize.Text) < 20)
                 {
                     MessageBox.Show(string.Format(Properties.Resources.Str028,20));
                     return;
                 }
-                else if (Double.Parse(txtSize.Text.ToString()) > 99)
+                else if (Double.Parse(txtSize.Text) > 99)
                 {
                     MessageBox.Show(string.Format(Properties.Resources.Str029, 99));
                     return;
@@ -45,12 +45,12 @@ namespace MjWpfControls
             }
             else if (m_type == SizeChangeType.FontSize)
             {
-                if (Double.Parse(txtSize.Text.ToString()) < 8)
+                if (Double.Parse(txtSize.Text) < 8)
                 {
                     MessageBox.Show(string.Format(Properties.Resources.Str030, 8));
                     return;
                 }
-                else if (Double.Parse(txtSize.Text.ToString()) > 30)
+                else if (Double.Parse(txtSize.Text) > 30)
                 {
                     MessageBox.Show(string.Format(Properties.Resources.Str031, 30));
                     return;
@@ -58,12 +58,12 @@ namespace MjWpfControls
             }
             else if (m_type == SizeChangeType.PrintTitleFont)
             {
-                if (Double.Parse(txtSize.Text.ToString()) < 8)
+                if (Double.Parse(txtSize.Text) < 8)
                 {
                     MessageBox.Show(string.Format(Properties.Resources.Str030, 8));
                     return;
                 }
-                else if (Double.Parse(txtSize.Text.ToString()) > 50)
+                else if (Double.Parse(txtSize.Text) > 50)
                 {
                     MessageBox.Show(string.Format(Properties.Resources.Str031, 50));
                     return;
@@ -71,19 +71,19 @@ namespace MjWpfControls
             }
             else if (m_type == SizeChangeType.PrintHaderFont)
             {
-                if (Double.Parse(txtSize.Text.ToString()) < 8)
+                if (Double.Parse(txtSize.Text) < 8)
                 {
                     MessageBox.Show(string.Format(Properties.Resources.Str030, 8));
                     return;
                 }
-                else if (Double.Parse(txtSize.Text.ToString()) > 30)
+                else if (Double.Parse(txtSize.Text) > 30)
                 {
                     MessageBox.Show(string.Format(Properties.Resources.Str031, 30));
                     return;
                 }
             }
 
-            ChangeSize = Double.Parse(txtSize.Text.ToString());
+            ChangeSize = Double.Parse(txtSize.Text);
 
             this.DialogResult = true;
         }

@@ -75,10 +75,10 @@ namespace MjWpfControls
 
             m_dataGrid.mjdatagridprintoption.PrintDate = chkDatePrint.IsChecked.Value;
             m_dataGrid.mjdatagridprintoption.WorkWrap = chkWorkWrap.IsChecked.Value;
-            m_dataGrid.mjdatagridprintoption.PrintTitleFont = Double.Parse(txtTitleFontSize.Text.ToString());
-            m_dataGrid.mjdatagridprintoption.PrintHeaderFont_Left = Double.Parse(txtHeaderFontSize_Left.Text.ToString());
-            m_dataGrid.mjdatagridprintoption.PrintHeaderFont_Center = Double.Parse(txtHeaderFontSize_Center.Text.ToString());
-            m_dataGrid.mjdatagridprintoption.PrintHeaderFont_Right = Double.Parse(txtHeaderFontSize_Right.Text.ToString());
+            m_dataGrid.mjdatagridprintoption.PrintTitleFont = Double.Parse(txtTitleFontSize.Text);
+            m_dataGrid.mjdatagridprintoption.PrintHeaderFont_Left = Double.Parse(txtHeaderFontSize_Left.Text);
+            m_dataGrid.mjdatagridprintoption.PrintHeaderFont_Center = Double.Parse(txtHeaderFontSize_Center.Text);
+            m_dataGrid.mjdatagridprintoption.PrintHeaderFont_Right = Double.Parse(txtHeaderFontSize_Right.Text);
 
             if (rdoVertical1.IsChecked == true)
             {
@@ -93,8 +93,8 @@ namespace MjWpfControls
                 m_dataGrid.mjdatagridprintoption.PrintVerticalAlignment = MjVerticalAlignment.Bottom;
             }
 
-            m_dataGrid.mjdatagridprintoption.PrintTextFont = Double.Parse(txtFontSize.Text.ToString());
-            m_dataGrid.mjdatagridprintoption.PrintLineHeight = Double.Parse(txtHeightSize.Text.ToString());
+            m_dataGrid.mjdatagridprintoption.PrintTextFont = Double.Parse(txtFontSize.Text);
+            m_dataGrid.mjdatagridprintoption.PrintLineHeight = Double.Parse(txtHeightSize.Text);
 
             this.Close();
         }
@@ -110,99 +110,99 @@ namespace MjWpfControls
 
         private bool IsValid()
         {
-            if (!Double.TryParse(txtTitleFontSize.Text.ToString(), out _))
+            if (!Double.TryParse(txtTitleFontSize.Text, out _))
             {
                 MessageBox.Show(Properties.Resources.Str021);
                 return false;
             }
 
-            if (!Double.TryParse(txtHeaderFontSize_Left.Text.ToString(), out _))
+            if (!Double.TryParse(txtHeaderFontSize_Left.Text, out _))
             {
                 MessageBox.Show("왼쪽 머리말" + Properties.Resources.Str021);
                 return false;
             }
-            if (!Double.TryParse(txtHeaderFontSize_Center.Text.ToString(), out _))
+            if (!Double.TryParse(txtHeaderFontSize_Center.Text, out _))
             {
                 MessageBox.Show("가운데 머리말" + Properties.Resources.Str021);
                 return false;
             }
-            if (!Double.TryParse(txtHeaderFontSize_Right.Text.ToString(), out _))
+            if (!Double.TryParse(txtHeaderFontSize_Right.Text, out _))
             {
                 MessageBox.Show("오른쪽 머리말" + Properties.Resources.Str021);
                 return false;
             }
 
-            if (Double.Parse(txtTitleFontSize.Text.ToString()) < 8)
+            if (Double.Parse(txtTitleFontSize.Text) < 8)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str030, 8));
                 return false;
             }
-            else if (Double.Parse(txtTitleFontSize.Text.ToString()) > 50)
+            else if (Double.Parse(txtTitleFontSize.Text) > 50)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str031, 50));
                 return false;
             }
 
-            if (Double.Parse(txtHeaderFontSize_Left.Text.ToString()) < 8)
+            if (Double.Parse(txtHeaderFontSize_Left.Text) < 8)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str030, 8));
                 return false;
             }
-            else if (Double.Parse(txtHeaderFontSize_Left.Text.ToString()) > 30)
+            else if (Double.Parse(txtHeaderFontSize_Left.Text) > 30)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str031, 30));
                 return false;
             }
-            if (Double.Parse(txtHeaderFontSize_Center.Text.ToString()) < 8)
+            if (Double.Parse(txtHeaderFontSize_Center.Text) < 8)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str030, 8));
                 return false;
             }
-            else if (Double.Parse(txtHeaderFontSize_Center.Text.ToString()) > 30)
+            else if (Double.Parse(txtHeaderFontSize_Center.Text) > 30)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str031, 30));
                 return false;
             }
-            if (Double.Parse(txtHeaderFontSize_Right.Text.ToString()) < 8)
+            if (Double.Parse(txtHeaderFontSize_Right.Text) < 8)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str030, 8));
                 return false;
             }
-            else if (Double.Parse(txtHeaderFontSize_Right.Text.ToString()) > 30)
+            else if (Double.Parse(txtHeaderFontSize_Right.Text) > 30)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str031, 30));
                 return false;
             }
 
-            if (!Double.TryParse(txtFontSize.Text.ToString(), out _))
+            if (!Double.TryParse(txtFontSize.Text, out _))
             {
                 MessageBox.Show(Properties.Resources.Str021);
                 return false;
             }
 
-            if (Double.Parse(txtFontSize.Text.ToString()) < 8)
+            if (Double.Parse(txtFontSize.Text) < 8)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str030, 8));
                 return false;
             }
-            else if (Double.Parse(txtFontSize.Text.ToString()) > 30)
+            else if (Double.Parse(txtFontSize.Text) > 30)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str031, 30));
                 return false;
             }
 
-            if (!Double.TryParse(txtHeightSize.Text.ToString(), out _))
+            if (!Double.TryParse(txtHeightSize.Text, out _))
             {
                 MessageBox.Show(Properties.Resources.Str021);
                 return false;
             }
 
-            if (Double.Parse(txtHeightSize.Text.ToString()) < 20)
+            if (Double.Parse(txtHeightSize.Text) < 20)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str028,20));
                 return false;
             }
-            else if (Double.Parse(txtHeightSize.Text.ToString()) > 99)
+            else if (Double.Parse(txtHeightSize.Text) > 99)
             {
                 MessageBox.Show(string.Format(Properties.Resources.Str029, 99));
                 return false;
