@@ -1,8 +1,4 @@
 using MjWpfControls.CommInfo;
-using System;
-using System.ComponentModel;
-using System.Windows;
-using System.Windows.Input;
 
 namespace MjWpfControls
 {
@@ -26,7 +22,7 @@ namespace MjWpfControls
 
        
 
-        private void MjDatePicker_Loaded(object sender, System.Windows.RoutedEventArgs e)
+        private void MjDatePicker_Loaded(object sender, RoutedEventArgs e)
         {
             MakeOverType.Make(this); 
         }
@@ -67,7 +63,7 @@ namespace MjWpfControls
             if (e.Key == Key.Return && this.Text.Length == 8)
             {
                 // 년월일만 입력한 경우.
-                System.DateTime temp;
+                DateTime temp;
 
                 if (DateTime.TryParseExact(this.Text, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out temp))
                 {
@@ -77,7 +73,7 @@ namespace MjWpfControls
             else if (e.Key == Key.Return && this.Text.Length == 10)
             {
                 string validDate = this.Text.Substring(0, 8);
-                System.DateTime temp;
+                DateTime temp;
 
                 if (validDate.IndexOfAny(new char[] { '-', '.', '/', ' ' }) == -1 &&
                     DateTime.TryParseExact(validDate, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out temp))
