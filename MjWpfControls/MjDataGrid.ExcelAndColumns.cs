@@ -1677,7 +1677,7 @@ MjWpfControls
         ""
         ,
         string
-        _TotalColumnName
+        _TotalCoulmnName
         =
         ""
         )
@@ -1711,7 +1711,7 @@ MjWpfControls
             
             m_sTotalColumnName
             =
-            _TotalColumnName
+            _TotalCoulmnName
             ;
             m_sPieceColumnName
             =

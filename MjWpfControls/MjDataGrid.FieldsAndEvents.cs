@@ -121,7 +121,7 @@ namespace MjWpfControls
             if (this.m_MoveFirstScroll == true && this.VisibleRowCount > 0)
                 this.View.MoveFirstRow();
         }
-        public void SetEndSortingMoveFirstScroll(bool _bMoveFirst = true)
+        public void SetEndSrotingMoveFirstScroll(bool _bMoveFirst = true)
         {
             this.m_MoveFirstScroll = _bMoveFirst;
         }

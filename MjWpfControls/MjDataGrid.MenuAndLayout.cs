@@ -445,9 +445,9 @@ namespace MjWpfControls
                  this.m_dDefaultRowHeight = 22;               
              }
 
-             if (_builder.DefaultFontSize > 8)
+             if (_builder.DefaultFontSzie > 8)
              {
-                 this.m_dDefaultRowFont = _builder.DefaultFontSize;
+                 this.m_dDefaultRowFont = _builder.DefaultFontSzie;
              }
              else
              {
@@ -674,7 +674,7 @@ namespace MjWpfControls
              cont.fScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_ScaleFactor", sDefaultScaleFactor));
 
              String sDefaultFirstScaleFactor = IsSubNameUsed == true ? m_cfgGrid.GetValue(this.Name + "_FScaleFactor", "0") : "0";
-             cont.fFirstScaleFactor = float.Parse( m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", sDefaultFirstScaleFactor) );
+             cont.fFristScaleFactor = float.Parse( m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", sDefaultFirstScaleFactor) );
 
              List<GridColumn> listGC = new List<GridColumn>();
 
@@ -708,9 +708,9 @@ namespace MjWpfControls
 
              rep.CreateDocument(false);
 
-             if (cont.fFirstScaleFactor != 0)
+             if (cont.fFristScaleFactor != 0)
              {
-                 if (cont.fFirstScaleFactor.ToString() != rep.PrintingSystem.Document.ScaleFactor.ToString() )
+                 if (cont.fFristScaleFactor.ToString() != rep.PrintingSystem.Document.ScaleFactor.ToString() )
                  {
                      isScaleFactorDifferent = true;
                  }

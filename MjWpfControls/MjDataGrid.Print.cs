@@ -212,7 +212,7 @@ namespace MjWpfControls
                 string sScaleFactor = IsSubNameUsed ? m_cfgGrid.GetValue(this.Name + "_ScaleFactor", "0") : "0";
                 cont[i].fScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_ScaleFactor", sScaleFactor));
                 string s_FScaleFactor = IsSubNameUsed ? m_cfgGrid.GetValue(this.Name + "_FScaleFactor", "0") : "0";
-                cont[i].fFirstScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", s_FScaleFactor));                
+                cont[i].fFristScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", s_FScaleFactor));                
                 cont[i].bWorkWrap = bWorkWrap;
                 cont[i].TitleFontSize = fPrintTitleSize;
 
@@ -358,7 +358,7 @@ namespace MjWpfControls
             string sScaleFactor = IsSubNameUsed ? m_cfgGrid.GetValue(this.Name + "_ScaleFactor", "0") : "0";
             cont.fScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_ScaleFactor", sScaleFactor));
             string s_FScaleFactor = IsSubNameUsed ? m_cfgGrid.GetValue(this.Name + "_FScaleFactor", "0") : "0";
-            cont.fFirstScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", s_FScaleFactor));
+            cont.fFristScaleFactor = float.Parse(m_cfgGrid.GetValue(this.GridName + "_FScaleFactor", s_FScaleFactor));
 
             if (!_isBeforePrint)
             {
@@ -457,9 +457,9 @@ namespace MjWpfControls
 
                 report.CreateDocument(false);
 
-                if (cont.fFirstScaleFactor != 0f)
+                if (cont.fFristScaleFactor != 0f)
                 {
-                    if (cont.fFirstScaleFactor.ToString() != report.PrintingSystem.Document.ScaleFactor.ToString())
+                    if (cont.fFristScaleFactor.ToString() != report.PrintingSystem.Document.ScaleFactor.ToString())
                     {
                         bScaleFactor = true;
                     }

@@ -9,7 +9,7 @@ namespace MjWpfControls
         ///소계 넣기
         public void AddSubTotalRowSingleIndicate(DataTable _table, string _indiCatorColumnName, string[] _sumColumnName, string _printText = "[소계]",
             string _printTextColumnName = "", bool _bTextAddYn = false,string[] _sColDataCopys=null,string[] _printTextArray=null, string[] _avgColumnNames = null, string _passCalcColumnName = "", object _passCalcValue = null
-            , string[] _BoxColumnNames = null, string[] _PackColumnNames = null, string _PieceColumnName = "", string _TotalColumnName = "")
+            , string[] _BoxColumnNames = null, string[] _PackColumnNames = null, string _PieceColumnName = "", string _TotalCoulmnName = "")
         {
             string sTitle = string.Empty;
 
@@ -217,7 +217,7 @@ namespace MjWpfControls
                             sumtotal[j] += Double.Parse(_table.Rows[i][sumname[j]].ToString());
                             sumtotalavg[j]++;
 
-                            if (sumname[j] == _TotalColumnName)
+                            if (sumname[j] == _TotalCoulmnName)
                             {
                                 subTotalNum = sumtotal[j];
                             }
@@ -394,7 +394,7 @@ namespace MjWpfControls
         
 
         ///소계 넣기
-        public void AddSubTotalRowMultiIndicate(DataTable _table, string[] _indiCatorColumnName, string[] _sumColumnName, string _printText = "[소계]",
+        public void AddSubTotalRowMutliIndicate(DataTable _table, string[] _indiCatorColumnName, string[] _sumColumnName, string _printText = "[소계]",
             string _printTextColumnName = "",string _sAddCol="",string _sAddData = "",bool _bAddKey = false,string _sHiddenKey = "",string[] _avgColumnNames = null, string _passCalcColumnName = ""
             , object _passCalcValue = null,bool _bChltmdansYn=false,string[] _sColDataCopys=null)
         {

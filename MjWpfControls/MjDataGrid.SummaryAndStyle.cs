@@ -423,14 +423,14 @@ namespace MjWpfControls
             }
         }
 
-        public object GetTotalSummaryValue2(string sFieldName)
+        public object GetTotalSummaryValue2(string sFeildName)
         {
             if (TotalSummary == null)
                 return null;
 
             for (int i = 0; i < TotalSummary.Count; i++)
             {
-                if (TotalSummary[i].FieldName == sFieldName)
+                if (TotalSummary[i].FieldName == sFeildName)
                 {
                     return GetTotalSummaryValue(TotalSummary[i]);
                 }
@@ -716,7 +716,7 @@ namespace MjWpfControls
             SelectItem(View.FocusedRowHandle);
         }
 
-        public void SetPrintOptionSettings()
+        public void SetPrintOptonSettings()
         {
         }
         #endregion

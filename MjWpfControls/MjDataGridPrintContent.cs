@@ -29,7 +29,7 @@ namespace MjWpfControls
         public string sPrinterName { get; set; }
         public int iPrintNum { get; set; }
         public float fScaleFactor { get; set; }    // 용지출력 2번부터 축소비율
-        public float fFirstScaleFactor { get; set; }    // 용지출력 1번 축소비율
+        public float fFristScaleFactor { get; set; }    // 용지출력 1번 축소비율
 
         public class HeaderData
         {

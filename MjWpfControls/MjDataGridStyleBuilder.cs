@@ -11,7 +11,7 @@ namespace MjWpfControls
         public System.Windows.Media.Color HeaderBackColor { get; set; }
         public System.Windows.Media.Color HeaderForeColor { get; set; }
         public double DefaultRowHeight { get; set; }
-        public double DefaultFontSize { get; set; }
+        public double DefaultFontSzie { get; set; }
         public MjDataGridStyleBuilder()
         {
             this.UseAlternatingRows = true;

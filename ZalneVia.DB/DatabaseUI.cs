@@ -22,11 +22,11 @@ namespace ZalneVia.DB
             }
         }
 
-        public static void BindFindKeyCombo(ComboBox cmb1, List<KeyValuePair<string, string>> keyValueList, int defidx)
+        public static void BindFindKeyCombo(ComboBox cmb1, List<KeyValuePair<string, string>> vdp1, int defidx)
         {
             cmb1.DisplayMemberPath = "Value";
             cmb1.SelectedValuePath = "Key";
-            cmb1.ItemsSource = keyValueList;
+            cmb1.ItemsSource = vdp1;
 
             if (defidx < cmb1.Items.Count) {
                 cmb1.SelectedIndex = defidx;

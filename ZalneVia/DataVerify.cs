@@ -27,9 +27,9 @@ namespace ZalneVia
             return true;
         }
 
-        public static bool FormatSaUpNumb(string strNum, ref string outResult, bool validCheck = true)
+        public static bool FormatSaUpNumb(string strNum, ref string outResult, bool vaildCheck = true)
         {
-            if (validCheck && !IsValidSaUpNumb(strNum))
+            if (vaildCheck && !IsValidSaUpNumb(strNum))
                 return false;
 
             if (strNum.Length == 12)
@@ -45,9 +45,9 @@ namespace ZalneVia
             return true;
         }
 
-        public static bool FormatJuMinNumb(string strNum, ref string outResult, bool validCheck = true)
+        public static bool FormatJuMinNumb(string strNum, ref string outResult, bool vaildCheck = true)
         {
-            if (validCheck && !IsValidJuMinNumb(strNum))
+            if (vaildCheck && !IsValidJuMinNumb(strNum))
                 return false;
 
             if (strNum.Length == 14)
